@@ -1,0 +1,175 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Velvero
+{
+    /// <summary>
+    /// Runs queued actions one at a time. Update starts the next only after IsRunning has been
+    /// cleared.
+    /// </summary>
+    public class xActionManager : xMonoBehaviour
+    {
+        private Dictionary<string, xAction> EnableActions = new Dictionary<string, xAction>();
+        private Queue<xAction> RunQueue = new Queue<xAction>();
+        /// <summary>
+        /// Only the first instance to run Awake becomes I, and later ones leave it unchanged.
+        /// </summary>
+        public static xActionManager I;
+        private bool IsRunning = false;
+
+        /// <summary>
+        /// Only OnEnable actions are stored, keyed by object name. A later action with the same
+        /// name replaces the earlier one.
+        /// </summary>
+        public void RegisterEnableAction(xAction Action)
+        {
+            if (Action.Type == xAction.eType.OnEnable)
+                EnableActions[Action.name] = Action;
+        }
+
+        public void UnregisterEnableAction(xAction Action)
+        {
+            if (Action.Type == xAction.eType.OnEnable)
+                EnableActions.Remove(Action.name);
+        }
+
+        public xAction GetEnableAction(string ObjectName)
+        {
+            xAction Action = null;
+            if (EnableActions.TryGetValue(ObjectName, out Action))
+                return Action;
+
+            xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(string.Format("EnableAction( {0} )=>null", ObjectName), "#ff0000ff"));
+            return null;
+        }
+
+        public void EnableAction(string ObjectName)
+        {
+            xAction Action = GetEnableAction(ObjectName);
+            if (Action == null)
+                return;
+
+            Action.enabled = true;
+        }
+
+        public void Run(xAction Action)
+        {
+            RunQueue.Enqueue(Action);
+        }
+
+        protected override void Awake()
+        {
+            base.Awake();
+            if (I == null)
+                I = this;
+        }
+
+        public void Update()
+        {
+            if (IsRunning)
+                return;
+
+            try
+            {
+                if (RunQueue.Count > 0)
+                {
+                    xAction Action = RunQueue.Dequeue();
+                    if (Action == null)
+                        throw new Exception("xActionManager.Update().Queue.Dequeue()==null");
+
+                    IsRunning = true;
+                    StartCoroutine(OnAction(Action));
+                }
+            }
+            catch (Exception e)
+            {
+                // Clears the flag so the next frame can dequeue again, then rethrows so the error
+                // still reaches Unity.
+                IsRunning = false;
+                Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(e.Message, "#ff0000ff"));
+                throw e;
+            }
+        }
+
+        /// <summary>
+        /// Walks Params in order, waiting Delay seconds before each step when Delay is positive.
+        /// </summary>
+        private IEnumerator OnAction(xAction Action)
+        {
+            for (int i = 0; i < Action.Params.Count; ++i)
+            {
+                xActionParam Param = Action.Params[i];
+
+                if (Param.Delay > 0.0f)
+                    yield return new WaitForSeconds(Param.Delay);
+
+                // TrueToGo re-runs the step every frame until Return is true. It then sets i to
+                // Int32s[3], and after the loop's ++i the next step is Int32s[3]+1. Example:
+                // Int32s[3]=4 continues at step 5.
+                if (Param.MemberName.StartsWith("xAction/TrueToGo/"))
+                {
+                    while (true)
+                    {
+                        Param.OnAction(Action);
+                        if ((bool)Param.Return)
+                        {
+                            i = Param.Int32s[3];
+                            break;
+                        }
+
+                        yield return new WaitForEndOfFrame();
+                    }
+                }
+                else if (Param.MemberName.StartsWith("xAction/FalseToGo/"))
+                {
+                    // FalseToGo makes the same jump once Return becomes false.
+                    while (true)
+                    {
+                        Param.OnAction(Action);
+                        if (!(bool)Param.Return)
+                        {
+                            i = Param.Int32s[3];
+                            break;
+                        }
+
+                        yield return new WaitForEndOfFrame();
+                    }
+                }
+                else if (Param.MemberName.StartsWith("xAction/TrueToWait/"))
+                {
+                    // TrueToWait repeats the step every Singles[3] seconds while Return stays
+                    // true, then moves to the next step.
+                    while (true)
+                    {
+                        Param.OnAction(Action);
+                        if (!(bool)Param.Return)
+                            break;
+
+                        yield return new WaitForSeconds(Param.Singles[3]);
+                    }
+                }
+                else if (Param.MemberName.StartsWith("xAction/FalseToWait/"))
+                {
+                    // FalseToWait repeats while Return stays false.
+                    while (true)
+                    {
+                        Param.OnAction(Action);
+                        if ((bool)Param.Return)
+                            break;
+
+                        yield return new WaitForSeconds(Param.Singles[3]);
+                    }
+                }
+                else
+                {
+                    Param.OnAction(Action);
+                }
+            }
+
+            // Lets Update start the next queued action.
+            IsRunning = false;
+        }
+    }
+}
