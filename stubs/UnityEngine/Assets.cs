@@ -1,0 +1,135 @@
+// Part of the plain stand-in for the Unity engine: textures (decoded and encoded by StbImageSharp/StbImageWriteSharp), asset bundles, curves and yield instructions.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using StbImageSharp;
+using StbImageWriteSharp;
+
+namespace UnityEngine
+{
+	public class Texture : Object
+	{
+		internal int w, h;
+		public virtual int width { get => w; set => w = value; }
+		public virtual int height { get => h; set => h = value; }
+	}
+
+	public sealed class Texture2D : Texture
+	{
+		byte[] rgba;
+		public TextureFormat format { get; private set; }
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+		{
+			w = width; h = height; format = textureFormat;
+			rgba = new byte[Math.Max(0, w * h * 4)];
+		}
+
+		/// <summary>Decodes PNG/JPG data and takes its size; false on bad data.</summary>
+		public bool LoadImage(byte[] data)
+		{
+			try
+			{
+				var img = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+				w = img.Width; h = img.Height; rgba = img.Data;
+				return true;
+			}
+			catch (Exception) { return false; }
+		}
+		public byte[] EncodeToPNG() => Encode((wr, s) => wr.WritePng(rgba, w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, s));
+		public byte[] EncodeToJPG() => EncodeToJPG(75);
+		public byte[] EncodeToJPG(int quality) => Encode((wr, s) => wr.WriteJpg(rgba, w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, s, quality));
+		byte[] Encode(Action<ImageWriter, Stream> write)
+		{
+			var s = new MemoryStream();
+			write(new ImageWriter(), s);
+			return s.ToArray();
+		}
+		public Color GetPixel(int x, int y)
+		{
+			int i = (y * w + x) * 4;
+			return new Color(rgba[i] / 255f, rgba[i + 1] / 255f, rgba[i + 2] / 255f, rgba[i + 3] / 255f);
+		}
+		public void SetPixel(int x, int y, Color c)
+		{
+			int i = (y * w + x) * 4;
+			rgba[i] = (byte)(Mathf.Clamp01(c.r) * 255); rgba[i + 1] = (byte)(Mathf.Clamp01(c.g) * 255);
+			rgba[i + 2] = (byte)(Mathf.Clamp01(c.b) * 255); rgba[i + 3] = (byte)(Mathf.Clamp01(c.a) * 255);
+		}
+		public void Apply() { }
+	}
+
+	public sealed class AssetBundle : Object
+	{
+		readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+		public Object mainAsset => assets.Values.FirstOrDefault();
+		public Object LoadAsset(string name) => assets.TryGetValue(name, out var o) ? o : null;
+		public AssetBundleRequest LoadAssetAsync(string name, Type type)
+		{
+			Object o = LoadAsset(name);
+			return new AssetBundleRequest { done = true, result = type.IsInstanceOfType(o) ? o : null };
+		}
+		public void Unload(bool unloadAllLoadedObjects) { if (unloadAllLoadedObjects) foreach (var o in assets.Values) o.destroyed = true; assets.Clear(); }
+	}
+
+	public struct Keyframe
+	{
+		public float time, value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	/// <summary>Evaluated by straight lines between the keys.</summary>
+	public class AnimationCurve
+	{
+		public Keyframe[] keys { get; set; }
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
+		public int length => keys.Length;
+		public float Evaluate(float time)
+		{
+			if (keys.Length == 0) return 0;
+			if (time <= keys[0].time) return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+				if (time <= keys[i].time)
+				{
+					Keyframe a = keys[i - 1], b = keys[i];
+					return b.time > a.time ? a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time) : b.value;
+				}
+			return keys[keys.Length - 1].value;
+		}
+	}
+
+	public class YieldInstruction { }
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal IEnumerator routine;
+		internal bool done;
+		internal int frame, kind;
+		internal float until;
+		internal readonly List<Coroutine> waiters = new List<Coroutine>();
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+	public class AsyncOperation : YieldInstruction
+	{
+		internal bool done;
+		public bool isDone => done;
+		public float progress => done ? 1f : 0f;
+	}
+
+	public sealed class AssetBundleRequest : AsyncOperation
+	{
+		internal Object result;
+		public Object asset => result;
+	}
+}

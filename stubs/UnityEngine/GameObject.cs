@@ -1,0 +1,82 @@
+// Part of the plain stand-in for the Unity engine: GameObject and its components.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> comps = new List<Component>();
+		internal bool active = true, dontDestroy;
+		string goName;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name, params Type[] components)
+		{
+			goName = name;
+			Engine.Register(this);
+			AddComponent(components.Any(t => t == typeof(RectTransform) || typeof(EventSystems.UIBehaviour).IsAssignableFrom(t)) ? typeof(RectTransform) : typeof(Transform));
+			foreach (Type t in components) if (t != typeof(RectTransform)) AddComponent(t);
+		}
+		internal override string GetName() => goName;
+		internal override void SetName(string value) => goName = value;
+
+		public Transform transform => comps.Count > 0 ? (Transform)comps[0] : null;
+		public GameObject gameObject => this;
+		public int layer { get; set; }
+		public string tag { get; set; } = "Untagged";
+		public bool activeSelf => active;
+		public bool activeInHierarchy => active && !destroyed && (transform?.parent == null || transform.parent.go.activeInHierarchy);
+
+		public void SetActive(bool value)
+		{
+			if (active == value) return;
+			bool before = activeInHierarchy;
+			active = value;
+			if (before != activeInHierarchy) Engine.ActivationChanged(this, !before);
+		}
+
+		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+		public Component AddComponent(Type componentType)
+		{
+			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+				if (r.type != null && GetComponent(r.type) == null) AddComponent(r.type);
+			if (typeof(EventSystems.UIBehaviour).IsAssignableFrom(componentType) && !(transform is RectTransform)) AddComponent(typeof(RectTransform));
+			if (typeof(Transform).IsAssignableFrom(componentType) && transform != null)
+			{
+				if (componentType != typeof(RectTransform) || transform is RectTransform) return transform;
+				var rt = new RectTransform();
+				rt.go = this;
+				rt.CopyFrom(transform);
+				comps[0] = rt;
+				return rt;
+			}
+			var c = (Component)Activator.CreateInstance(componentType, true);
+			c.go = this;
+			comps.Add(c);
+			c.OnAdded();
+			if (activeInHierarchy) Engine.Wake(c);
+			return c;
+		}
+
+		public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
+		public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
+		public Component GetComponent(string type) => comps.FirstOrDefault(c => c.GetType().Name == type);
+		public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
+		public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
+		public T[] GetComponentsInChildren<T>() => transform.GetComponentsInChildren<T>();
+
+		public void SendMessage(string methodName) => SendMessage(methodName, SendMessageOptions.RequireReceiver);
+		public void SendMessage(string methodName, SendMessageOptions options)
+		{
+			bool found = false;
+			foreach (var c in comps.ToArray())
+				if (c is MonoBehaviour && Engine.Call(c, methodName)) found = true;
+			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
+		public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => !g.destroyed && g.name == name && g.activeInHierarchy);
+	}
+}

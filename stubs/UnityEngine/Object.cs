@@ -1,0 +1,44 @@
+// Part of the plain stand-in for the Unity engine: the base of every engine object.
+using System;
+using System.Threading;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		static int nextId;
+		internal int id = Interlocked.Increment(ref nextId);
+		internal void NewId() => id = Interlocked.Increment(ref nextId);
+		internal bool destroyed;
+		string objName = "";
+
+		public string name { get => GetName(); set => SetName(value); }
+		internal virtual string GetName() => objName;
+		internal virtual void SetName(string value) => objName = value;
+
+		public int GetInstanceID() => id;
+
+		static bool Dead(Object o) => o is null || o.destroyed;
+		public static bool operator ==(Object a, Object b) => Dead(a) || Dead(b) ? Dead(a) && Dead(b) : ReferenceEquals(a, b);
+		public static bool operator !=(Object a, Object b) => !(a == b);
+		public override bool Equals(object o) => o is Object other ? this == other : o == null && destroyed;
+		public override int GetHashCode() => id;
+		public override string ToString() => name + " (" + GetType().FullName + ")";
+
+		public static void Destroy(Object obj) => Destroy(obj, 0f);
+		public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
+		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
+		public static void DontDestroyOnLoad(Object target) => Engine.DontDestroyOnLoad(target);
+
+		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+		{
+			T copy = Instantiate(original);
+			Transform t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
+			if (t != null) { t.position = position; t.rotation = rotation; }
+			return copy;
+		}
+
+		internal virtual Object CloneObject() => (Object)MemberwiseClone();
+	}
+}

@@ -1,0 +1,133 @@
+// Part of the plain stand-in for the Unity engine: Debug, Time, Input, Screen, Application, PlayerPrefs, SystemInfo, GUIUtility, Resources.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+	public enum TextAnchor { UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, ETC_RGB4 = 34, ETC2_RGBA8 = 47 }
+	public enum KeyCode
+	{
+		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+		Mouse0 = 323, Mouse1, Mouse2
+	}
+
+	public static class Debug
+	{
+		static readonly object gate = new object();
+		static readonly List<(LogType type, string text)> logs = new List<(LogType, string)>();
+
+		public static void Log(object message) => Write(LogType.Log, message);
+		public static void LogWarning(object message) => Write(LogType.Warning, message);
+		public static void LogError(object message) => Write(LogType.Error, message);
+		public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message + "\n" + exception.StackTrace);
+
+		static void Write(LogType type, object message)
+		{
+			string text = message?.ToString() ?? "Null";
+			lock (gate)
+			{
+				logs.Add((type, text));
+				Console.Out.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
+			}
+		}
+		internal static string[] Snapshot(LogType? type) { lock (gate) return logs.Where(l => type == null || l.type == type).Select(l => l.text).ToArray(); }
+		internal static void Clear() { lock (gate) logs.Clear(); }
+	}
+
+	public static class Time
+	{
+		public static float deltaTime => Engine.deltaTime;
+		public static float time => Engine.time;
+		public static int frameCount => Engine.frameCount;
+		public static float realtimeSinceStartup => (float)(DateTime.Now - System.Diagnostics.Process.GetCurrentProcess().StartTime).TotalSeconds;
+	}
+
+	public static class Input
+	{
+		internal static Vector3 mouse;
+		static readonly Dictionary<string, int> held = new Dictionary<string, int>();
+		internal static void Set(string key, bool pressed)
+		{
+			if (!pressed) held.Remove(key);
+			else if (!held.ContainsKey(key)) held[key] = Engine.frameCount + 1;
+		}
+		internal static void Reset() { held.Clear(); mouse = Vector3.zero; }
+		static bool Down(string key) => held.TryGetValue(key, out int f) && f == Engine.frameCount;
+
+		public static Vector3 mousePosition => mouse;
+		public static bool GetMouseButton(int button) => held.ContainsKey("mouse" + button);
+		public static bool GetMouseButtonDown(int button) => Down("mouse" + button);
+		public static bool GetKey(KeyCode key) => held.ContainsKey(key.ToString());
+		public static bool GetKeyDown(KeyCode key) => Down(key.ToString());
+	}
+
+	public static class Screen
+	{
+		public static int width => EngineHost.ScreenWidth;
+		public static int height => EngineHost.ScreenHeight;
+	}
+
+	public static class Application
+	{
+		static readonly Lazy<string> persistent = new Lazy<string>(() =>
+			Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "unity-standin-" + Environment.ProcessId)).FullName);
+		public static bool isEditor => EngineHost.IsEditor;
+		public static bool isPlaying => true;
+		public static RuntimePlatform platform => EngineHost.Platform;
+		public static string persistentDataPath => persistent.Value;
+		public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
+		/// <summary>Does nothing: the editor keeps playing, and the host decides when a run ends.</summary>
+		public static void Quit() { }
+		/// <summary>Fire and forget: there is no browser to open.</summary>
+		public static void OpenURL(string url) { }
+	}
+
+	public static class PlayerPrefs
+	{
+		static readonly ConcurrentDictionary<string, object> store = new ConcurrentDictionary<string, object>();
+		public static int GetInt(string key) => store.TryGetValue(key, out var v) && v is int i ? i : 0;
+		public static float GetFloat(string key) => store.TryGetValue(key, out var v) && v is float f ? f : 0f;
+		public static string GetString(string key) => store.TryGetValue(key, out var v) && v is string s ? s : "";
+		public static void SetInt(string key, int value) => store[key] = value;
+		public static void SetFloat(string key, float value) => store[key] = value;
+		public static void SetString(string key, string value) => store[key] = value;
+		public static bool HasKey(string key) => store.ContainsKey(key);
+		public static void DeleteKey(string key) => store.TryRemove(key, out _);
+		public static void DeleteAll() => store.Clear();
+		public static void Save() { }
+	}
+
+	public static class SystemInfo
+	{
+		static readonly string id = Guid.NewGuid().ToString("N");
+		public static string deviceUniqueIdentifier => id;
+	}
+
+	public class GUIUtility
+	{
+		public static string systemCopyBuffer { get; set; } = "";
+	}
+
+	public static class Resources
+	{
+		public static Object Load(string path) => Engine.resources.TryGetValue(path, out var o) ? o : null;
+		public static T Load<T>(string path) where T : Object
+		{
+			Object o = Load(path);
+			return o as T ?? (o is GameObject g && typeof(Component).IsAssignableFrom(typeof(T)) ? g.GetComponent<T>() : null);
+		}
+		public static void UnloadAsset(Object assetToUnload) { }
+		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { done = true };
+	}
+}

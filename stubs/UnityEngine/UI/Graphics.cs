@@ -1,0 +1,86 @@
+// Part of the plain stand-in for the Unity engine: Graphic, Image, Text, Mask and the selectables.
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+	public abstract class Graphic : UIBehaviour
+	{
+		Color graphicColor = Color.white;
+		internal Color rendererColor = Color.white, fadeFrom, fadeTo;
+		internal float fadeStart, fadeDuration;
+
+		public virtual Color color { get => graphicColor; set => graphicColor = value; }
+		public RectTransform rectTransform => transform as RectTransform;
+
+		/// <summary>Fades the renderer's tint over time; color itself is left as it is.</summary>
+		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
+		{
+			fadeFrom = rendererColor;
+			fadeTo = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, rendererColor.a);
+			fadeStart = Time.time;
+			fadeDuration = duration;
+			if (duration <= 0) rendererColor = fadeTo;
+		}
+		internal Color RendererColor()
+		{
+			float t = fadeDuration > 0 ? Mathf.Clamp01((Time.time - fadeStart) / fadeDuration) : 1f;
+			if (fadeDuration > 0) rendererColor = new Color(Mathf.Lerp(fadeFrom.r, fadeTo.r, t), Mathf.Lerp(fadeFrom.g, fadeTo.g, t), Mathf.Lerp(fadeFrom.b, fadeTo.b, t), Mathf.Lerp(fadeFrom.a, fadeTo.a, t));
+			return rendererColor;
+		}
+	}
+
+	public class Image : Graphic
+	{
+		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
+		public Sprite sprite { get; set; }
+		public Type type { get; set; }
+	}
+
+	public class Text : Graphic
+	{
+		string value = "";
+		public virtual string text { get => value; set => this.value = value; }
+		public int fontSize { get; set; } = 14;
+		public TextAnchor alignment { get; set; }
+	}
+
+	public class Mask : UIBehaviour { }
+
+	public struct Navigation
+	{
+		public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+		public Mode mode { get; set; }
+		public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
+	}
+
+	public class Selectable : UIBehaviour
+	{
+		public enum Transition { None = 0, ColorTint = 1, SpriteSwap = 2, Animation = 3 }
+		public Navigation navigation { get; set; } = Navigation.defaultNavigation;
+		public Transition transition { get; set; } = Transition.ColorTint;
+		public bool interactable { get; set; } = true;
+	}
+
+	public class Button : Selectable, IPointerClickHandler
+	{
+		public class ButtonClickedEvent : UnityEvent { }
+		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		/// <summary>A click calls the onClick listeners in order, when the button is active and interactable.</summary>
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (interactable && enabled && gameObject.activeInHierarchy) onClick.Invoke();
+		}
+	}
+
+	public class Scrollbar : Selectable
+	{
+		public enum Direction { LeftToRight = 0, RightToLeft = 1, BottomToTop = 2, TopToBottom = 3 }
+		float v, s = 0.2f;
+		public RectTransform handleRect { get; set; }
+		public Direction direction { get; set; }
+		public float value { get => v; set => v = Mathf.Clamp01(value); }
+		public float size { get => s; set => s = Mathf.Clamp01(value); }
+		public void SetDirection(Direction direction, bool includeRectLayouts) => this.direction = direction;
+	}
+}
