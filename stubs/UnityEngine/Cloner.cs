@@ -57,7 +57,7 @@ namespace UnityEngine
 				bool engine = t.Assembly == typeof(Object).Assembly;
 				foreach (var f in t.GetFields(All))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					if (engine ? t == typeof(Transform) && f.FieldType != typeof(Vector3) && f.FieldType != typeof(Quaternion) : !f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
 					object v = Value(f.GetValue(from), map, depth);
 					if (v != Skip) f.SetValue(to, v);
@@ -85,7 +85,7 @@ namespace UnityEngine
 				foreach (var item in (IList)v) { object e = Value(item, map, depth + 1); list.Add(e == Skip ? null : e); }
 				return list;
 			}
-			if (t.IsSerializable || t.Assembly == typeof(Object).Assembly)
+			if (t.IsDefined(typeof(SerializableAttribute), false) || t.Assembly == typeof(Object).Assembly)
 			{
 				object copy = Activator.CreateInstance(t, true);
 				CopyFields(v, copy, map, depth + 1);
