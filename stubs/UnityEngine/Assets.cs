@@ -71,7 +71,7 @@ namespace UnityEngine
 			Object o = LoadAsset(name);
 			return new AssetBundleRequest { done = true, result = type.IsInstanceOfType(o) ? o : null };
 		}
-		public void Unload(bool unloadAllLoadedObjects) { if (unloadAllLoadedObjects) foreach (var o in assets.Values) o.destroyed = true; assets.Clear(); }
+		public void Unload(bool unloadAllLoadedObjects) { if (unloadAllLoadedObjects) foreach (var o in assets.Values) o.m_Destroyed = true; assets.Clear(); }
 	}
 
 	public struct Keyframe

@@ -15,12 +15,12 @@ namespace UnityEngine
 		internal static Object Clone(Object original)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = original as GameObject ?? (original as Component)?.go;
+			GameObject src = original as GameObject ?? (original as Component)?.m_GameObject;
 			if (src == null)
 			{
 				Object copy = original.CloneObject();
 				copy.NewId();
-				copy.destroyed = false;
+				copy.m_Destroyed = false;
 				return copy;
 			}
 			var map = new Dictionary<Object, Object>();
@@ -41,12 +41,12 @@ namespace UnityEngine
 			if (parent != null) { g.transform.parentT = parent; parent.children.Add(g.transform); }
 			foreach (var c in src.comps.Skip(1))
 			{
-				var copy = (Component)Activator.CreateInstance(c.GetType(), true);
-				copy.go = g;
+				var copy = Engine.Create(c.GetType());
+				copy.m_GameObject = g;
 				g.comps.Add(copy);
 				map[c] = copy;
 			}
-			foreach (var child in src.transform.children) Copy(child.go, g.transform, map).active = child.go.active;
+			foreach (var child in src.transform.children) Copy(child.m_GameObject, g.transform, map).active = child.m_GameObject.active;
 			return g;
 		}
 

@@ -7,20 +7,23 @@ namespace UnityEngine
 {
 	public class Component : Object
 	{
-		internal GameObject go;
-		internal bool awoken, enabledRan, started;
+		// Engine state lives in properties, whose private backing fields stay out of reflection over derived classes.
+		internal GameObject m_GameObject { get; set; }
+		internal bool m_Awoken { get; set; }
+		internal bool m_EnableSent { get; set; }
+		internal bool m_Started { get; set; }
 
-		public GameObject gameObject => go;
-		public Transform transform => go?.transform;
-		internal override string GetName() => go != null ? go.name : base.GetName();
-		internal override void SetName(string value) { if (go != null) go.name = value; else base.SetName(value); }
+		public GameObject gameObject => m_GameObject;
+		public Transform transform => m_GameObject?.transform;
+		internal override string GetName() => m_GameObject != null ? m_GameObject.name : base.GetName();
+		internal override void SetName(string value) { if (m_GameObject != null) m_GameObject.name = value; else base.SetName(value); }
 
-		public T GetComponent<T>() => go.GetComponent<T>();
+		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
 		public T GetComponentInChildren<T>() { var a = GetComponentsInChildren<T>(); return a.Length > 0 ? a[0] : default; }
 		public T GetComponentInParent<T>()
 		{
 			for (Transform t = transform; t != null; t = t.parent)
-				if (t.go.activeInHierarchy) { T c = t.go.GetComponent<T>(); if (c != null) return c; }
+				if (t.m_GameObject.activeInHierarchy) { T c = t.m_GameObject.GetComponent<T>(); if (c != null) return c; }
 			return default;
 		}
 		public T[] GetComponentsInChildren<T>()
@@ -37,11 +40,11 @@ namespace UnityEngine
 		}
 		static void Collect(Transform t, Type type, Action<Component> add)
 		{
-			if (!t.go.activeInHierarchy) return;
-			foreach (Component c in t.go.comps) if (type.IsInstanceOfType(c)) add(c);
+			if (!t.m_GameObject.activeInHierarchy) return;
+			foreach (Component c in t.m_GameObject.comps) if (type.IsInstanceOfType(c)) add(c);
 			foreach (Transform child in t.children.ToArray()) Collect(child, type, add);
 		}
-		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
+		public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
 
 		internal virtual void OnAdded() { }
 	}
@@ -56,8 +59,8 @@ namespace UnityEngine
 			{
 				if (isEnabled == value) return;
 				isEnabled = value;
-				if (value && awoken && go != null && go.activeInHierarchy && !enabledRan) Engine.Enable(this);
-				else if (!value && enabledRan) Engine.Disable(this);
+				if (value && m_Awoken && m_GameObject != null && m_GameObject.activeInHierarchy && !m_EnableSent) Engine.Enable(this);
+				else if (!value && m_EnableSent) Engine.Disable(this);
 			}
 		}
 	}

@@ -24,6 +24,19 @@ namespace UnityEngine
 
 		internal static void Register(GameObject g) => objects.Add(g);
 
+		/// <summary>A new component; a class without a parameterless constructor is made without running one.</summary>
+		internal static Component Create(Type t) => (Component)(t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+			? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t));
+
+		/// <summary>An asset leaves the scene: it and its children are no longer found, stepped or unloaded, and count as inactive.</summary>
+		internal static void MakeAsset(GameObject g)
+		{
+			bool was = g.activeInHierarchy;
+			g.asset = true;
+			foreach (var o in Subtree(g)) objects.Remove(o);
+			if (was) ActivationChanged(g, false);
+		}
+
 		#region Messages
 		static MethodInfo Find(Type type, string name) => methods.GetOrAdd((type, name), key =>
 		{
@@ -51,77 +64,77 @@ namespace UnityEngine
 		#region Lifetime
 		internal static void Wake(Component c)
 		{
-			if (c.awoken || c.destroyed) return;
-			c.awoken = true;
+			if (c.m_Awoken || c.m_Destroyed) return;
+			c.m_Awoken = true;
 			if (c is MonoBehaviour) Call(c, "Awake");
-			if (c is Behaviour b && b.enabled && !b.destroyed && b.go.activeInHierarchy && !b.enabledRan) Enable(b);
+			if (c is Behaviour b && b.enabled && !b.m_Destroyed && b.m_GameObject.activeInHierarchy && !b.m_EnableSent) Enable(b);
 		}
 		internal static void Enable(Behaviour b)
 		{
-			b.enabledRan = true;
+			b.m_EnableSent = true;
 			if (b is MonoBehaviour) Call(b, "OnEnable");
 		}
 		internal static void Disable(Behaviour b)
 		{
-			b.enabledRan = false;
+			b.m_EnableSent = false;
 			if (b is MonoBehaviour) Call(b, "OnDisable");
 		}
 
-		static IEnumerable<GameObject> Subtree(GameObject g) => new[] { g }.Concat(g.transform.children.ToArray().SelectMany(c => Subtree(c.go)));
+		static IEnumerable<GameObject> Subtree(GameObject g) => new[] { g }.Concat(g.transform.children.ToArray().SelectMany(c => Subtree(c.m_GameObject)));
 
 		internal static void ActivationChanged(GameObject g, bool nowActive)
 		{
 			foreach (Component c in g.comps.ToArray())
 			{
-				if (c.destroyed || g.activeInHierarchy != nowActive) break;
-				if (nowActive) { if (!c.awoken) Wake(c); else if (c is Behaviour b && b.enabled && !b.enabledRan) Enable(b); }
-				else { if (c is Behaviour b && b.enabledRan) Disable(b); if (c is MonoBehaviour m) StopAll(m); }
+				if (c.m_Destroyed || g.activeInHierarchy != nowActive) break;
+				if (nowActive) { if (!c.m_Awoken) Wake(c); else if (c is Behaviour b && b.enabled && !b.m_EnableSent) Enable(b); }
+				else { if (c is Behaviour b && b.m_EnableSent) Disable(b); if (c is MonoBehaviour m) StopAll(m); }
 			}
 			foreach (Transform child in g.transform.children.ToArray())
-				if (child.go.active && g.activeInHierarchy == nowActive) ActivationChanged(child.go, nowActive);
+				if (child.m_GameObject.active && g.activeInHierarchy == nowActive) ActivationChanged(child.m_GameObject, nowActive);
 		}
 
 		internal static void Destroy(Object obj, float t)
 		{
-			if (obj is null || obj.destroyed) return;
+			if (obj is null || obj.m_Destroyed) return;
 			destroys.Add((obj, time + t));
 		}
 
 		internal static void DestroyNow(Object obj)
 		{
-			if (obj is null || obj.destroyed) return;
+			if (obj is null || obj.m_Destroyed) return;
 			if (obj is GameObject g)
 			{
 				var all = Subtree(g).ToList();
-				foreach (var o in all) foreach (var c in o.comps.ToArray()) if (c is Behaviour b && b.enabledRan) Disable(b);
-				foreach (var o in all) foreach (var c in o.comps.ToArray()) { if (c is MonoBehaviour m && c.awoken) Call(m, "OnDestroy"); }
+				foreach (var o in all) foreach (var c in o.comps.ToArray()) if (c is Behaviour b && b.m_EnableSent) Disable(b);
+				foreach (var o in all) foreach (var c in o.comps.ToArray()) { if (c is MonoBehaviour m && c.m_Awoken) Call(m, "OnDestroy"); }
 				g.transform.parentT?.children.Remove(g.transform);
 				g.transform.parentT = null;
 				foreach (var o in all)
 				{
-					foreach (var c in o.comps) { c.destroyed = true; if (c is MonoBehaviour m) Forget(m); }
-					o.destroyed = true;
+					foreach (var c in o.comps) { c.m_Destroyed = true; if (c is MonoBehaviour m) Forget(m); }
+					o.m_Destroyed = true;
 					objects.Remove(o);
 				}
 			}
-			else if (obj is Transform t) DestroyNow(t.go);
+			else if (obj is Transform t) DestroyNow(t.m_GameObject);
 			else if (obj is Component c)
 			{
-				if (c is Behaviour b && b.enabledRan) Disable(b);
-				if (c is MonoBehaviour m && c.awoken) Call(m, "OnDestroy");
-				c.destroyed = true;
-				c.go.comps.Remove(c);
+				if (c is Behaviour b && b.m_EnableSent) Disable(b);
+				if (c is MonoBehaviour m && c.m_Awoken) Call(m, "OnDestroy");
+				c.m_Destroyed = true;
+				c.m_GameObject.comps.Remove(c);
 				if (c is MonoBehaviour mb) Forget(mb);
 			}
-			else obj.destroyed = true;
+			else obj.m_Destroyed = true;
 		}
 
 		static void Forget(MonoBehaviour m) { StopAll(m); timers.RemoveAll(x => x.owner == (object)m); }
 
 		internal static void DontDestroyOnLoad(Object target)
 		{
-			GameObject g = target as GameObject ?? (target as Component)?.go;
-			if (g != null) g.transform.root.go.dontDestroy = true;
+			GameObject g = target as GameObject ?? (target as Component)?.m_GameObject;
+			if (g != null) g.transform.root.m_GameObject.dontDestroy = true;
 		}
 		#endregion
 
@@ -129,9 +142,9 @@ namespace UnityEngine
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
-			if (owner.destroyed || !owner.go.activeInHierarchy)
+			if (owner.m_Destroyed || owner.m_GameObject == null || !owner.m_GameObject.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+				Debug.LogError("Coroutine couldn't be m_Started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
 			var c = new Coroutine { owner = owner, routine = routine };
@@ -194,18 +207,18 @@ namespace UnityEngine
 				if (i < 0) return;
 				var x = timers[i];
 				if (x.rate > 0) timers[i] = (x.owner, x.name, x.at + x.rate, x.rate); else timers.RemoveAt(i);
-				if (!x.owner.destroyed) Call(x.owner, x.name);
+				if (!x.owner.m_Destroyed) Call(x.owner, x.name);
 			}
 		}
 		#endregion
 
 		#region Frame loop
 		static IEnumerable<MonoBehaviour> Running() => objects.ToArray().SelectMany(g => g.comps.ToArray()).OfType<MonoBehaviour>();
-		static bool Alive(MonoBehaviour m) => !m.destroyed && m.enabledRan && m.go.activeInHierarchy;
+		static bool Alive(MonoBehaviour m) => !m.m_Destroyed && m.m_EnableSent && m.m_GameObject.activeInHierarchy;
 
 		static void Each(string message)
 		{
-			foreach (var m in Running()) if (Alive(m) && m.started) Call(m, message);
+			foreach (var m in Running()) if (Alive(m) && m.m_Started) Call(m, message);
 		}
 
 		internal static void Frame()
@@ -215,9 +228,9 @@ namespace UnityEngine
 			time += frameDelta;
 			deltaTime = frameDelta;
 			foreach (var m in Running())
-				if (Alive(m) && !m.started)
+				if (Alive(m) && !m.m_Started)
 				{
-					m.started = true;
+					m.m_Started = true;
 					if (Call(m, "Start", out object r) && r is IEnumerator e) StartCoroutine(m, e);
 				}
 			while (fixedTime + FixedStep <= time + 1e-6f)

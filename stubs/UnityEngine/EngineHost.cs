@@ -35,11 +35,13 @@ namespace UnityEngine
 			Engine.scenes.Add((buildIndex, name, build));
 		}
 
-		/// <summary>What Resources.Load(path) returns. A GameObject registered here is an asset: it leaves the scene.</summary>
+		/// <summary>What Resources.Load(path) returns. A GameObject registered here becomes a prefab: it leaves the scene
+		/// (its behaviours get OnDisable and no more frames) and its clones are made active as it was.</summary>
 		public static void RegisterResource(string path, Object asset)
 		{
 			Engine.resources[path] = asset;
-			if (asset is GameObject g) Engine.objects.Remove(g);
+			if (asset is GameObject g) Engine.MakeAsset(g);
+			else if (asset is Component c && c.m_GameObject != null) Engine.MakeAsset(c.m_GameObject);
 		}
 
 		public static float DeltaTime { get => Engine.frameDelta; set => Engine.frameDelta = value; }
@@ -72,7 +74,7 @@ namespace UnityEngine
 		{
 			foreach (var g in Engine.objects.ToArray())
 				foreach (var c in g.comps.ToArray())
-					if (c is MonoBehaviour m && !m.destroyed) Engine.Call(m, "OnApplicationQuit");
+					if (c is MonoBehaviour m && !m.m_Destroyed) Engine.Call(m, "OnApplicationQuit");
 		}
 
 		public static Vector3 MousePosition { set => Input.mouse = value; }

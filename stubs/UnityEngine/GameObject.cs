@@ -9,7 +9,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> comps = new List<Component>();
-		internal bool active = true, dontDestroy;
+		internal bool active = true, dontDestroy, asset;
 		string goName;
 
 		public GameObject() : this("New Game Object") { }
@@ -28,7 +28,7 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public string tag { get; set; } = "Untagged";
 		public bool activeSelf => active;
-		public bool activeInHierarchy => active && !destroyed && (transform?.parent == null || transform.parent.go.activeInHierarchy);
+		public bool activeInHierarchy => active && !asset && !m_Destroyed && (transform?.parent == null || transform.parent.m_GameObject.activeInHierarchy);
 
 		public void SetActive(bool value)
 		{
@@ -48,13 +48,13 @@ namespace UnityEngine
 			{
 				if (componentType != typeof(RectTransform) || transform is RectTransform) return transform;
 				var rt = new RectTransform();
-				rt.go = this;
+				rt.m_GameObject = this;
 				rt.CopyFrom(transform);
 				comps[0] = rt;
 				return rt;
 			}
-			var c = (Component)Activator.CreateInstance(componentType, true);
-			c.go = this;
+			var c = Engine.Create(componentType);
+			c.m_GameObject = this;
 			comps.Add(c);
 			c.OnAdded();
 			if (activeInHierarchy) Engine.Wake(c);
@@ -77,6 +77,6 @@ namespace UnityEngine
 			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => !g.destroyed && g.name == name && g.activeInHierarchy);
+		public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => !g.m_Destroyed && g.name == name && g.activeInHierarchy);
 	}
 }

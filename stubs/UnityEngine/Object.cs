@@ -7,22 +7,22 @@ namespace UnityEngine
 	public class Object
 	{
 		static int nextId;
-		internal int id = Interlocked.Increment(ref nextId);
-		internal void NewId() => id = Interlocked.Increment(ref nextId);
-		internal bool destroyed;
+		internal int m_InstanceID { get; private set; } = Interlocked.Increment(ref nextId);
+		internal void NewId() => m_InstanceID = Interlocked.Increment(ref nextId);
+		internal bool m_Destroyed { get; set; }
 		string objName = "";
 
 		public string name { get => GetName(); set => SetName(value); }
 		internal virtual string GetName() => objName;
 		internal virtual void SetName(string value) => objName = value;
 
-		public int GetInstanceID() => id;
+		public int GetInstanceID() => m_InstanceID;
 
-		static bool Dead(Object o) => o is null || o.destroyed;
+		static bool Dead(Object o) => o is null || o.m_Destroyed;
 		public static bool operator ==(Object a, Object b) => Dead(a) || Dead(b) ? Dead(a) && Dead(b) : ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public override bool Equals(object o) => o is Object other ? this == other : o == null && destroyed;
-		public override int GetHashCode() => id;
+		public override bool Equals(object o) => o is Object other ? this == other : o == null && m_Destroyed;
+		public override int GetHashCode() => m_InstanceID;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		public static void Destroy(Object obj) => Destroy(obj, 0f);

@@ -18,7 +18,7 @@ namespace UnityEngine
 			get
 			{
 				var all = Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<Camera>().Where(c => c.enabled).ToList();
-				return all.FirstOrDefault(c => c.go.tag == "MainCamera") ?? all.FirstOrDefault();
+				return all.FirstOrDefault(c => c.m_GameObject.tag == "MainCamera") ?? all.FirstOrDefault();
 			}
 		}
 

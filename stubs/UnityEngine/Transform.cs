@@ -61,12 +61,12 @@ namespace UnityEngine
 			if (p == parentT) return;
 			for (var a = p; a != null; a = a.parentT) if (a == this) return;
 			Vector3 pos = position; Quaternion rot = rotation;
-			bool before = go.activeInHierarchy;
+			bool before = m_GameObject.activeInHierarchy;
 			parentT?.children.Remove(this);
 			parentT = p;
 			p?.children.Add(this);
 			if (worldPositionStays) { position = pos; rotation = rot; }
-			if (before != go.activeInHierarchy) Engine.ActivationChanged(go, !before);
+			if (before != m_GameObject.activeInHierarchy) Engine.ActivationChanged(m_GameObject, !before);
 		}
 		public void SetAsFirstSibling() { if (parentT == null) return; parentT.children.Remove(this); parentT.children.Insert(0, this); }
 		public void SetAsLastSibling() { if (parentT == null) return; parentT.children.Remove(this); parentT.children.Add(this); }

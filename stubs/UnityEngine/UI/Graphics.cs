@@ -7,8 +7,8 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		Color graphicColor = Color.white;
-		internal Color rendererColor = Color.white, fadeFrom, fadeTo;
-		internal float fadeStart, fadeDuration;
+		Color rendererColor = Color.white, fadeFrom, fadeTo;
+		float fadeStart, fadeDuration;
 
 		public virtual Color color { get => graphicColor; set => graphicColor = value; }
 		public RectTransform rectTransform => transform as RectTransform;

@@ -40,9 +40,9 @@ namespace UnityEngine.UI
 
 		static float Min(RectTransform rt, int axis)
 		{
-			var le = rt.go.GetComponent<LayoutElement>();
+			var le = rt.m_GameObject.GetComponent<LayoutElement>();
 			float v = le != null && le.enabled ? (axis == 0 ? le.minWidth : le.minHeight) : -1;
-			var g = rt.go.GetComponent<LayoutGroup>();
+			var g = rt.m_GameObject.GetComponent<LayoutGroup>();
 			if (v < 0 && g != null && g.enabled) v = axis == 0 ? g.minSize.x : g.minSize.y;
 			return v < 0 ? 0 : v;
 		}
@@ -51,14 +51,14 @@ namespace UnityEngine.UI
 		internal override void Layout()
 		{
 			var rt = (RectTransform)transform;
-			var kids = rt.children.Where(c => c.go.active && c is RectTransform).Cast<RectTransform>().ToList();
+			var kids = rt.children.Where(c => c.m_GameObject.active && c is RectTransform).Cast<RectTransform>().ToList();
 			int main = Axis, cross = 1 - Axis;
 			float[] pad = { padding.left + padding.right, padding.top + padding.bottom };
 			float mainSum = pad[main] + spacing * System.Math.Max(0, kids.Count - 1), crossMax = 0;
 			foreach (var k in kids) { mainSum += Min(k, main); crossMax = System.Math.Max(crossMax, Min(k, cross)); }
 			minSize = main == 0 ? new Vector2(mainSum, crossMax + pad[1]) : new Vector2(crossMax + pad[0], mainSum);
 
-			var fitter = rt.go.GetComponent<ContentSizeFitter>();
+			var fitter = rt.m_GameObject.GetComponent<ContentSizeFitter>();
 			if (fitter != null && fitter.enabled) fitter.Fit(rt, minSize);
 
 			Rect r = rt.rect;
