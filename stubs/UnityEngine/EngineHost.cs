@@ -17,11 +17,12 @@ namespace UnityEngine
 			Input.Reset();
 			Debug.Clear();
 			IsEditor = true;
-			platform = null;
 			SceneManagement.SceneManager.current = (-1, "");
 		}
 
-		public static bool IsEditor { get; set; } = true;
+		static bool isEditor = true;
+		/// <summary>Application.isEditor; setting it also puts Platform back to the mode's own (WindowsEditor or Android).</summary>
+		public static bool IsEditor { get => isEditor; set { isEditor = value; platform = null; } }
 		public static RuntimePlatform Platform
 		{
 			get => platform ?? (IsEditor ? RuntimePlatform.WindowsEditor : RuntimePlatform.Android);

@@ -38,7 +38,11 @@ namespace UnityEngine
 					return;
 				}
 				var request = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url);
-				if (postData != null) request.Content = new ByteArrayContent(postData);
+				if (postData != null)
+				{
+					request.Content = new ByteArrayContent(postData);
+					request.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
+				}
 				if (headers != null)
 					foreach (var kv in headers)
 						if (!request.Headers.TryAddWithoutValidation(kv.Key, kv.Value) && request.Content != null)
