@@ -77,11 +77,10 @@ namespace Velvero
 		#region |Property|
 
 		/// <summary>
-		/// A method-level NONE defers to the controller's level, so NONE can never be forced for a
-		/// single method.
+		/// A method-level SECRET_PARENT defers to the controller's level.
 		/// </summary>
 		public int SecretLevel
-		{ get { return (_SecretLevel == (int)xSecretLevel.NONE) ? Controller.SecretLevel : _SecretLevel; }
+		{ get { return (_SecretLevel == (int)xSecretLevel.SECRET_PARENT) ? Controller.SecretLevel : _SecretLevel; }
 		  set { _SecretLevel = value; } }
 
 		public int AuthType { get { return _AuthType; } set { _AuthType = value; } }
@@ -497,23 +496,23 @@ namespace Velvero
 
 			// REQUEST 에 대한 RESPONSE 의 암호화 타입 설정
 			int iRecvSecretType = xSecretResponseType.NORMAL;
-			// HARD and HARD_RSA fall back to BASE64 when the key they need is empty, so a missing
+			// SECRET_AES and SECRET_RSA fall back to BASE64 when the key they need is empty, so a missing
 			// key still yields a readable request.
-			if( SecretLevel == (int)xSecretLevel.HARD )
+			if( SecretLevel == (int)xSecretLevel.SECRET_AES )
 			{
 				if( string.IsNullOrEmpty(SecretManager.SecretKey) )
 					iRecvSecretType = xSecretResponseType.BASE64;	// 요청/응답 : AES/BASE64
 				else
 					iRecvSecretType = xSecretResponseType.AES;		// 요청/응답 : AES/AES
 			}
-			else if( SecretLevel == (int)xSecretLevel.HARD_RSA )
+			else if( SecretLevel == (int)xSecretLevel.SECRET_RSA )
 			{
 				if( string.IsNullOrEmpty(SecretManager.PublicKey) )
 					iRecvSecretType = xSecretResponseType.BASE64;	// 요청/응답 : AES/BASE64
 				else
 					iRecvSecretType = xSecretResponseType.RSA;		// 요청/응답 : AES/RSA
 			}
-			else if( SecretLevel == (int)xSecretLevel.MEDIUM )
+			else if( SecretLevel == (int)xSecretLevel.SECRET_BASE64 )
 				iRecvSecretType = xSecretResponseType.BASE64;		// 요청/응답 : NORMAL/BASE64
 			else iRecvSecretType = xSecretResponseType.NORMAL;		// 요청/응답 : NORMAL/NORMAL
 

@@ -31,7 +31,7 @@ namespace Velvero
 
         private static void Error(params string[] Message)
         {
-            UnityEngine.Debug.LogError(string.Format("{0}|{1} > {2}", xTime.GmtNowToString(), xDebug.CallFunctionPos(), xObject.ValueToString(Message)));
+            UnityEngine.Debug.LogError(string.Format("{0}|{1} > {2}", xTime.GmtNowToString(), xDebug.CallFunctionPos(2, false), xObject.ValueToString(Message)));
         }
 
         // ======================

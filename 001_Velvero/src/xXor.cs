@@ -281,7 +281,7 @@ namespace Velvero {
         public static implicit operator UInt16 (xXorUShort Object) { return xConvert.ToUInt16 (Object.Value, 0); }
         public static implicit operator Int32 (xXorUShort Object) { return xConvert.ToInt32 (Object.Value, 0); }
         public static implicit operator UInt32 (xXorUShort Object) { return xConvert.ToUInt32 (Object.Value, 0); }
-        public static implicit operator Int64 (xXorUShort Object) { return xConvert.ToInt64 (Object.Value, 0); }
+        public static implicit operator Int64 (xXorUShort Object) { return xConvert.ToInt64 (Object.Value, (long)0); }
         public static implicit operator UInt64 (xXorUShort Object) { return xConvert.ToUInt64 (Object.Value, 0); }
         public static implicit operator Single (xXorUShort Object) { return xConvert.ToSingle (Object.Value, 0); }
         public static implicit operator Double (xXorUShort Object) { return xConvert.ToDouble (Object.Value, 0); }

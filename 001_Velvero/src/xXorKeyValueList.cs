@@ -4,6 +4,29 @@ namespace Velvero
     using System.Collections.Generic;
 
     /// <summary>
+    /// 키 쌍
+    /// </summary>
+    [Serializable]
+    public class xKeyPair<T, V>
+    {
+        public T Key;
+        public V Value;
+
+        public xKeyPair(){}
+        public xKeyPair(T Key, V Value) { this.Key = Key; this.Value = Value; }
+    }
+
+    /// <summary>
+    /// 문자열 쌍
+    /// </summary>
+    [Serializable]
+    public class xStringKeyPair : xKeyPair<string, string>
+    {
+        public xStringKeyPair(){}
+        public xStringKeyPair(string Key, string Value) : base(Key, Value){}
+    }
+
+    /// <summary>
     /// 암호화된 문자열 쌍
     /// </summary>
     [Serializable]

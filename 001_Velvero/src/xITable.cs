@@ -1,0 +1,7 @@
+namespace Velvero {
+    /// <summary>
+    /// Marker interface of the xTable family
+    /// </summary>
+    public interface xITable {
+    }
+}
