@@ -24,7 +24,7 @@ namespace Velvero
         /// <summary>
         /// 데이터 Row 상태
         /// </summary>
-        public eState State = eState.Select;
+        public eState State { get; set; } = eState.Select;
 
         /// <summary>
         /// 생성자

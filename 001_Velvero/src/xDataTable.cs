@@ -522,7 +522,7 @@ namespace Velvero
                     Instance = InsertRow(RowKey);
 
                 // Row 수신
-                ReadStreamKeyValues(Stream, Instance);
+                ReadStreamKeyValues(Stream, RowKey);
             }
         }
         /// <summary>

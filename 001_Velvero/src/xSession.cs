@@ -43,6 +43,7 @@ public class xSession : xObject
         this.NetConnection = NetConnection;
         // Expiry is counted from creation and moved forward on every data access.
         CloseTime = xTime.Now() + LifeTime;
+        Sessions[SessionID] = this;
     }
 
     public void OnUpdate(double Now)
