@@ -41,6 +41,14 @@ namespace VelveroStubs
 
         void Run()
         {
+            // Dispose closes the sockets once this loop has ended; after a timed-out join they
+            // may close under it, which ends it.
+            try { Serve(); }
+            catch (ObjectDisposedException) { }
+        }
+
+        void Serve()
+        {
             while (!Stopping)
             {
                 while (Listener.Pending())
