@@ -250,7 +250,7 @@ namespace Velvero
                 using (var client = new WebClient())
                 {
                     client.Encoding = UTF8Encoding.UTF8;
-                    client.UploadStringCompleted += ResponseAsync;
+                    client.UploadValuesCompleted += ResponseAsync;
                     client.UploadValuesAsync(new Uri(Address), Method, Params);
                 }
             }
@@ -328,7 +328,7 @@ namespace Velvero
                 using (var client = new WebClient())
                 {
                     client.Encoding = Encoding.UTF8;
-                    client.UploadStringCompleted += ResponseAsync;
+                    client.UploadValuesCompleted += ResponseAsync;
                     client.UploadValuesAsync(new Uri(Address), Method, Params);
                 }
             }
@@ -349,6 +349,15 @@ namespace Velvero
             // Args.Result throws when the upload failed or was cancelled, so EventRecv is only
             // called with a successful reply.
             RecvString = Args.Result;
+
+            if (EventRecv != null) EventRecv.Invoke(RecvString);
+        }
+        //-----------------------------------------------------------------------------
+        // ResponseAsync (form bodies: UploadValuesAsync replies in bytes)
+        //-----------------------------------------------------------------------------
+        protected virtual void ResponseAsync(object Sender, UploadValuesCompletedEventArgs Args)
+        {
+            RecvString = UTF8Encoding.UTF8.GetString(Args.Result);
 
             if (EventRecv != null) EventRecv.Invoke(RecvString);
         }

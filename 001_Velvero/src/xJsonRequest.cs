@@ -19,14 +19,14 @@ namespace Velvero
         /// <returns>HTTP RECV 버퍼 문자열, 네크워크 오류나 타임아웃시 빈 문자열이다.</returns>
         public xJsonData Request(string Address, string Method, xJsonData Params)
 		{
-			return xJson.Decode(Request(Address, Method, xJson.Encode(Params, false)));
+			return xJson.Decode(base.Request(Address, Method, xJson.Encode(Params, false)));
 		}
 		
         public void RequestAsync(string Address, string Method, xJsonData Params, xJsonRecv JsonRecv)
         {
             // EventHandler에 요청완료 이벤트 코드 작성
             this.JsonRecv = JsonRecv;
-			RequestAsync(Address, Method, xJson.Encode(Params, false), null);
+			base.RequestAsync(Address, Method, xJson.Encode(Params, false), null);
 		}
         
         /// <param name="Method">GET / POST</param>
@@ -36,7 +36,7 @@ namespace Velvero
         {
             // EventHandler에 요청완료 이벤트 코드 작성
             this.JsonRecv = JsonRecv;
-            yield return RequestYield(Address, Method, xJson.Encode(Params, false), null);
+            yield return base.RequestYield(Address, Method, xJson.Encode(Params, false), null);
             while(RecvData == null)
             {
                 yield return 0;
