@@ -140,7 +140,8 @@ namespace Velvero
                 using (var client = new WebClient())
                 {
                     client.Encoding = UTF8Encoding.UTF8;
-                    return client.UploadString(Address, Method, Params);
+                    // WebClient sends no body with GET, so the params go in the query.
+                    return Method == "GET" ? client.DownloadString(Address + "?" + Params) : client.UploadString(Address, Method, Params);
                 }
             }
             catch (WebException e)
@@ -176,7 +177,7 @@ namespace Velvero
                 {
                     client.Encoding = UTF8Encoding.UTF8;
                     // UploadValues returns raw bytes, which are decoded here as UTF-8.
-                    return UTF8Encoding.UTF8.GetString(client.UploadValues(Address, Method, Params));
+                    return Method == "GET" ? client.DownloadString(Address + "?" + ToHttpParams(Params)) : UTF8Encoding.UTF8.GetString(client.UploadValues(Address, Method, Params));
                 }
             }
             catch (WebException e)

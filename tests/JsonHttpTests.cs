@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Velvero;
+using Xunit;
+
+namespace Velvero.Tests
+{
+    public class JsonItem : xObject
+    {
+        public string Name;
+        public int Count;
+        public JsonItem() { }
+        public JsonItem(string JsonString) : base(JsonString) { }
+        public JsonItem(xJsonData JsonData) : base(JsonData) { }
+    }
+
+    public class JsonBag : xObject
+    {
+        public string Owner;
+        public int Gold;
+        public double Rate;
+        public bool Open;
+        public JsonItem Main = new JsonItem();
+        public List<JsonItem> Items = new List<JsonItem>();
+        public JsonBag() { }
+        public JsonBag(string JsonString) : base(JsonString) { }
+    }
+
+    /// <summary>HTTP endpoint on 127.0.0.1 (free port) answering from what it received.</summary>
+    sealed class EchoHttpServer : IDisposable
+    {
+        readonly HttpListener Listener = new HttpListener();
+        public readonly string Url;
+
+        public EchoHttpServer(Func<HttpListenerRequest, string, string> Answer)
+        {
+            Url = "http://127.0.0.1:" + FreePort() + "/";
+            Listener.Prefixes.Add(Url);
+            Listener.Start();
+            new Thread(() =>
+            {
+                while (true)
+                {
+                    HttpListenerContext c;
+                    try { c = Listener.GetContext(); } catch { return; }
+                    string body = new StreamReader(c.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                    string reply = Answer(c.Request, body);
+                    if (reply == null) c.Response.StatusCode = 404;
+                    byte[] data = Encoding.UTF8.GetBytes(reply ?? "not found");
+                    c.Response.OutputStream.Write(data, 0, data.Length);
+                    c.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        public static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        public void Dispose() { Listener.Stop(); Listener.Close(); }
+    }
+
+    public class JsonHttpTests
+    {
+        [Fact]
+        public void JsonFillsObjectsAndWritesThemBack()
+        {
+            var bag = new JsonBag("{\"Owner\":\"Ann \\\"A\\\"\",\"gold\":12,\"Rate\":2.5,\"Open\":true,\"Main\":{\"Name\":\"sword\",\"Count\":1},"
+                                + "\"Items\":[{\"Name\":\"gem\",\"Count\":3},{\"Name\":\"orb\",\"Count\":-4}],\"Missing\":null}");
+            Assert.Equal("Ann \"A\"", bag.Owner);
+            Assert.Equal(12, bag.Gold);
+            Assert.Equal(2.5, bag.Rate);
+            Assert.True(bag.Open);
+            Assert.Equal("sword", bag.Main.Name);
+            Assert.Equal(2, bag.Items.Count);
+            Assert.Equal("orb", bag.Items[1].Name);
+            Assert.Equal(-4, bag.Items[1].Count);
+
+            // Written back: fields as text under lowercased keys (ToString) or field names (MemberString).
+            string text = bag.ToString();
+            Assert.Contains("\"owner\":\"Ann \\\"A\\\"\"", text);
+            Assert.Contains("\"gold\":\"12\"", text);
+            Assert.Contains("\"Owner\":\"Ann \\\"A\\\"\"", xObject.MemberString(bag));
+            var again = new JsonBag(text);
+            Assert.Equal(bag.Owner, again.Owner);
+            Assert.Equal(12, again.Gold);
+            Assert.True(again.Open);
+            Assert.Equal("sword", again.Main.Name);
+
+            // Encode writes an xObject value as an object of its fields (as xRemoteObjectTable saves rows).
+            var rows = new Dictionary<string, xJsonData> { ["7"] = (xJsonData)(xObject)bag.Items[0] };
+            string json = xJson.Encode(rows, false);
+            Assert.Equal("{\"7\":{\"Name\":\"gem\",\"Count\":3}}", json);
+            Dictionary<string, xJsonData> back = xJson.Decode(json);
+            Assert.Equal(3, (int)back["7"]["Count"]);
+        }
+
+        [Fact]
+        public void HttpRequestSendsBodiesAndReturnsReply()
+        {
+            using var server = new EchoHttpServer((req, body) =>
+                req.RawUrl == "/missing" ? null : req.HttpMethod + " " + req.RawUrl + " " + body);
+            var http = new xHttpRequest();
+
+            Assert.Equal("POST /a hello", http.Request(server.Url + "a", "POST", "hello"));
+            var form = new NameValueCollection { { "k", "v w" }, { "n", "1&2" } };
+            Assert.Equal("POST /f k=v+w&n=1%262", http.Request(server.Url + "f", "POST", form));
+            Assert.Equal("GET /g?q=1 ", http.Request(server.Url + "g", "GET", "q=1"));
+            Assert.Equal("GET /h?k=v+w&n=1%262 ", http.Request(server.Url + "h", "GET", form));
+            Assert.Null(http.Request(server.Url + "missing", "POST", "x"));
+
+            string got = null;
+            var done = new ManualResetEventSlim();
+            http.RequestAsync(server.Url + "s", "POST", "async", r => { got = r; done.Set(); });
+            Assert.True(done.Wait(5000));
+            Assert.Equal("POST /s async", got);
+
+            done.Reset();
+            http.RequestAsync(server.Url + "v", "POST", form, r => { got = r; done.Set(); });
+            Assert.True(done.Wait(5000));
+            Assert.Equal("POST /v k=v+w&n=1%262", got);
+        }
+
+        [Fact]
+        public void JsonRequestSendsEncodedDataAndDecodesReply()
+        {
+            using var server = new EchoHttpServer((req, body) => "{\"path\":\"" + req.Url.AbsolutePath + "\",\"got\":" + body + "}");
+            var json = new xJsonRequest();
+            xJsonData send = new Dictionary<string, xJsonData> { ["id"] = 5, ["tags"] = new List<xJsonData> { "a", "b" } };
+
+            xJsonData reply = json.Request(server.Url + "j", "POST", send);
+            Assert.Equal("/j", (string)reply["path"]);
+            Assert.Equal(5, (int)reply["got"]["id"]);
+            Assert.Equal("b", (string)reply["got"]["tags"][1]);
+
+            xJsonData asyncReply = null;
+            var done = new ManualResetEventSlim();
+            json.RequestAsync(server.Url + "k", "POST", send, r => { asyncReply = r; done.Set(); });
+            Assert.True(done.Wait(5000));
+            Assert.Equal("/k", (string)asyncReply["path"]);
+            Assert.Equal("a", (string)asyncReply["got"]["tags"][0]);
+        }
+
+        [Fact]
+        public void WebRequestSendsRawRequestAndReturnsBody()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            var serve = new Thread(() =>
+            {
+                for (int n = 0; n < 2; n++)
+                {
+                    using var client = listener.AcceptTcpClient();
+                    var stream = client.GetStream();
+                    var received = new StringBuilder();
+                    var buffer = new byte[4096];
+                    // Headers, then the body by Content-Length.
+                    while (true)
+                    {
+                        string s = received.ToString();
+                        int end = s.IndexOf("\r\n\r\n", StringComparison.Ordinal);
+                        if (end >= 0)
+                        {
+                            var m = System.Text.RegularExpressions.Regex.Match(s, "Content-Length: (\\d+)");
+                            if (!m.Success || s.Length - end - 4 >= int.Parse(m.Groups[1].Value)) break;
+                        }
+                        int read = stream.Read(buffer, 0, buffer.Length);
+                        if (read <= 0) break;
+                        received.Append(Encoding.UTF8.GetString(buffer, 0, read));
+                    }
+                    string body = received.ToString().Replace("\r\n", "\n");
+                    byte[] reply = Encoding.UTF8.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + Encoding.UTF8.GetByteCount(body) + "\r\n\r\n" + body);
+                    stream.Write(reply, 0, reply.Length);
+                }
+            }) { IsBackground = true };
+            serve.Start();
+            try
+            {
+                var form = new NameValueCollection { { "a", "1" }, { "b", "x y" } };
+                Assert.Equal(xWebRequest.MakeRequestData("127.0.0.1", (ushort)port, "POST", "/p", form).Replace("\r\n", "\n"),
+                             xWebRequest.Request("http://127.0.0.1:" + port + "/p", "POST", form));
+                Assert.Equal(xWebRequest.MakeRequestData("127.0.0.1", (ushort)port, "GET", "/g", "q").Replace("\r\n", "\n"),
+                             xWebRequest.Request("http://127.0.0.1:" + port + "/g", "GET", "q"));
+                Assert.True(serve.Join(5000));
+            }
+            finally { listener.Stop(); }
+        }
+    }
+}

@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Velvero;
+using Xunit;
+
+namespace Velvero.Tests
+{
+    /// <summary>The component a remote call's OutObjects fill.</summary>
+    public class RemoteProfile : MonoBehaviour
+    {
+        public string Nick;
+        public int Level;
+        public string Time;
+    }
+
+    public class RemoteMethodTests
+    {
+        [Fact]
+        public void RemoteMethodCallsTheSoapServiceAtEachLevel()
+        {
+            EngineHost.Reset();
+            xNetworkManager.I = null;
+            xSoapManager.I = null;
+            int port = EchoHttpServer.FreePort();
+
+            // The scene: managers, a service root (connection, secret manager), a controller and a method.
+            var managers = new GameObject("Managers");
+            managers.SetActive(false);
+            managers.AddComponent<xNetworkManager>();
+            managers.AddComponent<xSoapManager>().Namespace = new xSoapNamespace();
+            var codes = managers.AddComponent<xResultCode>();
+
+            var root = new GameObject("Service");
+            root.SetActive(false);
+            var connection = root.AddComponent<xUnityHttpConnection>();
+            connection.Hosts = new List<xStringKeyPair> { new xStringKeyPair("Local", "127.0.0.1:" + port) };
+            connection.SecretManager = new xSecretManager();
+            connection._AuthKey = "AUTH7";
+            var service = root.AddComponent<xRemoteService>();
+            service.Connection = connection;
+            service._Name = "Game";
+            var controllerObject = new GameObject("User");
+            controllerObject.transform.SetParent(root.transform);
+            var controller = controllerObject.AddComponent<xRemoteController>();
+            controller._Name = "User";
+            var method = controllerObject.AddComponent<xRemoteMethod>();
+            method._Name = "GetProfile";
+            method._ItemsName = "Item";
+            method.InParams["Nick"] = "Kim & Lee";
+            method.InParams["Level"] = "42";
+            method.SetInItem(-1, "Id", "9");
+            method.SetInItem(-1, "Id", "10");
+            var profile = new GameObject("Profile").AddComponent<RemoteProfile>();
+            method.OutObjects.Add(new xRemoteMethod.OutObjectInfo { Object = profile.gameObject, Component = "RemoteProfile" });
+            managers.SetActive(true);
+            root.SetActive(true);
+            EngineHost.Step();
+
+            using var server = new Stubs.SoapService(port, connection.SecretKey, connection.AuthKey);
+            server.Start();
+            foreach (int level in new[] { xSecretLevel.SECRET_NONE, xSecretLevel.SECRET_BASE64, xSecretLevel.SECRET_AES })
+            {
+                method._SecretLevel = level;
+                profile.Nick = null; profile.Level = 0;
+                int served = server.Served;
+                xRemoteMethod got = null;
+                method.Request(m => got = m);
+                Assert.True(EngineHost.RunUntil(() => got != null, 10f), "no reply at level " + level);
+                Assert.Equal(served + 1, server.Served);
+                Assert.Equal(xResultCode.ERROR_SUCCESS, got.ResultCode);
+                Assert.Equal("Kim & Lee", profile.Nick);
+                Assert.Equal(42, profile.Level);
+                Assert.False(string.IsNullOrEmpty(method.RecvTime));
+                Assert.Equal(2, method.OutItems.Count);
+                Assert.Equal("10", method.OutItems[1]["Id"]);
+                EngineHost.Step();
+            }
+
+            // Server gone: the retries run out and the callback sees the connection failure code.
+            server.Stop();
+            xRemoteMethod failed = null;
+            method.Request(m => failed = m);
+            Assert.True(EngineHost.RunUntil(() => failed != null, 20f));
+            Assert.Equal(xResultCode.ERROR_FAILED_CONECTION, failed.ResultCode);
+            Assert.Equal("ERROR_FAILED_CONECTION", codes.GetCodeName(failed.ResultCode));
+        }
+    }
+}
