@@ -1,0 +1,8 @@
+namespace Velvero
+{
+    public enum xValueType
+    {
+        absolute,
+        relative
+    }
+}
