@@ -91,13 +91,15 @@ namespace Velvero.Tests
             Assert.InRange(rows.Count, 10, 21);
             AssertConsistent(rows);
             Assert.Equal("line 99", rows.Last().message.text);
-            Assert.True(view.verticalScrollbar == null);
+            var scrollbar = view.transform.Find("Scrollbar").GetComponent<Scrollbar>();
+            Assert.InRange(scrollbar.value, 0.9f, 1f);
 
             view.ScrollTop();
             EngineHost.Step(60);
             rows = Rows(view);
             Assert.Equal("line 0", rows.First().message.text);
             AssertConsistent(rows);
+            Assert.InRange(scrollbar.value, 0f, 0.1f);
 
             view.ScrollBottom();
             EngineHost.Step(60);
