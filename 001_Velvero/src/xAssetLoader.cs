@@ -238,7 +238,7 @@ namespace Velvero
 					
 					if(www.error == null)
 					{
-						if(LoadURL.StartsWith("file://", StringComparison.OrdinalIgnoreCase) == false)
+						if(UseFileCache && LoadURL.StartsWith("file://", StringComparison.OrdinalIgnoreCase) == false)
 						{
 							try
 							{
