@@ -77,7 +77,7 @@ namespace Velvero
 			try
 			{
 				Dictionary<string, xXorString> xaCodeInfo = CodeTable.Table[MessageID];
-				return GetCodeName((int)xaCodeInfo[ResultCodeName]) + "(" + xaCodeInfo[ResultCodeName] + ") " + xLocalization.Localizer(xaCodeInfo[MessageName]);
+				return GetCodeName((int)xaCodeInfo[ResultCodeName]) + "(" + xaCodeInfo[ResultCodeName] + ") " + xLocalization.Get(xaCodeInfo[MessageName]);
 			}
 			catch
 			{
