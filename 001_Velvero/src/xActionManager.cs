@@ -105,10 +105,10 @@ namespace Velvero
                 if (Param.Delay > 0.0f)
                     yield return new WaitForSeconds(Param.Delay);
 
-                // TrueToGo re-runs the step every frame until Return is true. It then sets i to
+                // GotoIfTrue re-runs the step every frame until Return is true. It then sets i to
                 // Int32s[3], and after the loop's ++i the next step is Int32s[3]+1. Example:
                 // Int32s[3]=4 continues at step 5.
-                if (Param.MemberName.StartsWith("xAction/TrueToGo/"))
+                if (Param.MemberName.StartsWith("xAction/GotoIfTrue/"))
                 {
                     while (true)
                     {
@@ -122,9 +122,9 @@ namespace Velvero
                         yield return new WaitForEndOfFrame();
                     }
                 }
-                else if (Param.MemberName.StartsWith("xAction/FalseToGo/"))
+                else if (Param.MemberName.StartsWith("xAction/GotoIfFalse/"))
                 {
-                    // FalseToGo makes the same jump once Return becomes false.
+                    // GotoIfFalse makes the same jump once Return becomes false.
                     while (true)
                     {
                         Param.OnAction(Action);
@@ -137,9 +137,9 @@ namespace Velvero
                         yield return new WaitForEndOfFrame();
                     }
                 }
-                else if (Param.MemberName.StartsWith("xAction/TrueToWait/"))
+                else if (Param.MemberName.StartsWith("xAction/WaitIfTrue/"))
                 {
-                    // TrueToWait repeats the step every Singles[3] seconds while Return stays
+                    // WaitIfTrue repeats the step every Singles[3] seconds while Return stays
                     // true, then moves to the next step.
                     while (true)
                     {
@@ -150,9 +150,9 @@ namespace Velvero
                         yield return new WaitForSeconds(Param.Singles[3]);
                     }
                 }
-                else if (Param.MemberName.StartsWith("xAction/FalseToWait/"))
+                else if (Param.MemberName.StartsWith("xAction/WaitIfFalse/"))
                 {
-                    // FalseToWait repeats while Return stays false.
+                    // WaitIfFalse repeats while Return stays false.
                     while (true)
                     {
                         Param.OnAction(Action);
