@@ -59,7 +59,7 @@ namespace Velvero
                                 // A window that ended before the current hour moves to the next
                                 // day. Example: Start 22, End 2 at 10:00 gives -2 and 3, then 22
                                 // and 27, i.e. today 22:00 to tomorrow 02:59:59.
-                                if (EndValue < Hours)
+                                if (EndValue <= Hours)
                                 {
                                     StartValue  += HoursOfDay;
                                     EndValue    += HoursOfDay;
@@ -92,7 +92,7 @@ namespace Velvero
                                     StartValue  -= DaysOfWeek;
                                 EndValue++;
         
-                                if (EndValue < Week)
+                                if (EndValue <= Week)
                                 {
                                     StartValue  += DaysOfWeek;
                                     EndValue    += DaysOfWeek;
@@ -127,7 +127,7 @@ namespace Velvero
                                     StartValue  -= DayMax;
                                 EndValue++;
         
-                                if (EndValue < Day)
+                                if (EndValue <= Day)
                                 {
                                     StartValue  += DayMax;
                                     EndValue    += DayMax;

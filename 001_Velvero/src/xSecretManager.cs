@@ -194,18 +194,16 @@ namespace Velvero {
 
         #region Method(RSA)
         public bool GenerateRSAKeys(string PrivateKeyFile = null, string PublicKeyFile = null) {
-            PrivateKey = null;
-            PublicKey = null;
             try{
                 using (var provider = new RSACryptoServiceProvider()) {
-                    PrivateKey = provider.ToXmlString(true);
-                    PublicKey = provider.ToXmlString(false);
+                    PrivateKey = Convert.ToBase64String(provider.ExportCspBlob(true));
+                    PublicKey = Convert.ToBase64String(provider.ExportCspBlob(false));
 
                     if(string.IsNullOrEmpty(PrivateKeyFile) == false)
-                        File.CreateText(PrivateKeyFile).Write(PrivateKey);
+                        File.WriteAllText(PrivateKeyFile, PrivateKey);
 
                     if(string.IsNullOrEmpty(PublicKeyFile) == false)
-                        File.CreateText(PublicKeyFile).Write(PublicKey);
+                        File.WriteAllText(PublicKeyFile, PublicKey);
                         return true;
                     }
             } catch(Exception ex){

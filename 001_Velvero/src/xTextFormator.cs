@@ -28,7 +28,7 @@ namespace Velvero
         {
             string FileBuffer = File.ReadAllText(FileName);
             string Buffer = IsUnixFormat
-                ? LineEndRegex.Replace(FileBuffer, "\n")
+                ? FileBuffer.Replace("\r\n", "\n")
                 : LineEndRegex.Replace(FileBuffer, "\r\n");
 
             if (!string.Equals(FileBuffer, Buffer,StringComparison.Ordinal))

@@ -204,12 +204,12 @@ namespace Velvero
 
         public static xVersion operator ++(xVersion a)
         {
-            return (xVersion)(a.Value++);
+            return (xVersion)(a.Value + 1);
         }
 
         public static xVersion operator --(xVersion a)
         {
-            return (xVersion)(a.Value--);
+            return (xVersion)(a.Value - 1);
         }
 
         public override bool Equals(object a)
