@@ -325,14 +325,14 @@ namespace Velvero
             bool completed = false;
             object sync = new object();
             // The callback sets completed, stores the result and pulses while holding sync, so a
-            // waiter that checked completed under the same lock cannot miss the pulse. EndInvoke
-            // also rethrows any exception the function threw, on the worker thread.
-            function.BeginInvoke(iAsyncResult =>
+            // waiter that checked completed under the same lock cannot miss the pulse. The function
+            // runs on a pool thread (delegate BeginInvoke is not supported on .NET Core).
+            System.Threading.ThreadPool.QueueUserWorkItem(iAsyncResult =>
             {
                 lock (sync)
                 {
                     completed = true;
-                    ret = function.EndInvoke(iAsyncResult);
+                    ret = function();
                     System.Threading.Monitor.Pulse(sync);
                 }
             }, null);

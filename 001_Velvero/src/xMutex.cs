@@ -21,8 +21,7 @@ public class xMutex
 
     public xMutex(bool initiallyOwned)
     {
-        // Note that the flag is the inverse of initiallyOwned.
-        Lock = !initiallyOwned;
+        Lock = initiallyOwned;
     }
 
     #endregion
@@ -35,14 +34,16 @@ public class xMutex
 
     public bool WaitOne()
     {
-        // The flag is checked outside the lock, so two waiters can both see it clear and both
-        // proceed.
+        // The flag is checked again under the lock, so only one of several waiters that saw it
+        // clear takes it; the others spin again.
+        RETRY:
         while(Lock == true)
         {
             Thread.Sleep(0);
         }
         lock(this)
         {
+            if(Lock == true) goto RETRY;
             Lock = true;
             // Always returns true.
             return Lock;
