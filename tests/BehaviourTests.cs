@@ -88,6 +88,56 @@ namespace Velvero.Tests
 
         #region Cameras
         [Fact]
+        public void DragCameraPansOverTheGroundAndLeavesPressesOverTheGui()
+        {
+            EngineHost.Reset();
+            EngineHost.ScreenWidth = 800;
+            EngineHost.ScreenHeight = 600;
+            var ground = new GameObject("Ground", typeof(Collider));
+            ground.GetComponent<Collider>().size = new Vector3(1000f, 1f, 1000f);
+            ground.transform.position = new Vector3(0f, -0.5f, 0f);
+            var gui = new GameObject("GUICamera", typeof(Camera)).GetComponent<Camera>();
+            gui.transform.position = new Vector3(500f, 0f, 0f);
+            gui.cullingMask = 1 << 5;
+            var button = new GameObject("Button", typeof(Collider));
+            button.layer = 5;
+            button.transform.position = new Vector3(500f, 0f, 10f);
+            button.GetComponent<Collider>().size = new Vector3(2f, 2f, 1f);
+            var drag = Spawn<xDragCamera>("DragCamera", d =>
+            {
+                d.DragCamera = d.gameObject.AddComponent<Camera>();
+                d.GUICamera = gui;
+                d.GroundLayerMask = 1;
+                d.transform.position = new Vector3(0f, 10f, 0f);
+                d.transform.rotation = Quaternion.AngleAxis(90f, Vector3.right);
+            });
+            var camera = drag.transform;
+
+            // A press over the GUI button moves nothing.
+            Drag(new Vector3(400f, 300f, 0f), new Vector3(420f, 300f, 0f));
+            Assert.Equal(new Vector3(0f, 10f, 0f), camera.position);
+
+            // Dragging the ground 200 px to the right pans the camera to the left by as much ground.
+            Drag(new Vector3(100f, 300f, 0f), new Vector3(300f, 300f, 0f));
+            var across = 10f * (float)Math.Tan(Math.PI / 6) * 4f / 3f * 0.5f;
+            Assert.Equal(-across, camera.position.x, 3);
+            Assert.Equal(10f, camera.position.y, 3);
+            Assert.Equal(0f, camera.position.z, 3);
+            Assert.Equal(-across, drag.CameraTargetPos.x, 3);
+        }
+
+        static void Drag(Vector3 From, Vector3 To)
+        {
+            EngineHost.MousePosition = From;
+            EngineHost.SetMouseButton(0, true);
+            EngineHost.Step();
+            EngineHost.MousePosition = To;
+            EngineHost.Step();
+            EngineHost.SetMouseButton(0, false);
+            EngineHost.Step();
+        }
+
+        [Fact]
         public void DebugCameraTogglesItsChildCameraWithItsKeyInTheEditorOnly()
         {
             EngineHost.Reset();
@@ -159,6 +209,40 @@ namespace Velvero.Tests
             Assert.Equal(1f, p.x, 2);
             Assert.Equal(0f, p.y, 2);
             Assert.Equal(-9f, p.z, 2);
+        }
+
+        [Fact]
+        public void RenderQueueModifiersGiveRenderersOwnMaterialCopiesAndDestroyThem()
+        {
+            EngineHost.Reset();
+            var shared = new Material("Shared");
+            var single = Spawn<xRenderQueueModifier>("Single", m =>
+            {
+                m.RenderQueue = 3100;
+                m.gameObject.AddComponent<Renderer>().sharedMaterial = shared;
+            });
+            Renderer mesh = null, sparks = null;
+            var group = Spawn<xRenderQueueModifiers>("Group", m =>
+            {
+                m.RenderQueue = 4000;
+                mesh = new GameObject("Mesh", typeof(Renderer)).GetComponent<Renderer>();
+                sparks = new GameObject("Sparks", typeof(ParticleSystem)).GetComponent<Renderer>();
+                mesh.transform.SetParent(m.transform, false);
+                sparks.transform.SetParent(m.transform, false);
+                mesh.sharedMaterial = sparks.sharedMaterial = shared;
+            });
+            EngineHost.Step();
+
+            var copies = new[] { single.GetComponent<Renderer>().material, mesh.material, sparks.material };
+            Assert.Equal(new[] { 3100, 4000, 4000 }, copies.Select(c => c.renderQueue));
+            Assert.DoesNotContain(shared, copies);
+            Assert.Equal(2000, shared.renderQueue);
+
+            UnityEngine.Object.Destroy(single.gameObject);
+            UnityEngine.Object.Destroy(group.gameObject);
+            EngineHost.Step();
+            Assert.All(copies, c => Assert.True(c == null));
+            Assert.True(shared != null);
         }
 
         [Fact]
