@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Velvero.Tests
 {
-    public class ItemRow
+    public class TableItemRow
     {
         public int ID;
         public string Name;
@@ -25,7 +25,7 @@ namespace Velvero.Tests
         public string Name;
     }
 
-    [xUnityObjectTableRow(typeof(ItemRow))] public class ItemTable : xUnityObjectTable { }
+    [xUnityObjectTableRow(typeof(TableItemRow))] public class ItemTable : xUnityObjectTable { }
     [xUnityObjectTableRow(typeof(SkillRow))] public class SkillTable : xUnityObjectTable { }
     [xUnityObjectTableRow(typeof(ShopRow))] public class ShopTable : xRemoteObjectTable { }
 
@@ -97,13 +97,13 @@ namespace Velvero.Tests
                                    (2, "ID", "2"), (2, "Name", "Shield"), (2, "Level", "5"), (2, "SkillID", "1"));
             go.SetActive(true);
 
-            Assert.Equal("Shield", items.Find<ItemRow>("Name", "Shield").Name);
-            Assert.Equal(2, items.Finds<ItemRow>("Level", 5).Count);
+            Assert.Equal("Shield", items.Find<TableItemRow>("Name", "Shield").Name);
+            Assert.Equal(2, items.Finds<TableItemRow>("Level", 5).Count);
             Assert.True(items.Validate(new List<xUnityObjectTable> { skills }));
 
             items.Import(Cells((3, "ID", "3"), (3, "Level", "11"), (3, "SkillID", "9")));
             Assert.False(items.Validate(new List<xUnityObjectTable> { skills }));
-            Assert.Contains(EngineHost.Logs, l => l.Contains("TABLE RANGE ERROR") && l.Contains("ItemRow.Level"));
+            Assert.Contains(EngineHost.Logs, l => l.Contains("TABLE RANGE ERROR") && l.Contains("TableItemRow.Level"));
             Assert.Contains(EngineHost.Logs, l => l.Contains("TABLE LINK ERROR") && l.Contains("SkillTable.ID"));
         }
 
