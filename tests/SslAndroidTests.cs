@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using Dorvaria.Japan;
+using UnityEngine;
+using Velvero.Android;
+using Xunit;
+
+namespace Velvero.Tests
+{
+    /// <summary>A game's connector: replies without a waiting callback arrive here.</summary>
+    public class ProbeConnector : xAndroidConnector
+    {
+        public List<string> Got = new List<string>();
+        protected override void OnAndroid(string MethodName, params string[] Params)
+        {
+            Got.Add(MethodName + "(" + string.Join(",", Params) + ")");
+        }
+    }
+
+    public class SslAndroidTests
+    {
+        [Fact]
+        public void ReloadSceneClearsEventsAndLoadsSceneZeroAfterDelay()
+        {
+            EngineHost.Reset();
+            int loads = 0;
+            EngineHost.AddScene(0, "Title", () => loads++);
+
+            DB_Event.Events = new List<object> { "event1", "event2" };
+            DB_Event.IsLoadData = true;
+            var go = new GameObject("Reload");
+            go.SetActive(false);
+            go.AddComponent<sslReloadScene>().delayTime = 0.5f;
+            go.SetActive(true);
+            EngineHost.Step();
+            Assert.Empty(DB_Event.Events);
+            Assert.False(DB_Event.IsLoadData);
+            EngineHost.RunFor(0.4f);
+            Assert.Equal(0, loads);
+            EngineHost.RunFor(0.2f);
+            EngineHost.Step();
+            Assert.Equal(1, loads);
+            Assert.True(go == null);
+
+            // Never loaded: nothing to clear, the flag is still reset and scene 0 still loads.
+            DB_Event.Events = null;
+            DB_Event.IsLoadData = true;
+            new GameObject("Reload").AddComponent<sslReloadScene>();
+            EngineHost.Step();
+            Assert.False(DB_Event.IsLoadData);
+            EngineHost.RunFor(1.1f);
+            Assert.Equal(2, loads);
+        }
+
+        [Fact]
+        public void EditorLoopsCallsBack()
+        {
+            EngineHost.Reset();
+            var connector = new GameObject("AndroidConnector").AddComponent<ProbeConnector>();
+
+            var replies = new List<string[]>();
+            connector.Request("getId", reply => replies.Add(reply), "a", "b");
+            Assert.Single(replies);
+            Assert.Equal(new[] { "a", "b" }, replies[0]);
+            connector.OnResponse("getId¡c");
+            Assert.Single(replies);
+            Assert.Equal(new[] { "getId(c)" }, connector.Got);
+
+            Assert.Null(connector.Call("ping"));
+            connector.OnResponse("m¡x¡y");
+            connector.OnResponse(null);
+            Assert.Equal(new[] { "getId(c)", "ping()", "m(x,y)" }, connector.Got);
+        }
+
+        [Fact]
+        public void PlayerWithoutDeviceLogsTheFailedCall()
+        {
+            EngineHost.Reset();
+            EngineHost.IsEditor = false;
+            var connector = new GameObject("AndroidConnector").AddComponent<ProbeConnector>();
+
+            Assert.Null(connector.Call("getId", "a", "b"));
+            Assert.Empty(connector.Got);
+            Assert.Contains(EngineHost.LogsOf(LogType.Error), l => l.Contains("MethodName=getId,Params=a,b"));
+        }
+    }
+}
