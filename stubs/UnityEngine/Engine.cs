@@ -55,8 +55,15 @@ namespace UnityEngine
 			result = null;
 			MethodInfo m = Find(c.GetType(), name);
 			if (m == null) return false;
-			try { result = m.Invoke(c, null); }
+			// Called through a delegate, so the method's caller on the stack is the engine, as in Unity, and no reflection frame.
+			try
+			{
+				if (m.ReturnType == typeof(void)) ((Action)Delegate.CreateDelegate(typeof(Action), c, m))();
+				else if (!m.ReturnType.IsValueType) result = ((Func<object>)Delegate.CreateDelegate(typeof(Func<object>), c, m))();
+				else result = m.Invoke(c, null);
+			}
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+			catch (Exception e) { Debug.LogException(e); }
 			return true;
 		}
 		#endregion
@@ -246,8 +253,11 @@ namespace UnityEngine
 			Each("LateUpdate");
 			UI.LayoutPass.Run();
 			RunRoutines(true);
-			foreach (var d in destroys.Where(d => d.at <= time + 1e-6f).ToList()) { destroys.Remove(d); DestroyNow(d.obj); }
+			for (var due = Due(); due.Count > 0; due = Due())
+				foreach (var d in due) { destroys.Remove(d); DestroyNow(d.obj); }
 		}
+
+		static List<(Object obj, float at)> Due() => destroys.Where(d => d.at <= time + 1e-6f).ToList();
 
 		static void LoadScene()
 		{

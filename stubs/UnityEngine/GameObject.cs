@@ -47,9 +47,11 @@ namespace UnityEngine
 			if (typeof(Transform).IsAssignableFrom(componentType) && transform != null)
 			{
 				if (componentType != typeof(RectTransform) || transform is RectTransform) return transform;
+				// As in Unity, the RectTransform replaces the Transform, and the old one counts as destroyed.
 				var rt = new RectTransform();
 				rt.m_GameObject = this;
 				rt.CopyFrom(transform);
+				transform.m_Destroyed = true;
 				comps[0] = rt;
 				return rt;
 			}

@@ -69,10 +69,10 @@ namespace UnityEngine
 		Material shared, instance;
 		public bool enabled { get; set; } = true;
 		public Material sharedMaterial { get => shared; set { shared = value; instance = null; } }
-		/// <summary>The first get clones sharedMaterial into this renderer's own copy.</summary>
+		/// <summary>The first get clones sharedMaterial (or a default material when there is none) into this renderer's own copy.</summary>
 		public Material material
 		{
-			get { if (instance == null && shared != null) shared = instance = new Material(shared); return instance; }
+			get { if (instance == null) shared = instance = shared != null ? new Material(shared) : new Material("Default-Material"); return instance; }
 			set { shared = instance = value; }
 		}
 	}

@@ -50,7 +50,8 @@ namespace UnityEngine
 		public static float deltaTime => Engine.deltaTime;
 		public static float time => Engine.time;
 		public static int frameCount => Engine.frameCount;
-		public static float realtimeSinceStartup => (float)(DateTime.Now - System.Diagnostics.Process.GetCurrentProcess().StartTime).TotalSeconds;
+		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
 	}
 
 	public static class Input
