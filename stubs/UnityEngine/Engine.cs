@@ -33,6 +33,7 @@ namespace UnityEngine
 		{
 			bool was = g.activeInHierarchy;
 			g.asset = true;
+			g.active = true;
 			foreach (var o in Subtree(g)) objects.Remove(o);
 			if (was) ActivationChanged(g, false);
 		}

@@ -36,8 +36,9 @@ namespace UnityEngine
 			Engine.scenes.Add((buildIndex, name, build));
 		}
 
-		/// <summary>What Resources.Load(path) returns. A GameObject registered here becomes a prefab: it leaves the scene
-		/// (its behaviours get OnDisable and no more frames) and its clones are made active as it was.</summary>
+		/// <summary>What Resources.Load(path) returns. A GameObject (or a component's) registered here becomes a saved prefab:
+		/// it leaves the scene (no frames, not found, OnDisable if it was running) and counts as active itself, so that
+		/// Instantiate makes active clones, which wake. Build it inactive to set its fields without waking it.</summary>
 		public static void RegisterResource(string path, Object asset)
 		{
 			Engine.resources[path] = asset;
