@@ -12,7 +12,7 @@ namespace UnityEngine
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static readonly object Skip = new object();
 
-		internal static Object Clone(Object original)
+		internal static Object Clone(Object original, Action<Transform> place)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.m_GameObject;
@@ -27,6 +27,7 @@ namespace UnityEngine
 			GameObject root = Copy(src, null, map);
 			root.name = src.name + "(Clone)";
 			foreach (var pair in map) if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
+			place?.Invoke(root.transform);
 			root.active = src.active;
 			if (root.activeInHierarchy) Engine.ActivationChanged(root, true);
 			return map[original];

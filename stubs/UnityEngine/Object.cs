@@ -30,14 +30,9 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object target) => Engine.DontDestroyOnLoad(target);
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
+		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T copy = Instantiate(original);
-			Transform t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return copy;
-		}
+			=> (T)Cloner.Clone(original, t => { t.position = position; t.rotation = rotation; });
 
 		internal virtual Object CloneObject() => (Object)MemberwiseClone();
 	}

@@ -7,27 +7,12 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		Color graphicColor = Color.white;
-		Color rendererColor = Color.white, fadeFrom, fadeTo;
-		float fadeStart, fadeDuration;
 
 		public virtual Color color { get => graphicColor; set => graphicColor = value; }
 		public RectTransform rectTransform => transform as RectTransform;
 
-		/// <summary>Fades the renderer's tint over time; color itself is left as it is.</summary>
-		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-		{
-			fadeFrom = rendererColor;
-			fadeTo = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, rendererColor.a);
-			fadeStart = Time.time;
-			fadeDuration = duration;
-			if (duration <= 0) rendererColor = fadeTo;
-		}
-		internal Color RendererColor()
-		{
-			float t = fadeDuration > 0 ? Mathf.Clamp01((Time.time - fadeStart) / fadeDuration) : 1f;
-			if (fadeDuration > 0) rendererColor = new Color(Mathf.Lerp(fadeFrom.r, fadeTo.r, t), Mathf.Lerp(fadeFrom.g, fadeTo.g, t), Mathf.Lerp(fadeFrom.b, fadeTo.b, t), Mathf.Lerp(fadeFrom.a, fadeTo.a, t));
-			return rendererColor;
-		}
+		/// <summary>In Unity this fades the CanvasRenderer's tint, which nothing here draws; color itself is left as it is.</summary>
+		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { }
 	}
 
 	public class Image : Graphic
