@@ -47,18 +47,6 @@ namespace UnityEngine
 			write(new ImageWriter(), s);
 			return s.ToArray();
 		}
-		public Color GetPixel(int x, int y)
-		{
-			int i = (y * w + x) * 4;
-			return new Color(rgba[i] / 255f, rgba[i + 1] / 255f, rgba[i + 2] / 255f, rgba[i + 3] / 255f);
-		}
-		public void SetPixel(int x, int y, Color c)
-		{
-			int i = (y * w + x) * 4;
-			rgba[i] = (byte)(Mathf.Clamp01(c.r) * 255); rgba[i + 1] = (byte)(Mathf.Clamp01(c.g) * 255);
-			rgba[i + 2] = (byte)(Mathf.Clamp01(c.b) * 255); rgba[i + 3] = (byte)(Mathf.Clamp01(c.a) * 255);
-		}
-		public void Apply() { }
 	}
 
 	public sealed class AssetBundle : Object

@@ -10,12 +10,10 @@ namespace UnityEngine.EventSystems
 		protected virtual void Reset() { }
 	}
 
-	/// <summary>A pointer event; the host fills position (and delta) in screen pixels.</summary>
+	/// <summary>A pointer event; the host fills position in screen pixels.</summary>
 	public class PointerEventData
 	{
 		public Vector2 position { get; set; }
-		public Vector2 delta { get; set; }
-		public Vector2 pressPosition { get; set; }
 	}
 
 	public interface IPointerClickHandler
@@ -32,7 +30,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) => calls.Add(call);
-		public void RemoveListener(UnityAction call) => calls.Remove(call);
 		public void RemoveAllListeners() => calls.Clear();
 		public void Invoke() { foreach (var c in calls.ToArray()) c(); }
 	}

@@ -8,10 +8,8 @@ namespace UnityEngine
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero => new Vector2(0, 0);
-		public static Vector2 one => new Vector2(1, 1);
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
 		public static bool operator ==(Vector2 a, Vector2 b) { float dx = a.x - b.x, dy = a.y - b.y; return dx * dx + dy * dy < 1e-10f; }
 		public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
@@ -186,18 +184,14 @@ namespace UnityEngine
 		public const float Deg2Rad = MathF.PI / 180f;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static float Min(float a, float b) => a < b ? a : b;
-		public static float Abs(float f) => MathF.Abs(f);
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float value) => Clamp(value, 0, 1);
 		public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
-		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 	}
 
 	public static class Random
 	{
 		static readonly System.Random rng = new System.Random();
 		public static int Range(int minInclusive, int maxExclusive) { lock (rng) return maxExclusive > minInclusive ? rng.Next(minInclusive, maxExclusive) : minInclusive; }
-		public static float Range(float minInclusive, float maxInclusive) { lock (rng) return minInclusive + (float)rng.NextDouble() * (maxInclusive - minInclusive); }
-		public static float value { get { lock (rng) return (float)rng.NextDouble(); } }
 	}
 }

@@ -50,8 +50,6 @@ namespace UnityEngine
 		public static float deltaTime => Engine.deltaTime;
 		public static float time => Engine.time;
 		public static int frameCount => Engine.frameCount;
-		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-		public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
 	}
 
 	public static class Input
@@ -69,7 +67,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition => mouse;
 		public static bool GetMouseButton(int button) => held.ContainsKey("mouse" + button);
 		public static bool GetMouseButtonDown(int button) => Down("mouse" + button);
-		public static bool GetKey(KeyCode key) => held.ContainsKey(key.ToString());
 		public static bool GetKeyDown(KeyCode key) => Down(key.ToString());
 	}
 
@@ -103,10 +100,7 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) => store[key] = value;
 		public static void SetFloat(string key, float value) => store[key] = value;
 		public static void SetString(string key, string value) => store[key] = value;
-		public static bool HasKey(string key) => store.ContainsKey(key);
-		public static void DeleteKey(string key) => store.TryRemove(key, out _);
 		public static void DeleteAll() => store.Clear();
-		public static void Save() { }
 	}
 
 	public static class SystemInfo

@@ -53,7 +53,6 @@ namespace UnityEngine
 		public Transform GetChild(int index) => children[index];
 		public Transform FindChild(string n) => children.Find(c => c.name == n);
 		public Transform Find(string n) => FindChild(n);
-		public int GetSiblingIndex() => parentT != null ? parentT.children.IndexOf(this) : 0;
 
 		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)

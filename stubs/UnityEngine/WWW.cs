@@ -21,7 +21,6 @@ namespace UnityEngine
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			this.url = url;
 			Task.Run(() => Run(url, postData, headers));
 		}
 
@@ -51,8 +50,6 @@ namespace UnityEngine
 							request.Content.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
 						}
 				using var response = await client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, cancel.Token);
-				foreach (var h in response.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
-				foreach (var h in response.Content.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
 				total = response.Content.Headers.ContentLength ?? -1;
 				var buffer = new MemoryStream();
 				using (var stream = await response.Content.ReadAsStreamAsync(cancel.Token))
@@ -68,12 +65,10 @@ namespace UnityEngine
 			finally { done = true; }
 		}
 
-		public string url { get; }
 		public bool isDone => done;
 		public string error => done ? err : null;
 		public float progress => done ? 1f : total > 0 ? Math.Min(0.99f, (float)Interlocked.Read(ref received) / total) : 0f;
 		public int bytesDownloaded => (int)Interlocked.Read(ref received);
-		public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
 		public byte[] bytes => done ? data : new byte[0];
 		public string text
 		{
