@@ -17,13 +17,8 @@ namespace UnityEngine
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.m_GameObject;
 			if (src == null)
-			{
-				Object copy = original.CloneObject();
-				copy.NewId();
-				copy.m_Destroyed = false;
-				return copy;
-			}
-			var map = new Dictionary<Object, Object>();
+				return original.CloneObject();
+			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject root = Copy(src, null, map);
 			root.name = src.name + "(Clone)";
 			foreach (var pair in map) if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);

@@ -46,7 +46,6 @@ namespace UnityEngine
 		}
 		public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
 
-		internal virtual void OnAdded() { }
 	}
 
 	public class Behaviour : Component

@@ -34,7 +34,7 @@ namespace UnityEngine
 			bool was = g.activeInHierarchy;
 			g.asset = true;
 			g.active = true;
-			foreach (var o in Subtree(g)) objects.Remove(o);
+			foreach (var o in Subtree(g)) objects.RemoveAll(x => ReferenceEquals(x, o));
 			if (was) ActivationChanged(g, false);
 		}
 
@@ -116,13 +116,12 @@ namespace UnityEngine
 				var all = Subtree(g).ToList();
 				foreach (var o in all) foreach (var c in o.comps.ToArray()) if (c is Behaviour b && b.m_EnableSent) Disable(b);
 				foreach (var o in all) foreach (var c in o.comps.ToArray()) { if (c is MonoBehaviour m && c.m_Awoken) Call(m, "OnDestroy"); }
-				g.transform.parentT?.children.Remove(g.transform);
-				g.transform.parentT = null;
+				g.transform.Detach();
 				foreach (var o in all)
 				{
 					foreach (var c in o.comps) { c.m_Destroyed = true; if (c is MonoBehaviour m) Forget(m); }
+					objects.RemoveAll(x => ReferenceEquals(x, o));
 					o.m_Destroyed = true;
-					objects.Remove(o);
 				}
 			}
 			else if (obj is Transform t) DestroyNow(t.m_GameObject);
@@ -130,8 +129,8 @@ namespace UnityEngine
 			{
 				if (c is Behaviour b && b.m_EnableSent) Disable(b);
 				if (c is MonoBehaviour m && c.m_Awoken) Call(m, "OnDestroy");
+				c.m_GameObject.comps.RemoveAll(x => ReferenceEquals(x, c));
 				c.m_Destroyed = true;
-				c.m_GameObject.comps.Remove(c);
 				if (c is MonoBehaviour mb) Forget(mb);
 			}
 			else obj.m_Destroyed = true;
@@ -254,8 +253,12 @@ namespace UnityEngine
 			Each("LateUpdate");
 			UI.LayoutPass.Run();
 			RunRoutines(true);
+			// Lists are changed by reference: a destroyed Object equals every other destroyed one.
 			for (var due = Due(); due.Count > 0; due = Due())
-				foreach (var d in due) { destroys.Remove(d); DestroyNow(d.obj); }
+			{
+				destroys.RemoveAll(d => d.at <= time + 1e-6f);
+				foreach (var d in due) DestroyNow(d.obj);
+			}
 		}
 
 		static List<(Object obj, float at)> Due() => destroys.Where(d => d.at <= time + 1e-6f).ToList();

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -58,7 +57,6 @@ namespace UnityEngine
 			var c = Engine.Create(componentType);
 			c.m_GameObject = this;
 			comps.Add(c);
-			c.OnAdded();
 			if (activeInHierarchy) Engine.Wake(c);
 			return c;
 		}

@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		static int nextId;
 		internal int m_InstanceID { get; private set; } = Interlocked.Increment(ref nextId);
-		internal void NewId() => m_InstanceID = Interlocked.Increment(ref nextId);
 		internal bool m_Destroyed { get; set; }
 		string objName = "";
 
@@ -34,6 +33,13 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 			=> (T)Cloner.Clone(original, t => { t.position = position; t.rotation = rotation; });
 
-		internal virtual Object CloneObject() => (Object)MemberwiseClone();
+		/// <summary>A shallow copy with its own instance id, for objects that are not GameObjects or components.</summary>
+		internal Object CloneObject()
+		{
+			var copy = (Object)MemberwiseClone();
+			copy.m_InstanceID = Interlocked.Increment(ref nextId);
+			copy.m_Destroyed = false;
+			return copy;
+		}
 	}
 }

@@ -16,7 +16,7 @@ namespace UnityEngine
 		{
 			localPosition = t.localPosition; localRotation = t.localRotation; localScale = t.localScale;
 			parentT = t.parentT;
-			if (parentT != null) parentT.children[parentT.children.IndexOf(t)] = this;
+			if (parentT != null) parentT.children[parentT.children.FindIndex(x => ReferenceEquals(x, t))] = this;
 			children.AddRange(t.children);
 			foreach (var c in children) c.parentT = this;
 			t.parentT = null; t.children.Clear();
@@ -61,14 +61,15 @@ namespace UnityEngine
 			for (var a = p; a != null; a = a.parentT) if (a == this) return;
 			Vector3 pos = position; Quaternion rot = rotation;
 			bool before = m_GameObject.activeInHierarchy;
-			parentT?.children.Remove(this);
+			Detach();
 			parentT = p;
 			p?.children.Add(this);
 			if (worldPositionStays) { position = pos; rotation = rot; }
 			if (before != m_GameObject.activeInHierarchy) Engine.ActivationChanged(m_GameObject, !before);
 		}
-		public void SetAsFirstSibling() { if (parentT == null) return; parentT.children.Remove(this); parentT.children.Insert(0, this); }
-		public void SetAsLastSibling() { if (parentT == null) return; parentT.children.Remove(this); parentT.children.Add(this); }
+		public void SetAsFirstSibling() { var p = parentT; if (p == null) return; Detach(); parentT = p; p.children.Insert(0, this); }
+		public void SetAsLastSibling() { var p = parentT; if (p == null) return; Detach(); parentT = p; p.children.Add(this); }
+		internal void Detach() { parentT?.children.RemoveAll(x => ReferenceEquals(x, this)); parentT = null; }
 
 		public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
