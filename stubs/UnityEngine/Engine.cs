@@ -151,7 +151,7 @@ namespace UnityEngine
 			if (routine == null) return null;
 			if (owner.m_Destroyed || owner.m_GameObject == null || !owner.m_GameObject.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be m_Started because the the game object '" + owner.name + "' is inactive!");
+				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
 			var c = new Coroutine { owner = owner, routine = routine };
@@ -270,7 +270,6 @@ namespace UnityEngine
 			foreach (var g in objects.Where(g => g.transform.parentT == null && !g.dontDestroy).ToList()) DestroyNow(g);
 			try { s.build?.Invoke(); }
 			catch (Exception e) { Debug.LogException(e); }
-			SceneManagement.SceneManager.current = (s.index, s.name);
 			s.op.done = true;
 		}
 

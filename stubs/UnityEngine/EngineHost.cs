@@ -17,7 +17,6 @@ namespace UnityEngine
 			Input.Reset();
 			Debug.Clear();
 			IsEditor = true;
-			SceneManagement.SceneManager.current = (-1, "");
 		}
 
 		static bool isEditor = true;

@@ -5,8 +5,6 @@ namespace UnityEngine.SceneManagement
 {
 	public static class SceneManager
 	{
-		internal static (int index, string name) current = (-1, "");
-
 		public static void LoadScene(int sceneBuildIndex) => Load(s => s.index == sceneBuildIndex, "index " + sceneBuildIndex);
 		public static void LoadScene(string sceneName) => Load(s => s.name == sceneName, "'" + sceneName + "'");
 		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Load(s => s.index == sceneBuildIndex, "index " + sceneBuildIndex);
