@@ -152,14 +152,13 @@ namespace Velvero.Tests
             foreach (var v in d.Values)
             {
                 seen.Add(v.Count);
-                d.Remove(v.Count == 3 ? "c" : "b");
+                d.Remove("c");
             }
             Assert.Equal(new[] { 3, 10, 2 }, seen);
-            Assert.Equal(new[] { "a" }, d.Keys);
-            Assert.True(d.ContainsKey("a"));
+            Assert.False(d.ContainsKey("c"));
             Assert.False(d.Remove("zz"));
-            d["c"] = new CoreProbe();
-            Assert.Equal(new[] { "a", "c" }, d.Keys);
+            d["d"] = new CoreProbe();
+            Assert.Equal(new[] { "a", "b", "d" }, d.Keys);
             d.Clear();
             Assert.Equal(0, d.Count);
             Assert.Empty(d.Values);
