@@ -12,7 +12,8 @@ namespace Velvero.Tests
         const string IV = "1234567890abcdef";
         const string Key = "1234567890abcdef1234567890abcdef";
 
-        static bool Logged(string Ending) => EngineHost.Logs.Any(l => l.EndsWith(Ending));
+        // xDebug appends the call trace after the first line of a log.
+        static bool Logged(string Ending) => EngineHost.Logs.Any(l => l.Split('\n')[0].TrimEnd().EndsWith(Ending));
 
         static xNetworkConnector AddConnector(string Protocol, int Port)
         {
