@@ -72,7 +72,7 @@ namespace Velvero.Tests
                 Assert.Equal(42, profile.Level);
                 Assert.False(string.IsNullOrEmpty(method.RecvTime));
                 Assert.Equal(2, method.OutItems.Count);
-                Assert.Equal("10", method.OutItems[1]["Id"]);
+                Assert.Equal("10", method.OutItems[1]["ID"]);
                 EngineHost.Step();
             }
 

@@ -562,8 +562,9 @@ namespace Velvero
                 if (fieldInfo != null)
                 {
                     // JSON input is mapped onto the field's current value, so nested objects are
-                    // filled in place rather than replaced.
-                    if (Value is xJsonData)
+                    // filled in place rather than replaced. A null field has no value to map onto,
+                    // so ChangeType below builds it from the JSON.
+                    if (Value is xJsonData && fieldInfo.GetValue(Target) != null)
                         Value = ((xJsonData)Value).Mapping(fieldInfo.GetValue(Target));
 
                     // When the field carries a localization attribute, the stored value is the
