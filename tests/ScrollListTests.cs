@@ -113,6 +113,9 @@ namespace Velvero.Tests
             Assert.DoesNotContain(rows, r => r.Node.Value == items[97]);
             Assert.Equal("line 99", rows.Last().message.text);
 
+            // Cleared away from the bottom, where rows were still to come below.
+            view.ScrollTop();
+            EngineHost.Step(60);
             view.Clear();
             EngineHost.Step(60);
             Assert.Empty(Rows(view));

@@ -486,6 +486,7 @@ namespace Velvero
         public void Clear()
         {
             items.Clear();
+            currentHeadNode = currentTailNode = null;
 
             ELEMENT[] elements = GetComponentsInChildren<ELEMENT>();
             foreach (ELEMENT element in elements)
