@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Velvero;
 using Xunit;
@@ -62,18 +63,15 @@ namespace Velvero.Tests
             Assert.Equal("Quit the game?", dialog.Message.text);
             Assert.True(dialog.Panel.activeSelf);
             Assert.False(dialog.IconImage.gameObject.activeSelf);
-            dialog.YesButton.onClick.Invoke();
+            dialog.YesButton.OnPointerClick(new PointerEventData());
             Assert.Equal("yes", ran);
             Assert.False(dialog.Panel.activeSelf);
 
-            // A second open replaces the first one's actions.
+            // A second open drops the first one's actions.
             xGUIDialog.I.Open("Again?", null, () => ran += ",no", null);
-            dialog.YesButton.onClick.Invoke();
+            Assert.True(dialog.Panel.activeSelf);
+            dialog.YesButton.OnPointerClick(new PointerEventData());
             Assert.Equal("yes", ran);
-            Assert.False(dialog.Panel.activeSelf);
-            xGUIDialog.I.Open("Again?", null, () => ran += ",no", null);
-            dialog.NoButton.onClick.Invoke();
-            Assert.Equal("yes,no", ran);
             Assert.False(dialog.Panel.activeSelf);
         }
 

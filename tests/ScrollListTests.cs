@@ -15,7 +15,6 @@ namespace Velvero.Tests
         // a scrollbar, and the xUnityConsole with its detail text above them.
         static xConsoleView ConsoleScene(out xUnityConsole Console)
         {
-            EngineHost.Reset();
             new GameObject("Tweens").AddComponent<xTweenManager>();
             var root = new GameObject("Console", typeof(RectTransform));
             root.SetActive(false);
@@ -77,6 +76,7 @@ namespace Velvero.Tests
         [Fact]
         public void ListRecyclesFewRowsOverManyItems()
         {
+            EngineHost.Reset();
             var view = ConsoleScene(out _);
             var items = new List<xConsoleViewItem>();
             for (int i = 0; i < 100; i++)
@@ -127,6 +127,7 @@ namespace Velvero.Tests
         [Fact]
         public void ConsoleRowClickShowsAndCopiesTheStackTrace()
         {
+            EngineHost.Reset();
             var view = ConsoleScene(out var console);
             foreach (var name in new[] { "first", "second", "third" })
                 view.AddAfterItem(new xConsoleViewItem { message = name, stackTrace = name + " at Game.Update()" });

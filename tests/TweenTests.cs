@@ -9,7 +9,6 @@ namespace Velvero.Tests
         // A scene with the tween manager, and time steps exact in binary (8 frames a second).
         static void Scene()
         {
-            EngineHost.Reset();
             EngineHost.DeltaTime = 0.125f;
             new GameObject("Tweens").AddComponent<xTweenManager>();
         }
@@ -23,6 +22,7 @@ namespace Velvero.Tests
         [Fact]
         public void TransformMoveReachesItsTargetLinearlyAndStops()
         {
+            EngineHost.Reset();
             Scene();
             var go = new GameObject("Mover");
             go.SetActive(false);
@@ -49,6 +49,7 @@ namespace Velvero.Tests
         [Fact]
         public void SpriteColorTweensToAbsoluteAndRelativeTargets()
         {
+            EngineHost.Reset();
             Scene();
             SpriteRenderer Make(xValueType type)
             {
@@ -79,6 +80,7 @@ namespace Velvero.Tests
         [Fact]
         public void ManagerTweenFloatEasesReportsPlayAndGoesBack()
         {
+            EngineHost.Reset();
             Scene();
             var owner = new GameObject("Owner").transform;
             float value = 0f;
