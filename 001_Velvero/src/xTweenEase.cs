@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace Velvero
 {
     public static class xTweenEase
