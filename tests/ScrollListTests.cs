@@ -15,7 +15,6 @@ namespace Velvero.Tests
         // a scrollbar, and the xUnityConsole with its detail text above them.
         static xConsoleView ConsoleScene(out xUnityConsole Console)
         {
-            EngineHost.Reset();
             new GameObject("Tweens").AddComponent<xTweenManager>();
             var root = new GameObject("Console", typeof(RectTransform));
             root.SetActive(false);
@@ -77,6 +76,7 @@ namespace Velvero.Tests
         [Fact]
         public void ListRecyclesFewRowsOverManyItems()
         {
+            EngineHost.Reset();
             var view = ConsoleScene(out _);
             var items = new List<xConsoleViewItem>();
             for (int i = 0; i < 100; i++)
@@ -113,6 +113,9 @@ namespace Velvero.Tests
             Assert.DoesNotContain(rows, r => r.Node.Value == items[97]);
             Assert.Equal("line 99", rows.Last().message.text);
 
+            // Cleared away from the bottom, where rows were still to come below.
+            view.ScrollTop();
+            EngineHost.Step(60);
             view.Clear();
             EngineHost.Step(60);
             Assert.Empty(Rows(view));
@@ -124,6 +127,7 @@ namespace Velvero.Tests
         [Fact]
         public void ConsoleRowClickShowsAndCopiesTheStackTrace()
         {
+            EngineHost.Reset();
             var view = ConsoleScene(out var console);
             foreach (var name in new[] { "first", "second", "third" })
                 view.AddAfterItem(new xConsoleViewItem { message = name, stackTrace = name + " at Game.Update()" });
