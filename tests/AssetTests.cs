@@ -68,7 +68,7 @@ namespace Velvero.Tests
         {
             var go = new GameObject("Image");
             go.SetActive(false);
-            go.AddComponent<Renderer>();
+            go.AddComponent<Renderer>().sharedMaterial = new Material("Standard");
             var loader = go.AddComponent<xMaterialTextureLoader>();
             loader.UseExternal = true;
             loader.URL = url;

@@ -31,7 +31,8 @@ namespace Velvero.Tests
 
     public class TableTests
     {
-        // An inactive GameObject holding an xUnityTable with its XML, as a table prefab holds it.
+        // A GameObject holding an xUnityTable with its XML, as a table prefab holds it: filled while
+        // inactive, then registered (an asset never wakes) and active again, so its copies wake.
         static xUnityTable Prefab(string resource, string tableName, string xml)
         {
             var go = new GameObject(resource);
@@ -40,6 +41,7 @@ namespace Velvero.Tests
             table.TableName = tableName;
             table.XmlString = xml;
             EngineHost.RegisterResource("Tables/" + resource, go);
+            go.SetActive(true);
             return table;
         }
 
