@@ -140,7 +140,8 @@ namespace Velvero
                 using (var client = new WebClient())
                 {
                     client.Encoding = UTF8Encoding.UTF8;
-                    return client.UploadString(Address, Method, Params);
+                    // WebClient sends no body with GET, so the params go in the query.
+                    return Method == "GET" ? client.DownloadString(Address + "?" + Params) : client.UploadString(Address, Method, Params);
                 }
             }
             catch (WebException e)
@@ -176,7 +177,7 @@ namespace Velvero
                 {
                     client.Encoding = UTF8Encoding.UTF8;
                     // UploadValues returns raw bytes, which are decoded here as UTF-8.
-                    return UTF8Encoding.UTF8.GetString(client.UploadValues(Address, Method, Params));
+                    return Method == "GET" ? client.DownloadString(Address + "?" + ToHttpParams(Params)) : UTF8Encoding.UTF8.GetString(client.UploadValues(Address, Method, Params));
                 }
             }
             catch (WebException e)
@@ -250,7 +251,7 @@ namespace Velvero
                 using (var client = new WebClient())
                 {
                     client.Encoding = UTF8Encoding.UTF8;
-                    client.UploadStringCompleted += ResponseAsync;
+                    client.UploadValuesCompleted += ResponseAsync;
                     client.UploadValuesAsync(new Uri(Address), Method, Params);
                 }
             }
@@ -328,7 +329,7 @@ namespace Velvero
                 using (var client = new WebClient())
                 {
                     client.Encoding = Encoding.UTF8;
-                    client.UploadStringCompleted += ResponseAsync;
+                    client.UploadValuesCompleted += ResponseAsync;
                     client.UploadValuesAsync(new Uri(Address), Method, Params);
                 }
             }
@@ -349,6 +350,15 @@ namespace Velvero
             // Args.Result throws when the upload failed or was cancelled, so EventRecv is only
             // called with a successful reply.
             RecvString = Args.Result;
+
+            if (EventRecv != null) EventRecv.Invoke(RecvString);
+        }
+        //-----------------------------------------------------------------------------
+        // ResponseAsync (form bodies: UploadValuesAsync replies in bytes)
+        //-----------------------------------------------------------------------------
+        protected virtual void ResponseAsync(object Sender, UploadValuesCompletedEventArgs Args)
+        {
+            RecvString = UTF8Encoding.UTF8.GetString(Args.Result);
 
             if (EventRecv != null) EventRecv.Invoke(RecvString);
         }
