@@ -109,7 +109,7 @@ namespace Velvero.Tests
                 d.GUICamera = gui;
                 d.GroundLayerMask = 1;
                 d.transform.position = new Vector3(0f, 10f, 0f);
-                d.transform.rotation = Quaternion.AngleAxis(90f, Vector3.right);
+                d.transform.rotation = Quaternion.AngleAxis(90f, new Vector3(1f, 0f, 0f));
             });
             var camera = drag.transform;
 
@@ -240,7 +240,8 @@ namespace Velvero.Tests
 
             UnityEngine.Object.Destroy(single.gameObject);
             UnityEngine.Object.Destroy(group.gameObject);
-            EngineHost.Step();
+            // The copies are destroyed from OnDestroy, so they go at the end of the next frame.
+            EngineHost.Step(2);
             Assert.All(copies, c => Assert.True(c == null));
             Assert.True(shared != null);
         }
@@ -249,9 +250,9 @@ namespace Velvero.Tests
         public void FadeColorStartsFromItsColourAndDisablesOrDestroysAfterFinishDelay()
         {
             EngineHost.Reset();
-            var disabled = Spawn<xFadeColor>("FadeOut", f => { f.Duration = 1f; f.FinishDelay = 0.5f; f.StartColor = Color.red; });
+            var disabled = Spawn<xFadeColor>("FadeOut", f => { f.Duration = 1f; f.FinishDelay = 0.5f; f.StartColor = new Color(1f, 0f, 0f, 1f); });
             var destroyed = Spawn<xFadeColor>("FadeAway", f => { f._FinishAction = xFadeColor.FinishAction.Destroy; f.Duration = 0.5f; f.FinishDelay = 2f; });
-            Assert.Equal(Color.red, disabled.GetComponent<Image>().color);
+            Assert.Equal(new Color(1f, 0f, 0f, 1f), disabled.GetComponent<Image>().color);
 
             EngineHost.RunFor(0.9f);
             Assert.True(disabled.gameObject.activeSelf);
@@ -268,9 +269,9 @@ namespace Velvero.Tests
         {
             EngineHost.Reset();
             var panel = new GameObject("Panel").transform;
-            var a = new GameObject("A").transform;
-            var b = new GameObject("B").transform;
-            var c = new GameObject("C").transform;
+            var a = new GameObject("A", typeof(Image)).transform;
+            var b = new GameObject("B", typeof(Image)).transform;
+            var c = new GameObject("C", typeof(Image)).transform;
             foreach (var child in new[] { a, b, c }) child.SetParent(panel, false);
             a.gameObject.AddComponent<xEnableToLastBibling>();
             Assert.Same(a, panel.GetChild(2));

@@ -8,12 +8,13 @@ namespace Velvero {
 
         /// <summary>
         /// Only the runtime type of Object matters. Its value is discarded and the parsed Value is
-        /// returned boxed. Returns null for a null Object or an unlisted type. Parse throws on text
-        /// that doesn't fit, and numbers and dates follow the current culture.
+        /// returned boxed. A null Object (an unset string) gives Value itself; an unlisted type gives
+        /// null. Parse throws on text that doesn't fit, and numbers and dates follow the current
+        /// culture.
         /// </summary>
         public static object StringToObject ( object Object, string Value ) {
 
-            if(Object is string) { Object = Value; return Object; }
+            if(Object is string || Object == null) { Object = Value; return Object; }
             if(Object is int) { Object = int.Parse( Value ); return Object; }
             if(Object is uint) { Object = uint.Parse( Value ); return Object; }
             if(Object is ulong) { Object = ulong.Parse( Value ); return Object; }

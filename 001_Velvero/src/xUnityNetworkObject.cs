@@ -40,9 +40,8 @@ namespace Velvero
         var fieldInfo = GetType().GetField(split[0]);
         if (fieldInfo != null)
         {
-          // The raw string is assigned as is, so the target field must be a string; other types
-          // throw.
-          fieldInfo.SetValue(this, split[1]);
+          // The text is converted to the type of the field's current value, as xConfig does.
+          fieldInfo.SetValue(this, xType.StringToObject(fieldInfo.GetValue(this), split[1]));
         }
       }
     }
