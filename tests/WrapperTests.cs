@@ -197,6 +197,7 @@ namespace Velvero.Tests
         [Fact]
         public void NetworkObjectTextRoundTripsThroughItsTable()
         {
+            EngineHost.Reset();
             var hero = new HeroObject(3, "hero") { Weapon = "axe" };
             var table = hero.ToHashTable();
             Assert.Equal("3", table["OBJECT_TYPE"]);
