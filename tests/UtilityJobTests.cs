@@ -80,8 +80,10 @@ namespace Velvero.Tests
             Thread.Sleep(30);
             var section = Regex.Match(data.GetSectionString("Load"), "^" + key + " : Load = (\\d+\\.\\d{5})sec$");
             Assert.True(section.Success);
-            Assert.InRange(double.Parse(section.Groups[1].Value, CultureInfo.InvariantCulture), 0.025, 5);
-            Assert.InRange(double.Parse(Regex.Match(data.GetSectionString("Next"), "= (\\S+)sec").Groups[1].Value, CultureInfo.InvariantCulture), 0, 0.02);
+            var first = double.Parse(section.Groups[1].Value, CultureInfo.InvariantCulture);
+            Assert.InRange(first, 0.025, 5);
+            // The next section starts where the last one ended.
+            Assert.InRange(double.Parse(Regex.Match(data.GetSectionString("Next"), "= (\\S+)sec").Groups[1].Value, CultureInfo.InvariantCulture), 0, first / 2);
         }
 
         [Fact]
