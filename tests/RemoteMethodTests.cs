@@ -58,7 +58,8 @@ namespace Velvero.Tests
 
             using var server = new Stubs.SoapService(port, connection.SecretKey, connection.AuthKey);
             server.Start();
-            foreach (int level in new[] { xSecretLevel.SECRET_NONE, xSecretLevel.SECRET_BASE64, xSecretLevel.SECRET_AES })
+            var levels = new Dictionary<int, string> { [xSecretLevel.SECRET_NONE] = "", [xSecretLevel.SECRET_BASE64] = "S064/", [xSecretLevel.SECRET_AES] = "S128/" };
+            foreach (var (level, header) in levels)
             {
                 method._SecretLevel = level;
                 profile.Nick = null; profile.Level = 0;
@@ -67,6 +68,7 @@ namespace Velvero.Tests
                 method.Request(m => got = m);
                 Assert.True(EngineHost.RunUntil(() => got != null, 10f), "no reply at level " + level);
                 Assert.Equal(served + 1, server.Served);
+                Assert.Equal(header, server.LastLevel);
                 Assert.Equal(xResultCode.ERROR_SUCCESS, got.ResultCode);
                 Assert.Equal("Kim & Lee", profile.Nick);
                 Assert.Equal(42, profile.Level);

@@ -32,6 +32,8 @@ namespace Stubs
 
         public string AuthKey { get; set; }
         public int Served { get; private set; }
+        /// <summary>Header of the last request's payload: "" (plain XML), S064/ or S128/.</summary>
+        public string LastLevel { get; private set; }
 
         public void Start()
         {
@@ -139,6 +141,7 @@ namespace Stubs
             Sb.Append("</").Append(ReturnName[0]).Append(":").Append(In.Name).Append("Response>");
             Sb.Append("</soapenv:Body></soapenv:Envelope>");
             Served++;
+            LastLevel = Level;
             Write(Context.Response, Sb.ToString(), "text/xml; charset=utf-8");
         }
 
