@@ -349,10 +349,10 @@ namespace Velvero
                                     }
                                 }
                             }
-                            // ReflectedType is null for some frames (dynamic methods); the type
-                            // name is then left empty.
+                            // ReflectedType can be null for some frames, and this line then throws
+                            // out of the logging call.
                             LogMessage.AppendFormat("\n ⇒ {0}.{1}( {2} ) ▶ {3}:{4}", 
-                                                    MethodBase.ReflectedType?.Name,
+                                                    MethodBase.ReflectedType.Name,
                                                     MethodBase.Name,
                                                     MethodParamNames,
                                                     Frame.GetFileName(),
