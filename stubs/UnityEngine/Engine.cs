@@ -33,7 +33,8 @@ namespace UnityEngine
 		{
 			bool was = g.activeInHierarchy;
 			g.asset = true;
-			foreach (var o in Subtree(g)) objects.Remove(o);
+			g.active = true;
+			foreach (var o in Subtree(g)) objects.RemoveAll(x => ReferenceEquals(x, o));
 			if (was) ActivationChanged(g, false);
 		}
 
@@ -55,8 +56,15 @@ namespace UnityEngine
 			result = null;
 			MethodInfo m = Find(c.GetType(), name);
 			if (m == null) return false;
-			try { result = m.Invoke(c, null); }
+			// Called through a delegate, so the method's caller on the stack is the engine, as in Unity, and no reflection frame.
+			try
+			{
+				if (m.ReturnType == typeof(void)) ((Action)Delegate.CreateDelegate(typeof(Action), c, m))();
+				else if (!m.ReturnType.IsValueType) result = ((Func<object>)Delegate.CreateDelegate(typeof(Func<object>), c, m))();
+				else result = m.Invoke(c, null);
+			}
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+			catch (Exception e) { Debug.LogException(e); }
 			return true;
 		}
 		#endregion
@@ -108,13 +116,12 @@ namespace UnityEngine
 				var all = Subtree(g).ToList();
 				foreach (var o in all) foreach (var c in o.comps.ToArray()) if (c is Behaviour b && b.m_EnableSent) Disable(b);
 				foreach (var o in all) foreach (var c in o.comps.ToArray()) { if (c is MonoBehaviour m && c.m_Awoken) Call(m, "OnDestroy"); }
-				g.transform.parentT?.children.Remove(g.transform);
-				g.transform.parentT = null;
+				g.transform.Detach();
 				foreach (var o in all)
 				{
 					foreach (var c in o.comps) { c.m_Destroyed = true; if (c is MonoBehaviour m) Forget(m); }
+					objects.RemoveAll(x => ReferenceEquals(x, o));
 					o.m_Destroyed = true;
-					objects.Remove(o);
 				}
 			}
 			else if (obj is Transform t) DestroyNow(t.m_GameObject);
@@ -122,8 +129,8 @@ namespace UnityEngine
 			{
 				if (c is Behaviour b && b.m_EnableSent) Disable(b);
 				if (c is MonoBehaviour m && c.m_Awoken) Call(m, "OnDestroy");
+				c.m_GameObject.comps.RemoveAll(x => ReferenceEquals(x, c));
 				c.m_Destroyed = true;
-				c.m_GameObject.comps.Remove(c);
 				if (c is MonoBehaviour mb) Forget(mb);
 			}
 			else obj.m_Destroyed = true;
@@ -144,7 +151,7 @@ namespace UnityEngine
 			if (routine == null) return null;
 			if (owner.m_Destroyed || owner.m_GameObject == null || !owner.m_GameObject.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be m_Started because the the game object '" + owner.name + "' is inactive!");
+				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
 			var c = new Coroutine { owner = owner, routine = routine };
@@ -246,8 +253,15 @@ namespace UnityEngine
 			Each("LateUpdate");
 			UI.LayoutPass.Run();
 			RunRoutines(true);
-			foreach (var d in destroys.Where(d => d.at <= time + 1e-6f).ToList()) { destroys.Remove(d); DestroyNow(d.obj); }
+			// Lists are changed by reference: a destroyed Object equals every other destroyed one.
+			for (var due = Due(); due.Count > 0; due = Due())
+			{
+				destroys.RemoveAll(d => d.at <= time + 1e-6f);
+				foreach (var d in due) DestroyNow(d.obj);
+			}
 		}
+
+		static List<(Object obj, float at)> Due() => destroys.Where(d => d.at <= time + 1e-6f).ToList();
 
 		static void LoadScene()
 		{
@@ -256,7 +270,6 @@ namespace UnityEngine
 			foreach (var g in objects.Where(g => g.transform.parentT == null && !g.dontDestroy).ToList()) DestroyNow(g);
 			try { s.build?.Invoke(); }
 			catch (Exception e) { Debug.LogException(e); }
-			SceneManagement.SceneManager.current = (s.index, s.name);
 			s.op.done = true;
 		}
 

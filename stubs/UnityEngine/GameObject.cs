@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -47,16 +46,17 @@ namespace UnityEngine
 			if (typeof(Transform).IsAssignableFrom(componentType) && transform != null)
 			{
 				if (componentType != typeof(RectTransform) || transform is RectTransform) return transform;
+				// As in Unity, the RectTransform replaces the Transform, and the old one counts as destroyed.
 				var rt = new RectTransform();
 				rt.m_GameObject = this;
 				rt.CopyFrom(transform);
+				transform.m_Destroyed = true;
 				comps[0] = rt;
 				return rt;
 			}
 			var c = Engine.Create(componentType);
 			c.m_GameObject = this;
 			comps.Add(c);
-			c.OnAdded();
 			if (activeInHierarchy) Engine.Wake(c);
 			return c;
 		}

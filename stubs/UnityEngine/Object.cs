@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		static int nextId;
 		internal int m_InstanceID { get; private set; } = Interlocked.Increment(ref nextId);
-		internal void NewId() => m_InstanceID = Interlocked.Increment(ref nextId);
 		internal bool m_Destroyed { get; set; }
 		string objName = "";
 
@@ -30,15 +29,17 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object target) => Engine.DontDestroyOnLoad(target);
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
+		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+			=> (T)Cloner.Clone(original, t => { t.position = position; t.rotation = rotation; });
+
+		/// <summary>A shallow copy with its own instance id, for objects that are not GameObjects or components.</summary>
+		internal Object CloneObject()
 		{
-			T copy = Instantiate(original);
-			Transform t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
+			var copy = (Object)MemberwiseClone();
+			copy.m_InstanceID = Interlocked.Increment(ref nextId);
+			copy.m_Destroyed = false;
 			return copy;
 		}
-
-		internal virtual Object CloneObject() => (Object)MemberwiseClone();
 	}
 }
