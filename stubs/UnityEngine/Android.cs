@@ -6,10 +6,8 @@ namespace UnityEngine
 	public class AndroidJavaObject : IDisposable
 	{
 		internal static Exception NoDevice(string what) => new Exception("No Android device: no Java VM is attached, so " + what + " cannot be reached.");
-		public AndroidJavaObject(string className, params object[] args) => throw NoDevice("class " + className);
 		internal AndroidJavaObject() { }
 		public ReturnType Call<ReturnType>(string methodName, params object[] args) => throw NoDevice("method " + methodName);
-		public void Call(string methodName, params object[] args) => throw NoDevice("method " + methodName);
 		public FieldType GetStatic<FieldType>(string fieldName) => throw NoDevice("field " + fieldName);
 		public void Dispose() { }
 	}

@@ -19,11 +19,9 @@ namespace UnityEngine
 	public sealed class Texture2D : Texture
 	{
 		byte[] rgba;
-		public TextureFormat format { get; private set; }
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{
-			w = width; h = height; format = textureFormat;
+			w = width; h = height;
 			rgba = new byte[Math.Max(0, w * h * 4)];
 		}
 
@@ -39,8 +37,7 @@ namespace UnityEngine
 			catch (Exception) { return false; }
 		}
 		public byte[] EncodeToPNG() => Encode((wr, s) => wr.WritePng(rgba, w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, s));
-		public byte[] EncodeToJPG() => EncodeToJPG(75);
-		public byte[] EncodeToJPG(int quality) => Encode((wr, s) => wr.WriteJpg(rgba, w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, s, quality));
+		public byte[] EncodeToJPG() => Encode((wr, s) => wr.WriteJpg(rgba, w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, s, 75));
 		byte[] Encode(Action<ImageWriter, Stream> write)
 		{
 			var s = new MemoryStream();
@@ -62,30 +59,11 @@ namespace UnityEngine
 		public void Unload(bool unloadAllLoadedObjects) { if (unloadAllLoadedObjects) foreach (var o in assets.Values) o.m_Destroyed = true; assets.Clear(); }
 	}
 
-	public struct Keyframe
-	{
-		public float time, value;
-		public Keyframe(float time, float value) { this.time = time; this.value = value; }
-	}
-
-	/// <summary>Evaluated by straight lines between the keys.</summary>
+	/// <summary>A curve without keys, as one is without the editor that sets them: it has no length and evaluates to 0.</summary>
 	public class AnimationCurve
 	{
-		public Keyframe[] keys { get; set; }
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-		public int length => keys.Length;
-		public float Evaluate(float time)
-		{
-			if (keys.Length == 0) return 0;
-			if (time <= keys[0].time) return keys[0].value;
-			for (int i = 1; i < keys.Length; i++)
-				if (time <= keys[i].time)
-				{
-					Keyframe a = keys[i - 1], b = keys[i];
-					return b.time > a.time ? a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time) : b.value;
-				}
-			return keys[keys.Length - 1].value;
-		}
+		public int length => 0;
+		public float Evaluate(float time) => 0;
 	}
 
 	public class YieldInstruction { }
@@ -112,7 +90,6 @@ namespace UnityEngine
 	{
 		internal bool done;
 		public bool isDone => done;
-		public float progress => done ? 1f : 0f;
 	}
 
 	public sealed class AssetBundleRequest : AsyncOperation

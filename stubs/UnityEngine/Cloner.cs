@@ -30,7 +30,7 @@ namespace UnityEngine
 
 		static GameObject Copy(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
-			var g = new GameObject(src.name) { active = false, layer = src.layer, tag = src.tag };
+			var g = new GameObject(src.name) { active = false, layer = src.layer };
 			if (src.transform is RectTransform) g.AddComponent(typeof(RectTransform));
 			map[src] = g;
 			map[src.transform] = g.transform;

@@ -17,6 +17,8 @@ namespace UnityEngine
 			Input.Reset();
 			Debug.Clear();
 			IsEditor = true;
+			ScreenWidth = 1280;
+			ScreenHeight = 720;
 		}
 
 		static bool isEditor = true;

@@ -10,10 +10,10 @@ namespace UnityEngine.EventSystems
 		protected virtual void Reset() { }
 	}
 
-	/// <summary>A pointer event; the host fills position in screen pixels.</summary>
+	/// <summary>A pointer event; position is in screen pixels.</summary>
 	public class PointerEventData
 	{
-		public Vector2 position { get; set; }
+		internal Vector2 position { get; set; }
 	}
 
 	public interface IPointerClickHandler

@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal bool active = true, dontDestroy, asset;
 		string goName;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
 		{
 			goName = name;
@@ -25,9 +24,8 @@ namespace UnityEngine
 		public Transform transform => comps.Count > 0 ? (Transform)comps[0] : null;
 		public GameObject gameObject => this;
 		public int layer { get; set; }
-		public string tag { get; set; } = "Untagged";
 		public bool activeSelf => active;
-		public bool activeInHierarchy => active && !asset && !m_Destroyed && (transform?.parent == null || transform.parent.m_GameObject.activeInHierarchy);
+		internal bool activeInHierarchy => active && !asset && !m_Destroyed && (transform?.parent == null || transform.parent.m_GameObject.activeInHierarchy);
 
 		public void SetActive(bool value)
 		{
@@ -62,11 +60,9 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
-		public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
+		internal Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
 		public Component GetComponent(string type) => comps.FirstOrDefault(c => c.GetType().Name == type);
 		public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
-		public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
-		public T[] GetComponentsInChildren<T>() => transform.GetComponentsInChildren<T>();
 
 		public void SendMessage(string methodName) => SendMessage(methodName, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, SendMessageOptions options)

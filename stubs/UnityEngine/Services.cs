@@ -7,20 +7,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+	public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-	public enum TextAnchor { UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, ETC_RGB4 = 34, ETC2_RGBA8 = 47 }
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		Mouse0 = 323, Mouse1, Mouse2
-	}
+	public enum RuntimePlatform { WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, WebGLPlayer = 17 }
+	public enum TextAnchor { UpperLeft = 0 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+	public enum KeyCode { F1 = 282, F2 = 283 }
 
 	public static class Debug
 	{
@@ -30,7 +22,7 @@ namespace UnityEngine
 		public static void Log(object message) => Write(LogType.Log, message);
 		public static void LogWarning(object message) => Write(LogType.Warning, message);
 		public static void LogError(object message) => Write(LogType.Error, message);
-		public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message + "\n" + exception.StackTrace);
+		internal static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message + "\n" + exception.StackTrace);
 
 		static void Write(LogType type, object message)
 		{
@@ -48,7 +40,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime => Engine.deltaTime;
-		public static float time => Engine.time;
 		public static int frameCount => Engine.frameCount;
 	}
 
@@ -100,7 +91,7 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) => store[key] = value;
 		public static void SetFloat(string key, float value) => store[key] = value;
 		public static void SetString(string key, string value) => store[key] = value;
-		public static void DeleteAll() => store.Clear();
+		internal static void DeleteAll() => store.Clear();
 	}
 
 	public static class SystemInfo

@@ -22,12 +22,12 @@ namespace UnityEngine
 			t.parentT = null; t.children.Clear();
 		}
 
-		public Vector3 TransformPoint(Vector3 p)
+		internal Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 v = localRotation * Vector3.Scale(localScale, p) + localPosition;
 			return parentT != null ? parentT.TransformPoint(v) : v;
 		}
-		public Vector3 InverseTransformPoint(Vector3 p)
+		internal Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = parentT != null ? parentT.InverseTransformPoint(p) : p;
 			v = Quaternion.Inverse(localRotation) * (v - localPosition);
@@ -45,7 +45,6 @@ namespace UnityEngine
 			get => parentT != null ? parentT.rotation * localRotation : localRotation;
 			set => localRotation = parentT != null ? Quaternion.Inverse(parentT.rotation) * value : value;
 		}
-		public Vector3 forward => rotation * Vector3.forward;
 
 		public Transform parent { get => parentT; set => SetParent(value, true); }
 		public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }

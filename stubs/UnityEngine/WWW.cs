@@ -84,7 +84,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				var t = new Texture2D(8, 8);
+				var t = new Texture2D(8, 8, TextureFormat.RGBA32, false);
 				t.LoadImage(bytes);
 				return t;
 			}

@@ -17,7 +17,7 @@ namespace UnityEngine.UI
 
 	public class Image : Graphic
 	{
-		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
+		public enum Type { Sliced = 1 }
 		public Sprite sprite { get; set; }
 		public Type type { get; set; }
 	}
@@ -32,18 +32,17 @@ namespace UnityEngine.UI
 
 	public class Mask : UIBehaviour { }
 
+	/// <summary>Nothing here moves the selection between selectables, so a navigation holds no setting.</summary>
 	public struct Navigation
 	{
-		public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
-		public Mode mode { get; set; }
-		public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
+		public static Navigation defaultNavigation => new Navigation();
 	}
 
 	public class Selectable : UIBehaviour
 	{
-		public enum Transition { None = 0, ColorTint = 1, SpriteSwap = 2, Animation = 3 }
+		public enum Transition { None = 0 }
 		public Navigation navigation { get; set; } = Navigation.defaultNavigation;
-		public Transition transition { get; set; } = Transition.ColorTint;
+		public Transition transition { get; set; }
 		public bool interactable { get; set; } = true;
 	}
 
@@ -60,12 +59,12 @@ namespace UnityEngine.UI
 
 	public class Scrollbar : Selectable
 	{
-		public enum Direction { LeftToRight = 0, RightToLeft = 1, BottomToTop = 2, TopToBottom = 3 }
+		public enum Direction { LeftToRight = 0, TopToBottom = 3 }
 		float v, s = 0.2f;
 		public RectTransform handleRect { get; set; }
-		public Direction direction { get; set; }
 		public float value { get => v; set => v = Mathf.Clamp01(value); }
 		public float size { get => s; set => s = Mathf.Clamp01(value); }
-		public void SetDirection(Direction direction, bool includeRectLayouts) => this.direction = direction;
+		/// <summary>The handle is not drawn here, so its direction changes nothing.</summary>
+		public void SetDirection(Direction direction, bool includeRectLayouts) { }
 	}
 }

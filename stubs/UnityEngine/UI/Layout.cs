@@ -11,8 +11,6 @@ namespace UnityEngine
 		public int right { get; set; }
 		public int top { get; set; }
 		public int bottom { get; set; }
-		public RectOffset() { }
-		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
 	}
 }
 
@@ -94,7 +92,7 @@ namespace UnityEngine.UI
 
 	public class ContentSizeFitter : UIBehaviour
 	{
-		public enum FitMode { Unconstrained = 0, MinSize = 1, PreferredSize = 2 }
+		public enum FitMode { Unconstrained = 0, MinSize = 1 }
 		public FitMode horizontalFit { get; set; }
 		public FitMode verticalFit { get; set; }
 
@@ -111,7 +109,7 @@ namespace UnityEngine.UI
 
 	public class AspectRatioFitter : UIBehaviour
 	{
-		public enum AspectMode { None = 0, WidthControlsHeight = 1, HeightControlsWidth = 2, FitInParent = 3, EnvelopeParent = 4 }
+		public enum AspectMode { FitInParent = 3 }
 		public AspectMode aspectMode { get; set; }
 		public float aspectRatio { get; set; } = 1;
 	}

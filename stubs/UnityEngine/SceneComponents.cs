@@ -8,54 +8,37 @@ namespace UnityEngine
 	{
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
-		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 5f;
-		public float fieldOfView { get; set; } = 60f;
+		const float FieldOfView = 60f;
 
-		/// <summary>The enabled camera tagged MainCamera, else the first enabled camera.</summary>
-		public static Camera main
-		{
-			get
-			{
-				var all = Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<Camera>().Where(c => c.enabled).ToList();
-				return all.FirstOrDefault(c => c.m_GameObject.tag == "MainCamera") ?? all.FirstOrDefault();
-			}
-		}
+		/// <summary>The first enabled camera: nothing here tags one MainCamera.</summary>
+		public static Camera main => Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<Camera>().FirstOrDefault(c => c.enabled);
 
 		Vector3 Local(Vector3 screen, float distance)
 		{
 			float aspect = Screen.height > 0 ? (float)Screen.width / Screen.height : 1f;
 			float nx = screen.x / Mathf.Max(1, Screen.width) * 2 - 1, ny = screen.y / Mathf.Max(1, Screen.height) * 2 - 1;
-			float half = orthographic ? orthographicSize : distance * System.MathF.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float half = distance * System.MathF.Tan(FieldOfView * 0.5f * Mathf.Deg2Rad);
 			return new Vector3(nx * half * aspect, ny * half, distance);
 		}
-		public Ray ScreenPointToRay(Vector3 pos)
-		{
-			Transform t = transform;
-			if (orthographic) return new Ray(t.position + t.rotation * Local(pos, 0), t.forward);
-			return new Ray(t.position, t.rotation * Local(pos, 1));
-		}
+		public Ray ScreenPointToRay(Vector3 pos) => new Ray(transform.position, transform.rotation * Local(pos, 1));
 		public Vector3 ScreenToWorldPoint(Vector3 position) => transform.position + transform.rotation * Local(position, position.z);
 	}
 
-	/// <summary>A box around the transform's position: center and size are in local units.</summary>
+	/// <summary>A box around the transform's position: size is in local units.</summary>
 	public class Collider : Component
 	{
-		public bool enabled { get; set; } = true;
-		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = Vector3.one;
-		public Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.localScale));
+		internal Bounds bounds => new Bounds(transform.position, Vector3.Scale(size, transform.localScale));
 	}
 
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, Mathf.Infinity, -1);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			hitInfo = default;
 			bool hit = false;
 			foreach (var c in Engine.objects.Where(g => g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0).SelectMany(g => g.comps).OfType<Collider>())
-				if (c.enabled && c.bounds.IntersectRay(ray, out float d) && d <= maxDistance && (!hit || d < hitInfo.hitDistance))
+				if (c.bounds.IntersectRay(ray, out float d) && d <= maxDistance && (!hit || d < hitInfo.hitDistance))
 				{
 					hit = true;
 					hitInfo = new RaycastHit { hitCollider = c, hitDistance = d, hitPoint = ray.GetPoint(d) };
@@ -67,7 +50,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material shared, instance;
-		public bool enabled { get; set; } = true;
 		public Material sharedMaterial { get => shared; set { shared = value; instance = null; } }
 		/// <summary>The first get clones sharedMaterial (or a default material when there is none) into this renderer's own copy.</summary>
 		public Material material
@@ -80,7 +62,6 @@ namespace UnityEngine
 	public sealed class SpriteRenderer : Renderer
 	{
 		public Color color { get; set; } = Color.white;
-		public Sprite sprite { get; set; }
 	}
 
 	[RequireComponent(typeof(Renderer))]
@@ -91,10 +72,10 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
 		public float time { get; set; }
-		public bool isPlaying { get; private set; }
-		public void Play() => isPlaying = clip != null;
-		public void Pause() => isPlaying = false;
-		public void Stop() { isPlaying = false; time = 0; }
+		/// <summary>Nothing is heard here: Play and Pause change nothing, Stop rewinds.</summary>
+		public void Play() { }
+		public void Pause() { }
+		public void Stop() => time = 0;
 	}
 
 	public sealed class AudioClip : Object { }
@@ -116,9 +97,8 @@ namespace UnityEngine
 			foreach (var kv in source.textures) textures[kv.Key] = kv.Value;
 		}
 		public int renderQueue { get; set; } = 2000;
-		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+		public Texture mainTexture { get => textures.TryGetValue("_MainTex", out var t) ? t : null; set => SetTexture("_MainTex", value); }
 		public void SetTexture(string name, Texture value) => textures[name] = value;
-		public Texture GetTexture(string name) => textures.TryGetValue(name, out var t) ? t : null;
 	}
 
 	public sealed class Sprite : Object { }
