@@ -327,12 +327,13 @@ namespace Velvero
             // The callback sets completed, stores the result and pulses while holding sync, so a
             // waiter that checked completed under the same lock cannot miss the pulse. The function
             // runs on a pool thread (delegate BeginInvoke is not supported on .NET Core).
-            System.Threading.ThreadPool.QueueUserWorkItem(iAsyncResult =>
+            System.Threading.ThreadPool.QueueUserWorkItem(State =>
             {
+                T Result = function();
                 lock (sync)
                 {
                     completed = true;
-                    ret = function();
+                    ret = Result;
                     System.Threading.Monitor.Pulse(sync);
                 }
             }, null);

@@ -161,7 +161,7 @@ namespace Velvero
             if (Value is xJsonData) { Value = ((xJsonData)Value).Value; }
 
             if (Value == null) { Builder.Append("null"); }
-            else if (Value is string || Value is char || Value is Enum) { EncodeString(Builder, Value.ToString()); }
+            else if (Value is string || Value is char || Value is Enum || Value is DateTime) { EncodeString(Builder, Value.ToString()); }
             else if (Value is bool) { Builder.Append((bool)Value ? "true" : "false"); }
             else if (Value is float) { Builder.Append(((float)Value).ToString("R", CultureInfo.InvariantCulture)); }
             else if (Value is double) { Builder.Append(((double)Value).ToString("R", CultureInfo.InvariantCulture)); }

@@ -27,9 +27,10 @@ namespace Velvero
         public static IEnumerator CoIndexOf<T>(this LinkedList<T> List, LinkedListNode<T> Node, Action<int> Result, int StepsPerFrame)
         {
             int Index = 0;
+            yield return null;
             for (LinkedListNode<T> Current = List.First; Current != null; Current = Current.Next, ++Index)
             {
-                if (Index % StepsPerFrame == 0)
+                if (Index > 0 && Index % StepsPerFrame == 0)
                     yield return null;
                 if (Current == Node)
                 {

@@ -20,7 +20,7 @@ namespace Velvero {
         /// <summary>
         /// 내부 자료형 연결한 Dictionary
         /// </summary>
-        public Dictionary<TKey, TValue> DB { get; private set; }
+        private Dictionary<TKey, TValue> DB { get; set; }
 
         /// <summary>
         /// Constructor
