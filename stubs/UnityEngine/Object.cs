@@ -22,6 +22,7 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public override bool Equals(object o) => o is Object other ? this == other : o == null && m_Destroyed;
 		public override int GetHashCode() => m_InstanceID;
+		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		public static void Destroy(Object obj) => Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
