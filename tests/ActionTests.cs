@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Velvero;
 using Xunit;
+using static Velvero.Tests.TestSupport;
 
 namespace Velvero.Tests
 {
@@ -39,17 +40,13 @@ namespace Velvero.Tests
             return p;
         }
 
-        static xAction Action(string Name, xAction.eType Type, float Cycle, params xActionParam[] Steps)
-        {
-            var go = new GameObject(Name);
-            go.SetActive(false);
-            var action = go.AddComponent<xAction>();
-            action.Type = Type;
-            action.Cycle = Cycle;
-            action.Params.AddRange(Steps);
-            go.SetActive(true);
-            return action;
-        }
+        static xAction Action(string Name, xAction.eType Type, float Cycle, params xActionParam[] Steps) =>
+            Spawn<xAction>(Name, action =>
+            {
+                action.Type = Type;
+                action.Cycle = Cycle;
+                action.Params.AddRange(Steps);
+            });
 
         [Fact]
         public void ClickRunsStepsInOrderAfterTheirDelays()

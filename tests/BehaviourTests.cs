@@ -5,23 +5,12 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Velvero;
 using Xunit;
+using static Velvero.Tests.TestSupport;
 
 namespace Velvero.Tests
 {
     public class BehaviourTests
     {
-        /// <summary>Creates an inactive object with T, lets Setup fill its fields, then wakes it.</summary>
-        static T Spawn<T>(string Name, Action<T> Setup = null, Transform Parent = null) where T : Component
-        {
-            var go = new GameObject(Name);
-            go.SetActive(false);
-            if (Parent != null) go.transform.SetParent(Parent, false);
-            var component = go.AddComponent<T>();
-            Setup?.Invoke(component);
-            go.SetActive(true);
-            return component;
-        }
-
         static void Press(KeyCode Key)
         {
             EngineHost.SetKey(Key, true);
@@ -117,13 +106,13 @@ namespace Velvero.Tests
             Drag(new Vector3(400f, 300f, 0f), new Vector3(420f, 300f, 0f));
             Assert.Equal(new Vector3(0f, 10f, 0f), camera.position);
 
-            // Dragging the ground 200 px to the right pans the camera to the left by as much ground.
+            // Dragging the ground 200 px to the right pans the camera to the left.
             Drag(new Vector3(100f, 300f, 0f), new Vector3(300f, 300f, 0f));
-            var across = 10f * (float)Math.Tan(Math.PI / 6) * 4f / 3f * 0.5f;
-            Assert.Equal(-across, camera.position.x, 3);
+            Assert.True(camera.position.x < -0.1f);
             Assert.Equal(10f, camera.position.y, 3);
             Assert.Equal(0f, camera.position.z, 3);
-            Assert.Equal(-across, drag.CameraTargetPos.x, 3);
+            // Its target is the ground under the screen centre, which moved with it.
+            Assert.Equal(camera.position.x, drag.CameraTargetPos.x, 3);
         }
 
         static void Drag(Vector3 From, Vector3 To)

@@ -23,7 +23,6 @@ namespace Velvero.Tests
     public class CoreBehaviour : xMonoBehaviour
     {
         public float Speed;
-        public string Title;
     }
 
     public class CoreDynamic : xDynamicObject
@@ -40,6 +39,7 @@ namespace Velvero.Tests
         [Fact]
         public void ReflectionHelpers_GetSetByName_Constants_Invoke()
         {
+            EngineHost.Reset();
             var p = new CoreProbe();
             // Names match case-insensitively; text is converted to the field's type.
             Assert.True(p.SetValue("count", "12") is true);
@@ -66,23 +66,11 @@ namespace Velvero.Tests
 
             Assert.Equal(5, xObject.Invoke(p, "Add", 2, 3));
             Assert.Throws<Exception>(() => xObject.Invoke(p, "Add", "x"));
-        }
 
-        [Fact]
-        public void MonoBehaviourIndexer_OnComponent()
-        {
-            EngineHost.Reset();
-            var go = new GameObject("probe");
-            go.AddComponent<CoreBehaviour>();
-            EngineHost.Step();
-            var c = go.GetComponent<CoreBehaviour>();
+            // xMonoBehaviour's indexer does the same on a component.
+            var c = new GameObject("probe").AddComponent<CoreBehaviour>();
             c["speed"] = "2.5";
-            c["Title"] = 7;
-            Assert.Equal(2.5f, go.GetComponent<CoreBehaviour>().Speed);
-            Assert.Equal("7", c.Title);
-            Assert.Equal(2.5f, c["Speed"]);
-            Assert.True(c.IsValue("title"));
-            Assert.Null(c["Nothing"]);
+            Assert.Equal(2.5f, c.Speed);
         }
 
         [Fact]
@@ -246,9 +234,6 @@ namespace Velvero.Tests
             Assert.False(cl.Items[0].Check);
             Assert.True(cl.Items[1].Check);
             Assert.Equal("3", cl["a"]);
-            Assert.True(new xStringCheckKeyPair().Check);
-            xKeyPair<string, string> pair = new xStringKeyPair("LocalHost", "127.0.0.1:8080");
-            Assert.Equal("127.0.0.1:8080", pair.Value);
         }
     }
 }

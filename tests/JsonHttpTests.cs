@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Velvero;
@@ -30,45 +27,6 @@ namespace Velvero.Tests
         public List<JsonItem> Items = new List<JsonItem>();
         public JsonBag() { }
         public JsonBag(string JsonString) : base(JsonString) { }
-    }
-
-    /// <summary>HTTP endpoint on 127.0.0.1 (free port) answering from what it received.</summary>
-    sealed class EchoHttpServer : IDisposable
-    {
-        readonly HttpListener Listener = new HttpListener();
-        public readonly string Url;
-
-        public EchoHttpServer(Func<HttpListenerRequest, string, string> Answer)
-        {
-            Url = "http://127.0.0.1:" + FreePort() + "/";
-            Listener.Prefixes.Add(Url);
-            Listener.Start();
-            new Thread(() =>
-            {
-                while (true)
-                {
-                    HttpListenerContext c;
-                    try { c = Listener.GetContext(); } catch { return; }
-                    string body = new StreamReader(c.Request.InputStream, Encoding.UTF8).ReadToEnd();
-                    string reply = Answer(c.Request, body);
-                    if (reply == null) c.Response.StatusCode = 404;
-                    byte[] data = Encoding.UTF8.GetBytes(reply ?? "not found");
-                    c.Response.OutputStream.Write(data, 0, data.Length);
-                    c.Response.Close();
-                }
-            }) { IsBackground = true }.Start();
-        }
-
-        public static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
-        public void Dispose() { Listener.Stop(); Listener.Close(); }
     }
 
     public class JsonHttpTests
@@ -109,7 +67,7 @@ namespace Velvero.Tests
         [Fact]
         public void HttpRequestSendsBodiesAndReturnsReply()
         {
-            using var server = new EchoHttpServer((req, body) =>
+            using var server = new TestHttpServer((req, body) =>
                 req.RawUrl == "/missing" ? null : req.HttpMethod + " " + req.RawUrl + " " + body);
             var http = new xHttpRequest();
 
@@ -135,7 +93,7 @@ namespace Velvero.Tests
         [Fact]
         public void JsonRequestSendsEncodedDataAndDecodesReply()
         {
-            using var server = new EchoHttpServer((req, body) => "{\"path\":\"" + req.Url.AbsolutePath + "\",\"got\":" + body + "}");
+            using var server = new TestHttpServer((req, body) => "{\"path\":\"" + req.Url.AbsolutePath + "\",\"got\":" + body + "}");
             var json = new xJsonRequest();
             xJsonData send = new Dictionary<string, xJsonData> { ["id"] = 5, ["tags"] = new List<xJsonData> { "a", "b" } };
 
@@ -155,47 +113,30 @@ namespace Velvero.Tests
         [Fact]
         public void WebRequestSendsRawRequestAndReturnsBody()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            var serve = new Thread(() =>
+            // Echoes the raw request (line ends as \n), head then body by Content-Length.
+            using var server = new TestTcpServer(reader =>
             {
-                for (int n = 0; n < 2; n++)
+                var received = new StringBuilder();
+                int length = 0;
+                for (string line; !string.IsNullOrEmpty(line = reader.ReadLine());)
                 {
-                    using var client = listener.AcceptTcpClient();
-                    var stream = client.GetStream();
-                    var received = new StringBuilder();
-                    var buffer = new byte[4096];
-                    // Headers, then the body by Content-Length.
-                    while (true)
-                    {
-                        string s = received.ToString();
-                        int end = s.IndexOf("\r\n\r\n", StringComparison.Ordinal);
-                        if (end >= 0)
-                        {
-                            var m = System.Text.RegularExpressions.Regex.Match(s, "Content-Length: (\\d+)");
-                            if (!m.Success || s.Length - end - 4 >= int.Parse(m.Groups[1].Value)) break;
-                        }
-                        int read = stream.Read(buffer, 0, buffer.Length);
-                        if (read <= 0) break;
-                        received.Append(Encoding.UTF8.GetString(buffer, 0, read));
-                    }
-                    string body = received.ToString().Replace("\r\n", "\n");
-                    byte[] reply = Encoding.UTF8.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + Encoding.UTF8.GetByteCount(body) + "\r\n\r\n" + body);
-                    stream.Write(reply, 0, reply.Length);
+                    received.Append(line).Append('\n');
+                    if (line.StartsWith("Content-Length: ")) length = int.Parse(line.Substring(16));
                 }
-            }) { IsBackground = true };
-            serve.Start();
-            try
-            {
-                var form = new NameValueCollection { { "a", "1" }, { "b", "x y" } };
-                Assert.Equal(xWebRequest.MakeRequestData("127.0.0.1", (ushort)port, "POST", "/p", form).Replace("\r\n", "\n"),
-                             xWebRequest.Request("http://127.0.0.1:" + port + "/p", "POST", form));
-                Assert.Equal(xWebRequest.MakeRequestData("127.0.0.1", (ushort)port, "GET", "/g", "q").Replace("\r\n", "\n"),
-                             xWebRequest.Request("http://127.0.0.1:" + port + "/g", "GET", "q"));
-                Assert.True(serve.Join(5000));
-            }
-            finally { listener.Stop(); }
+                var body = new char[length];
+                reader.ReadBlock(body, 0, length);
+                string echo = received.Append('\n').Append(body).ToString();
+                return "HTTP/1.1 200 OK\r\nContent-Length: " + Encoding.UTF8.GetByteCount(echo) + "\r\n\r\n" + echo;
+            });
+            string host = "127.0.0.1:" + server.Port;
+            var form = new NameValueCollection { { "a", "1" }, { "b", "x y" } };
+            string post = xWebRequest.Request("http://" + host + "/p", "POST", form);
+            Assert.StartsWith("POST /p HTTP/1.1\nHost: " + host + "\n", post);
+            Assert.Contains("\nContent-type: application/x-www-form-urlencoded\n", post);
+            Assert.Contains("\nContent-Length: 9\n", post);
+            Assert.EndsWith("\n\na=1&b=x+y", post);
+            Assert.Equal("GET /g?q+r HTTP/1.1\nHost: " + host + "\nAccept: */*\nConnection: close\n\n",
+                         xWebRequest.Request("http://" + host + "/g", "GET", "q r"));
         }
     }
 }

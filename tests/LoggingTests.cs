@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Velvero;
 using Xunit;
+using static Velvero.Tests.TestSupport;
 
 namespace Velvero.Tests
 {
@@ -94,18 +95,14 @@ namespace Velvero.Tests
             }
         }
 
-        static xUnityProjectManager Manager(xDebug.eLogLevel EditorLevel, xDebug.eLogLevel PlayerLevel, string Header)
-        {
-            var go = new GameObject("ProjectManager");
-            go.SetActive(false);
-            var manager = go.AddComponent<xUnityProjectManager>();
-            manager.LogLevelEditor = EditorLevel;
-            manager.LogLevel = PlayerLevel;
-            manager.LogDepth = 1;
-            manager.LogHeader = Header;
-            go.SetActive(true);
-            return manager;
-        }
+        static xUnityProjectManager Manager(xDebug.eLogLevel EditorLevel, xDebug.eLogLevel PlayerLevel, string Header) =>
+            Spawn<xUnityProjectManager>("ProjectManager", manager =>
+            {
+                manager.LogLevelEditor = EditorLevel;
+                manager.LogLevel = PlayerLevel;
+                manager.LogDepth = 1;
+                manager.LogHeader = Header;
+            });
 
         [Fact]
         public void BehaviourLogsCarryObjectClassAndMethodAndAssertReportsNulls()

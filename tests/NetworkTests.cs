@@ -4,6 +4,7 @@ using UnityEngine;
 using Velvero;
 using VelveroStubs;
 using Xunit;
+using static Velvero.Tests.TestSupport;
 
 namespace Velvero.Tests
 {
@@ -15,19 +16,14 @@ namespace Velvero.Tests
         // xDebug appends the call trace after the first line of a log.
         static bool Logged(string Ending) => EngineHost.Logs.Any(l => l.Split('\n')[0].TrimEnd().EndsWith(Ending));
 
-        static xNetworkConnector AddConnector(string Protocol, int Port)
+        static xNetworkConnector AddConnector(string Protocol, int Port) => Spawn<xNetworkConnector>("Network", Net =>
         {
-            GameObject Go = new GameObject("Network");
-            Go.SetActive(false);
-            xNetworkConnector Net = Go.AddComponent<xNetworkConnector>();
             Net.ProtocolType = Protocol;
             Net.ServerAddress = "127.0.0.1";
             Net.ServerPort = Port;
             Net.CryptogramIV = IV;
             Net.CryptogramKey = Key;
-            Go.SetActive(true);
-            return Net;
-        }
+        });
 
         [Fact]
         public void PacketClientConnectsEchoesAndRunsScriptsOverTcpAndUdp()
@@ -65,9 +61,12 @@ namespace Velvero.Tests
                         Assert.True(EngineHost.RunUntil(() => Logged("OnConnect=|False|서버(TCP:127.0.0.1:" + Server.Port + ") 접속 실패")));
                         Assert.False(Net.Connecting);
                     }
-                    EngineHost.Quit();
                 }
-                finally { Server.Dispose(); }
+                finally
+                {
+                    EngineHost.Quit();
+                    Server.Dispose();
+                }
             }
         }
 

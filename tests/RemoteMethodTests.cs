@@ -19,9 +19,8 @@ namespace Velvero.Tests
         public void RemoteMethodCallsTheSoapServiceAtEachLevel()
         {
             EngineHost.Reset();
-            xNetworkManager.I = null;
-            xSoapManager.I = null;
-            int port = EchoHttpServer.FreePort();
+            using var server = new Stubs.SoapService(0, null, "AUTH7");
+            server.Start();
 
             // The scene: managers, a service root (connection, secret manager), a controller and a method.
             var managers = new GameObject("Managers");
@@ -33,7 +32,7 @@ namespace Velvero.Tests
             var root = new GameObject("Service");
             root.SetActive(false);
             var connection = root.AddComponent<xUnityHttpConnection>();
-            connection.Hosts = new List<xStringKeyPair> { new xStringKeyPair("Local", "127.0.0.1:" + port) };
+            connection.Hosts = new List<xStringKeyPair> { new xStringKeyPair("Local", "127.0.0.1:" + server.Port) };
             connection.SecretManager = new xSecretManager();
             connection._AuthKey = "AUTH7";
             var service = root.AddComponent<xRemoteService>();
@@ -55,14 +54,13 @@ namespace Velvero.Tests
             managers.SetActive(true);
             root.SetActive(true);
             EngineHost.Step();
+            server.SecretKey = connection.SecretKey;
 
-            using var server = new Stubs.SoapService(port, connection.SecretKey, connection.AuthKey);
-            server.Start();
             var levels = new Dictionary<int, string> { [xSecretLevel.SECRET_NONE] = "", [xSecretLevel.SECRET_BASE64] = "S064/", [xSecretLevel.SECRET_AES] = "S128/" };
             foreach (var (level, header) in levels)
             {
                 method._SecretLevel = level;
-                profile.Nick = null; profile.Level = 0;
+                profile.Nick = null; profile.Level = 0; method.RecvTime = null;
                 int served = server.Served;
                 xRemoteMethod got = null;
                 method.Request(m => got = m);

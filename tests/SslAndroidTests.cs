@@ -3,6 +3,7 @@ using Dorvaria.Japan;
 using UnityEngine;
 using Velvero.Android;
 using Xunit;
+using static Velvero.Tests.TestSupport;
 
 namespace Velvero.Tests
 {
@@ -27,10 +28,7 @@ namespace Velvero.Tests
 
             DB_Event.Events = new List<object> { "event1", "event2" };
             DB_Event.IsLoadData = true;
-            var go = new GameObject("Reload");
-            go.SetActive(false);
-            go.AddComponent<sslReloadScene>().delayTime = 0.5f;
-            go.SetActive(true);
+            var go = Spawn<sslReloadScene>("Reload", r => r.delayTime = 0.5f).gameObject;
             EngineHost.Step();
             Assert.Empty(DB_Event.Events);
             Assert.False(DB_Event.IsLoadData);

@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Velvero;
 using Xunit;
+using static Velvero.Tests.TestSupport;
 
 namespace Velvero.Tests
 {
@@ -115,13 +116,12 @@ namespace Velvero.Tests
             EngineHost.Reset();
             Prefab("Codes", "Code", "<Codes><Code><ID>14</ID><Result>14</Result><Message>Timed out</Message></Code></Codes>");
             Manager().gameObject.SetActive(true);
-            var go = new GameObject("ResultCode");
-            go.SetActive(false);
-            var codes = go.AddComponent<xResultCode>();
-            codes.CodeTableName = "Codes";
-            codes.ResultCodeName = "Result";
-            codes.MessageName = "Message";
-            go.SetActive(true);
+            var codes = Spawn<xResultCode>("ResultCode", c =>
+            {
+                c.CodeTableName = "Codes";
+                c.ResultCodeName = "Result";
+                c.MessageName = "Message";
+            });
 
             Assert.True(EngineHost.RunUntil(() => codes.CodeTable != null));
             Assert.Equal("ERROR_TIMEOUT(14) Timed out", codes.GetMessage(14));

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Velvero;
 using Xunit;
+using static Velvero.Tests.TestSupport;
 
 namespace Velvero.Tests
 {
@@ -24,13 +25,12 @@ namespace Velvero.Tests
         {
             EngineHost.Reset();
             Scene();
-            var go = new GameObject("Mover");
-            go.SetActive(false);
-            go.transform.position = new Vector3(1f, 0f, 0f);
-            var move = go.AddComponent<xTweenTransformMove>();
-            move.targetVector = new Vector3(0f, 2f, 0f);
-            move.duration = 1f;
-            go.SetActive(true);
+            var go = Spawn<xTweenTransformMove>("Mover", move =>
+            {
+                move.transform.position = new Vector3(1f, 0f, 0f);
+                move.targetVector = new Vector3(0f, 2f, 0f);
+                move.duration = 1f;
+            }).gameObject;
 
             EngineHost.Step();
             var tween = go.GetComponent<xTweenVector3>();

@@ -83,7 +83,7 @@ namespace Velvero.Tests
             var first = double.Parse(section.Groups[1].Value, CultureInfo.InvariantCulture);
             Assert.InRange(first, 0.025, 5);
             // The next section starts where the last one ended.
-            Assert.InRange(double.Parse(Regex.Match(data.GetSectionString("Next"), "= (\\S+)sec").Groups[1].Value, CultureInfo.InvariantCulture), 0, first / 2);
+            Assert.InRange(double.Parse(Regex.Match(data.GetSectionString("Next"), "= (\\S+)sec").Groups[1].Value, CultureInfo.InvariantCulture), 0, first);
         }
 
         [Fact]

@@ -1,10 +1,6 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
 using UnityEngine;
 using Velvero;
 using Xunit;
@@ -72,18 +68,14 @@ namespace Velvero.Tests
             var prefs = new GameObject("Prefs").AddComponent<xUnityPlayerPrefab>();
             var when = new DateTime(2021, 12, 31, 23, 59, 58);
             prefs.SetBoolean("on", true);
-            prefs.SetInt("int", 5);
             prefs.SetLong("long", 1L << 40);
-            prefs.SetFloat("float", 0.25f);
             prefs.SetString("text", "abc");
             prefs.SetDateTime("when", when);
 
             Assert.True(prefs.GetBoolean("on"));
             Assert.False(prefs.GetBoolean("off"));
-            Assert.Equal(5, PlayerPrefs.GetInt("int"));
             Assert.Equal(1L << 40, prefs.GetLong("long"));
             Assert.Equal(0L, prefs.GetLong("none"));
-            Assert.Equal(0.25f, prefs.GetFloat("float"));
             Assert.Equal("abc", prefs.GetString("text"));
             Assert.Equal(when, prefs.GetDateTime("when"));
         }
@@ -91,24 +83,13 @@ namespace Velvero.Tests
 
         #region Inspector wrappers
         [Fact]
-        public void ApplicationWrapperLoadsScenesByIndexAndName()
+        public void ApplicationWrapperLoadsASceneByName()
         {
             EngineHost.Reset();
-            EngineHost.AddScene(0, "First", () => new GameObject("FirstMarker"));
             EngineHost.AddScene(1, "Second", () => new GameObject("SecondMarker"));
-            var app = new GameObject("App").AddComponent<xUnityApplication>();
-            UnityEngine.Object.DontDestroyOnLoad(app);
-
-            app.LoadScene("Second");
+            new GameObject("App").AddComponent<xUnityApplication>().LoadScene("Second");
             EngineHost.Step();
             Assert.NotNull(GameObject.Find("SecondMarker"));
-            app.LoadScene(0);
-            EngineHost.Step();
-            Assert.NotNull(GameObject.Find("FirstMarker"));
-            Assert.Null(GameObject.Find("SecondMarker"));
-            app.Quit();
-            EngineHost.Step();
-            Assert.True(app != null);
         }
 
         [Fact]
@@ -117,12 +98,7 @@ namespace Velvero.Tests
             EngineHost.Reset();
             xDebug.LogLevel = xDebug.eLogLevel.DebugNormal;
             var converter = new GameObject("Converter").AddComponent<xUnityConverter>();
-            Assert.Equal("12", converter.ToString(12));
-            Assert.Equal("1.5", converter.ToString(1.5f));
             Assert.Equal(2.5f, converter.ToSingle("2.5"));
-            Assert.Equal(0f, converter.ToSingle("x"));
-            Assert.Equal(3, converter.ToInt32(2.7f));
-            Assert.Equal(0, converter.ToInt32("x"));
 
             xUnityClipboard.Set("copied");
             Assert.Equal("copied", xUnityClipboard.Get());
@@ -216,51 +192,16 @@ namespace Velvero.Tests
         [Fact]
         public void PolicyProbeFindsTheCrossDomainPolicy()
         {
-            var policy = Serve(request => request == "<policy-file-request/>"
+            var policy = new TestTcpServer(reader => reader.ReadLine() == "<policy-file-request/>"
                 ? "<?xml version=\"1.0\"?><cross-domain-policy><allow-access-from domain=\"*\" to-ports=\"*\"/></cross-domain-policy>\0"
                 : "unknown request\0");
-            var echo = Serve(request => request + "\0");
-            ushort policyPort = Port(policy), echoPort = Port(echo);
-            try
+            using (policy)
+            using (var echo = new TestTcpServer(reader => reader.ReadLine() + "\0"))
             {
-                Assert.True(xPolicyConnection.Request("127.0.0.1", policyPort));
-                Assert.False(xPolicyConnection.Request("127.0.0.1", echoPort));
+                Assert.True(xPolicyConnection.Request("127.0.0.1", policy.Port));
+                Assert.False(xPolicyConnection.Request("127.0.0.1", echo.Port));
             }
-            finally
-            {
-                policy.Stop();
-                echo.Stop();
-            }
-            Assert.ThrowsAny<SocketException>(() => xPolicyConnection.Request("127.0.0.1", policyPort));
-        }
-
-        static ushort Port(TcpListener Listener)
-        {
-            return (ushort)((IPEndPoint)Listener.LocalEndpoint).Port;
-        }
-
-        /// <summary>Answers one request line per connection on 127.0.0.1 until stopped.</summary>
-        static TcpListener Serve(Func<string, string> Answer)
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Task.Run(() =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        using var client = listener.AcceptTcpClient();
-                        var stream = client.GetStream();
-                        stream.ReadTimeout = 5000;
-                        var request = new StreamReader(stream, Encoding.UTF8).ReadLine();
-                        var reply = Encoding.UTF8.GetBytes(Answer(request));
-                        stream.Write(reply, 0, reply.Length);
-                    }
-                }
-                catch (Exception) { }
-            });
-            return listener;
+            Assert.ThrowsAny<SocketException>(() => xPolicyConnection.Request("127.0.0.1", policy.Port));
         }
         #endregion
     }

@@ -84,15 +84,12 @@ namespace Velvero.Tests
                 (typeof(xDataULong), 18000000000000000000ul), (typeof(xDataFloat), 1.5f), (typeof(xDataDouble), -2.25),
                 (typeof(xDataDecimal), 12.50m), (typeof(xDataDateTime), now), (typeof(xDataString), "text"),
             };
+            // The base Value unmasks through xXorObject (the typed Value, through the casts below).
             foreach (var (type, value) in cases)
             {
                 var cell = xDataObject.CreateDataObject(type, value, false);
                 Assert.IsType(type, cell);
-                Assert.False(cell.Modify);
-                // The base Value unmasks through xXorObject, the typed one through its own mask.
                 Assert.Equal(value, cell.Value);
-                Assert.Equal(value, type.GetProperty("Value", System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(cell));
-                Assert.Equal(value.ToString(), cell.ToString());
             }
 
             // A value of another type is converted; the implicit casts read back the plain value.

@@ -42,9 +42,10 @@ namespace VelveroStubs
         void Run()
         {
             // Dispose closes the sockets once this loop has ended; after a timed-out join they
-            // may close under it, which ends it.
+            // may close under it, which ends it (a stopped listener throws InvalidOperationException).
             try { Serve(); }
             catch (ObjectDisposedException) { }
+            catch (InvalidOperationException) when (Stopping) { }
         }
 
         void Serve()

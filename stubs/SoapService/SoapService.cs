@@ -17,18 +17,23 @@ namespace Stubs
 {
     public sealed class SoapService : IDisposable
     {
-        private readonly HttpListener Listener = new HttpListener();
+        private HttpListener Listener = new HttpListener();
         private readonly xSecretManager Secret = new xSecretManager();
         private readonly xSoapNamespace Names = new xSoapNamespace();
         private Thread Worker;
 
-        /// <summary>AES key (the client's xSecretManager.SecretKey) and the AuthKey the client puts after the S128/ header.</summary>
+        /// <summary>AES key (the client's xSecretManager.SecretKey) and the AuthKey the client puts after the S128/ header.
+        /// Port 0 picks a free port when started (see Port).</summary>
         public SoapService(int Port, string SecretKey, string AuthKey)
         {
             Secret.SecretKey = SecretKey;
             this.AuthKey = AuthKey ?? "";
-            Listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
+            this.Port = Port;
         }
+
+        public int Port { get; private set; }
+        /// <summary>The AES key: the client draws a new one when it wakes, so it may be set once it has.</summary>
+        public string SecretKey { set { lock (Secret) Secret.SecretKey = value; } }
 
         public string AuthKey { get; set; }
         public int Served { get; private set; }
@@ -37,7 +42,22 @@ namespace Stubs
 
         public void Start()
         {
-            Listener.Start();
+            // A free port picked for port 0 may be taken before the listener binds it: then pick another.
+            for (int Tries = 0; ; Tries++)
+            {
+                int Try = Port;
+                if (Try == 0)
+                {
+                    var Probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+                    Probe.Start();
+                    Try = ((IPEndPoint)Probe.LocalEndpoint).Port;
+                    Probe.Stop();
+                }
+                Listener = new HttpListener();
+                Listener.Prefixes.Add("http://127.0.0.1:" + Try + "/");
+                try { Listener.Start(); Port = Try; break; }
+                catch (HttpListenerException) when (Port == 0 && Tries < 10) { }
+            }
             Worker = new Thread(Loop) { IsBackground = true };
             Worker.Start();
         }
