@@ -110,10 +110,30 @@ namespace Velvero.Tests
             Probe.Ready = true;
             EngineHost.RunFor(0.5f);
             Assert.Equal(new[] { "done" }, Probe.Calls);
+
+            // A wait step on a misspelt member fails: its action goes on, and later actions run.
+            var broken = Action("Broken", xAction.eType.OnClick, 1f);
+            broken.Params.Add(Param(broken.gameObject, "xAction", "xAction/WaitIfFalse/(GameObject,String,String,Single)", 0f, probe, "ActionProbe", "Redy", 0.25f));
+            broken.Params.Add(Param(probe, "ActionProbe", "ActionProbe/Mark/(String)", 0f, "went on"));
+            broken.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Action("Later", xAction.eType.OnStart, 1f, Param(probe, "ActionProbe", "ActionProbe/Mark/(String)", 0f, "later"));
+            EngineHost.RunFor(0.5f);
+            Assert.Equal(new[] { "done", "went on", "later" }, Probe.Calls);
         }
 
         [Fact]
-        public void EnableAndTimerActionsRunAgain()
+        public void ObjectParameterGetsItsStoredText()
+        {
+            EngineHost.Reset();
+            var probe = Scene();
+            var set = Action("Set", xAction.eType.OnStart, 1f);
+            set.Params.Add(Param(set.gameObject, "xAction", "xAction/SetValue/(GameObject,String,String,Object)", 0f, probe, "ActionProbe", "Score", "7"));
+            EngineHost.Step(2);
+            Assert.Equal(7, Probe.Score);
+        }
+
+        [Fact]
+        public void EnableTimerAndDestroyActionsRun()
         {
             EngineHost.Reset();
             var probe = Scene();
@@ -130,6 +150,12 @@ namespace Velvero.Tests
             Assert.Empty(Probe.Calls);
             EngineHost.RunFor(1.15f);
             Assert.Equal(new[] { "tick", "tick", "tick" }, Probe.Calls);
+
+            Probe.Calls.Clear();
+            var bye = Action("Bye", xAction.eType.OnDestroy, 1f, Param(probe, "ActionProbe", "ActionProbe/Mark/(String)", 0f, "bye"));
+            Object.Destroy(bye.gameObject);
+            EngineHost.Step(2);
+            Assert.Equal(new[] { "bye" }, Probe.Calls);
         }
     }
 }

@@ -102,6 +102,11 @@ namespace Velvero.Tests
             StepWhile(() => tween.isPlay);
             Assert.Equal(0f, value);
 
+            // A negative period starts stronger, ends weaker: amplitude 4 and period -0.5 make the first peak 3/4.
+            xTweenManager.I.TweenFloat(owner, () => value, v => value = v, xTweenEase.Type.Flash, 1f, 1f, 4f, -0.5f);
+            StepWhile(() => tween.time < 0.25f);
+            Assert.Equal(0.75f, value);
+
             value = 3f;
             xTweenManager.I.TweenFloat(owner, () => value, v => value = v, xTweenEase.Type.Linear, 5f, 1f);
             EngineHost.Step(2);

@@ -76,7 +76,8 @@ namespace Velvero
                 if (RunQueue.Count > 0)
                 {
                     xAction Action = RunQueue.Dequeue();
-                    if (Action == null)
+                    // A destroyed OnDestroy action still runs its steps; only a missing one is an error.
+                    if (Action is null)
                         throw new Exception("xActionManager.Update().Queue.Dequeue()==null");
 
                     IsRunning = true;
@@ -105,6 +106,7 @@ namespace Velvero
                 if (Param.Delay > 0.0f)
                     yield return new WaitForSeconds(Param.Delay);
 
+                // A goto/wait step whose call failed leaves Return null; the action goes on to the next.
                 // GotoIfTrue re-runs the step every frame until Return is true. It then sets i to
                 // Int32s[3], and after the loop's ++i the next step is Int32s[3]+1. Example:
                 // Int32s[3]=4 continues at step 5.
@@ -113,6 +115,8 @@ namespace Velvero
                     while (true)
                     {
                         Param.OnAction(Action);
+                        if (!(Param.Return is bool))
+                            break;
                         if ((bool)Param.Return)
                         {
                             i = Param.Int32s[3];
@@ -128,6 +132,8 @@ namespace Velvero
                     while (true)
                     {
                         Param.OnAction(Action);
+                        if (!(Param.Return is bool))
+                            break;
                         if (!(bool)Param.Return)
                         {
                             i = Param.Int32s[3];
@@ -144,7 +150,7 @@ namespace Velvero
                     while (true)
                     {
                         Param.OnAction(Action);
-                        if (!(bool)Param.Return)
+                        if (!(Param.Return is true))
                             break;
 
                         yield return new WaitForSeconds(Param.Singles[3]);
@@ -156,7 +162,7 @@ namespace Velvero
                     while (true)
                     {
                         Param.OnAction(Action);
-                        if ((bool)Param.Return)
+                        if (!(Param.Return is false))
                             break;
 
                         yield return new WaitForSeconds(Param.Singles[3]);

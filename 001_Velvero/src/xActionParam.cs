@@ -738,6 +738,8 @@ namespace Velvero
                     return new xXorString(Strings[Index]);
                 else if (FieldType.IsSubclassOf(typeof(Object)))
                     return Objects[Index];
+                else if (FieldType == typeof(object))
+                    return Strings[Index];
             }
             catch { }
             //

@@ -35,7 +35,7 @@ namespace Velvero
             time       += Time.deltaTime;
             // -1 means unset and takes DOTween's defaults.
             float amp   = amplitude < 0 ? 1.70158f : amplitude;
-            float per   = period < 0 ? 0f : period;
+            float per   = period == -1 ? 0f : period;
             // A zero duration finishes at once; the last tick is taken at exactly duration.
             if (duration <= 0f || time >= duration)
             {
