@@ -110,5 +110,26 @@ namespace Velvero.Tests
             Assert.Equal(3, texture.width);
             Assert.Equal(2, texture.height);
         }
+
+        [Fact]
+        public void LoaderTakesTheNamedAssetFromADownloadedBundle()
+        {
+            EngineHost.Reset();
+            using var server = new TestHttpServer((req, _) => req.Url.AbsolutePath == "/items.bundle" ? new byte[1] : null);
+            Managers();
+            var sword = new Texture2D(2, 2, TextureFormat.RGBA32, false);
+            EngineHost.RegisterBundleAsset(server.Url + "items.bundle", "Shield", new Texture2D(1, 1, TextureFormat.RGBA32, false));
+            EngineHost.RegisterBundleAsset(server.Url + "items.bundle", "Sword", sword);
+            var loader = Spawn<xAssetLoader>("Bundle", l =>
+            {
+                l.UseExternal = true;
+                l.UseFileCache = false;
+                l.UseAssetBundle = true;
+                l.URL = server.Url + "items.bundle";
+                l.AssetName = "Sword";
+            });
+            Assert.True(EngineHost.RunUntil(() => !loader.IsLoading));
+            Assert.Same(sword, loader.Asset);
+        }
     }
 }

@@ -127,7 +127,6 @@ namespace Velvero.Tests
         {
             var d = new xSafeDictionary<string, CoreProbe>();
             Assert.Null(d["missing"]);
-            Assert.Null(d[null]);
             d["c"] = new CoreProbe { Count = 3 };
             d["a"] = new CoreProbe { Count = 1 };
             d["b"] = new CoreProbe { Count = 2 };

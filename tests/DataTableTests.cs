@@ -13,6 +13,12 @@ namespace Velvero.Tests
         public xDataFloat Weight = 0f;
         public xDataDecimal Price = 0m;
         public xDataDateTime Got = DateTime.MinValue;
+        public xDataSByte Tier = (sbyte)-5;
+        public xDataShort Slots = (short)-30000;
+        public xDataUShort Uses = (ushort)60000;
+        public xDataUInt Seed = 4000000000u;
+        public xDataULong Serial = ulong.MaxValue;
+        public xDataDouble Odds = Math.PI;
     }
 
     public class DataTableTests

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Dorvaria.Japan;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Velvero.Android;
 using Xunit;
 using static Velvero.Tests.TestSupport;
@@ -20,24 +21,38 @@ namespace Velvero.Tests
     public class SslAndroidTests
     {
         [Fact]
-        public void ReloadSceneClearsEventsAndLoadsSceneZeroAfterDelay()
+        public void StartShowsTheSplashThenTheReloadSceneClearsEventsAndBuildsSceneZeroAgain()
+        {
+            // What example/Program.cs does.
+            EngineHost.Reset();
+            int splashes = 0, reloads = 0;
+            DB_Event.Events = new List<object> { "event1", "event2" };
+            DB_Event.IsLoadData = true;
+            EngineHost.AddScene(0, "Splash", () =>
+            {
+                splashes++;
+                var o = new GameObject("Project");
+                o.AddComponent<xUnityProjectManager>();
+                o.AddComponent<xSplash>();
+            });
+            EngineHost.AddScene(1, "Reload", () => { reloads++; new GameObject("Reload").AddComponent<sslReloadScene>(); });
+            SceneManager.LoadScene(0);
+
+            EngineHost.RunFor(1.2f);
+            Assert.Equal(1, reloads);
+            Assert.Empty(DB_Event.Events);
+            Assert.False(DB_Event.IsLoadData);
+            Assert.Equal(1, splashes);
+            EngineHost.RunFor(1f);
+            Assert.Equal(2, splashes);
+        }
+
+        [Fact]
+        public void ReloadSceneLoadsSceneZeroWhenNothingWasLoaded()
         {
             EngineHost.Reset();
             int loads = 0;
             EngineHost.AddScene(0, "Title", () => loads++);
-
-            DB_Event.Events = new List<object> { "event1", "event2" };
-            DB_Event.IsLoadData = true;
-            var go = Spawn<sslReloadScene>("Reload", r => r.delayTime = 0.5f).gameObject;
-            EngineHost.Step();
-            Assert.Empty(DB_Event.Events);
-            Assert.False(DB_Event.IsLoadData);
-            EngineHost.RunFor(0.4f);
-            Assert.Equal(0, loads);
-            EngineHost.RunFor(0.2f);
-            EngineHost.Step();
-            Assert.Equal(1, loads);
-            Assert.True(go == null);
 
             // Never loaded: nothing to clear, the flag is still reset and scene 0 still loads.
             DB_Event.Events = null;
@@ -46,7 +61,7 @@ namespace Velvero.Tests
             EngineHost.Step();
             Assert.False(DB_Event.IsLoadData);
             EngineHost.RunFor(1.1f);
-            Assert.Equal(2, loads);
+            Assert.Equal(1, loads);
         }
 
         [Fact]

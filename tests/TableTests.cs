@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Velvero;
@@ -34,14 +35,15 @@ namespace Velvero.Tests
     {
         // A GameObject holding an xUnityTable with its XML, as a table prefab holds it: filled while
         // inactive, then registered (an asset never wakes) and active again, so its copies wake.
-        static xUnityTable Prefab(string resource, string tableName, string xml)
+        static xUnityTable Prefab(string resource, string tableName, string xml, string bundle = null)
         {
             var go = new GameObject(resource);
             go.SetActive(false);
             var table = go.AddComponent<xUnityTable>();
             table.TableName = tableName;
             table.XmlString = xml;
-            EngineHost.RegisterResource("Tables/" + resource, go);
+            if (bundle == null) EngineHost.RegisterResource("Tables/" + resource, go);
+            else EngineHost.RegisterBundleAsset(bundle, resource, table);
             go.SetActive(true);
             return table;
         }
@@ -80,6 +82,24 @@ namespace Velvero.Tests
             Assert.Null(manager.GetTable("Skills"));
             Assert.Null(manager.GetTable("Missing"));
             Assert.Contains(EngineHost.LogsOf(LogType.Error), l => l.Contains("Tables/Missing"));
+        }
+
+        [Fact]
+        public void ManagerLoadsATableFromItsBundleFile()
+        {
+            EngineHost.Reset();
+            string file = xUnityTableManager.DataRootDir() + "/Tables/items.unity3d";
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllBytes(file, new byte[1]);
+            Prefab("Items", "Item", "<Items><Item><ID>1</ID><Name>Sword</Name></Item></Items>", file);
+            var manager = Manager();
+            manager.LoadType = 1;
+            manager.TableNames.Add(new xStringCheckKeyPair(true, "Items", "items.unity3d"));
+            manager.gameObject.SetActive(true);
+
+            manager.StartCoroutine(manager.Load());
+            Assert.True(EngineHost.RunUntil(() => !manager.IsLoading));
+            Assert.Equal("Sword", manager["Items", 1, "Name"]);
         }
 
         [Fact]

@@ -84,9 +84,6 @@ namespace Velvero {
         /// </summary>
         public void WriteByte ( byte v, byte max ) {
 
-            if(v >= max)
-                throw new ArgumentOutOfRangeException( "v", v, "max=" + max );
-
             WriteBits( v, xBit.BitSize( ( byte )( max - 1 ) ) );
         }
 
@@ -96,9 +93,6 @@ namespace Velvero {
         public void WriteString ( string s ) {
 
             byte[] bytes = Encoding.UTF8.GetBytes( s ?? "" );
-
-            if(bytes.Length > ushort.MaxValue)
-                throw new ArgumentOutOfRangeException( "s", bytes.Length, "UTF-8 bytes" );
 
             WriteBits( ( ulong )bytes.Length, 16 );
             WriteBytes( bytes, 0, bytes.Length );

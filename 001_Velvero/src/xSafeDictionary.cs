@@ -47,7 +47,7 @@ namespace Velvero {
         }
 
         /// <summary>
-        /// Atomic Get/Set Item via Key. A missing or null key reads as default(TValue); set adds
+        /// Atomic Get/Set Item via Key. A missing key reads as default(TValue); set adds
         /// or replaces.
         /// </summary>
         public TValue this[TKey Key] {
@@ -55,7 +55,7 @@ namespace Velvero {
                 xLock.Lock(DB);
                 try {
                     TValue Value;
-                    if (Key != null && DB.TryGetValue(Key, out Value))
+                    if (DB.TryGetValue(Key, out Value))
                         return Value;
                     return default(TValue);
                 } catch (Exception e) {

@@ -48,7 +48,8 @@ namespace UnityEngine
 
 	public sealed class AssetBundle : Object
 	{
-		readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+		readonly Dictionary<string, Object> assets;
+		internal AssetBundle(Dictionary<string, Object> assets) { this.assets = new Dictionary<string, Object>(assets); }
 		public Object mainAsset => assets.Values.FirstOrDefault();
 		public Object LoadAsset(string name) => assets.TryGetValue(name, out var o) ? o : null;
 		public AssetBundleRequest LoadAssetAsync(string name, Type type)

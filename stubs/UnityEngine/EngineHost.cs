@@ -1,6 +1,8 @@
 // Part of the plain stand-in for the Unity engine: the host's side, used by the example and the tests in place of the editor.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Threading;
 
 namespace UnityEngine
@@ -9,10 +11,11 @@ namespace UnityEngine
 	{
 		static RuntimePlatform? platform;
 
-		/// <summary>Destroys every object and forgets scenes, resources, PlayerPrefs, input and logs; time and frameCount back to 0; editor mode.</summary>
+		/// <summary>Destroys every object and forgets scenes, resources, bundles, PlayerPrefs, input and logs; time and frameCount back to 0; editor mode.</summary>
 		public static void Reset()
 		{
 			Engine.Reset();
+			bundles.Clear();
 			PlayerPrefs.DeleteAll();
 			Input.Reset();
 			Debug.Clear();
@@ -43,8 +46,36 @@ namespace UnityEngine
 		public static void RegisterResource(string path, Object asset)
 		{
 			Engine.resources[path] = asset;
+			Save(asset);
+		}
+
+		static void Save(Object asset)
+		{
 			if (asset is GameObject g) Engine.MakeAsset(g);
 			else if (asset is Component c && c.m_GameObject != null) Engine.MakeAsset(c.m_GameObject);
+		}
+
+		static readonly Dictionary<string, Dictionary<string, Object>> bundles = new Dictionary<string, Dictionary<string, Object>>();
+
+		/// <summary>Puts an asset, by name, into the bundle that WWW.assetBundle gives for this bundle URL or for a file URL of
+		/// this path. The bundle file format is the engine's, so no file is read; a GameObject (or a component's) becomes a saved
+		/// prefab, as in RegisterResource.</summary>
+		public static void RegisterBundleAsset(string bundle, string name, Object asset)
+		{
+			string key = BundleKey(bundle);
+			if (!bundles.TryGetValue(key, out var assets)) bundles[key] = assets = new Dictionary<string, Object>();
+			assets[name] = asset;
+			Save(asset);
+		}
+
+		/// <summary>A newly loaded bundle of the assets registered for this URL; null when none are.</summary>
+		internal static AssetBundle LoadBundle(string url) => bundles.TryGetValue(BundleKey(url), out var assets) ? new AssetBundle(assets) : null;
+
+		// A file URL and its path name the same bundle.
+		static string BundleKey(string pathOrUrl)
+		{
+			if (pathOrUrl.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) pathOrUrl = Uri.UnescapeDataString(pathOrUrl.Substring(7));
+			return pathOrUrl.Contains("://") ? pathOrUrl : Path.GetFullPath(pathOrUrl);
 		}
 
 		public static float DeltaTime { get => Engine.frameDelta; set => Engine.frameDelta = value; }

@@ -17,10 +17,12 @@ namespace UnityEngine
 		volatile string err;
 		byte[] data = new byte[0];
 		long received, total = -1;
+		readonly string url;
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
+			this.url = url;
 			Task.Run(() => Run(url, postData, headers));
 		}
 
@@ -89,8 +91,9 @@ namespace UnityEngine
 				return t;
 			}
 		}
-		/// <summary>No bundle format is read here: always null, and the callers fall back to Resources.</summary>
-		public AssetBundle assetBundle => null;
+		/// <summary>The bundle EngineHost registered for this URL, newly loaded on every get; null when none is, as for a file
+		/// that is no bundle.</summary>
+		public AssetBundle assetBundle => done && err == null ? EngineHost.LoadBundle(url) : null;
 
 		/// <summary>Aborts a running request; isDone is then true and error says "aborted".</summary>
 		public void Dispose()

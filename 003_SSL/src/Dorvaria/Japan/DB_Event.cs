@@ -3,8 +3,9 @@ using System.Collections.Generic;
 namespace Dorvaria.Japan
 {
     /// <summary>
-    /// The game's cached event data. Events stays null until loaded; IsLoadData false makes the
-    /// loader in scene 0 load the events again.
+    /// The game's cached event data: Events holds the events (null until set) and IsLoadData the
+    /// load flag. sslReloadScene clears Events when set, sets IsLoadData to false, then loads
+    /// scene 0.
     /// </summary>
     public static class DB_Event
     {
