@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using Velvero;
 using Xunit;
@@ -109,6 +110,55 @@ namespace Velvero.Tests
             var texture = xResource.LoadTexture(xResource.LoadStream("tiny.png", typeof(AssetTests)), 1, 1, true);
             Assert.Equal(3, texture.width);
             Assert.Equal(2, texture.height);
+        }
+
+        [Fact]
+        public void DownloaderTimesOutAndSleepsInMilliseconds()
+        {
+            EngineHost.Reset();
+            using var server = new TestHttpServer((req, _) => { if (req.Url.AbsolutePath == "/slow.bin") Thread.Sleep(5000); return new byte[] { 1 }; });
+            var dir = Path.Combine(Path.GetTempPath(), "velvero-dl-" + Guid.NewGuid().ToString("N"));
+            var go = new GameObject("Downloads");
+            var manager = go.AddComponent<xUnityDownloadManager>();
+            go.SendMessage("Reset");
+            manager.Config.Timeout = 2000;
+            manager.Config.SleepTime = 1000;
+            var done = new Dictionary<string, (bool, int)>();
+            xUnityHttpDownloader.DelegateComplete onComplete = (d, name) => done[(string)name] = (d.IsSuccess, Time.frameCount);
+            try
+            {
+                foreach (var name in new[] { "fast.bin", "slow.bin" })
+                    manager.Download(true, server.Url + name, Path.Combine(dir, name), 0, null, null, onComplete, name);
+                Assert.True(EngineHost.RunUntil(() => done.Count == 2, 20f));
+                // A step sleeps 1 s (60 frames): the fast file ends within a few steps, not after 600 frames each.
+                var (fastOk, fastFrame) = done["fast.bin"];
+                Assert.True(fastOk && fastFrame < 600, "fast.bin at frame " + fastFrame);
+                Assert.False(done["slow.bin"].Item1);
+                Assert.Contains(EngineHost.Logs, l => l.Contains("= timeout"));
+            }
+            finally
+            {
+                if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void DownloadOnlyEndsWithIsLoadingFalse()
+        {
+            EngineHost.Reset();
+            using var server = new TestHttpServer((req, _) => new byte[] { 1, 2 });
+            Managers();
+            xFileCacheManager.I.ClearAllFiles();
+            // The second loader finds the URL in the memory cache.
+            foreach (var name in new[] { "First", "Second" })
+            {
+                var loader = Spawn<xAssetLoader>(name, l => { l.AutoLoad = false; l.UseExternal = true; l.URL = server.Url + "data.bin"; });
+                EngineHost.Step();
+                xAssetManager.I.StartCoroutine(loader.Download());
+                Assert.True(EngineHost.RunUntil(() => !loader.IsLoading), name + " still loading");
+            }
+            Assert.True(File.Exists(xFileCacheManager.I.GetCacheName(server.Url + "data.bin")));
+            Assert.Equal(1, server.Count("/data.bin"));
         }
     }
 }

@@ -1,6 +1,9 @@
 using System;
+using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Diagnostics;
 using System.Text;
 using System.Threading;
 using Velvero;
@@ -137,6 +140,63 @@ namespace Velvero.Tests
             Assert.EndsWith("\n\na=1&b=x+y", post);
             Assert.Equal("GET /g?q+r HTTP/1.1\nHost: " + host + "\nAccept: */*\nConnection: close\n\n",
                          xWebRequest.Request("http://" + host + "/g", "GET", "q r"));
+        }
+
+        /// <summary>Runs a RequestYield coroutine to its end, for at most 5 s.</summary>
+        static void Run(IEnumerator Routine)
+        {
+            var watch = Stopwatch.StartNew();
+            while (Routine.MoveNext()) { Assert.True(watch.Elapsed.TotalSeconds < 5, "RequestYield never ended"); Thread.Sleep(2); }
+        }
+
+        [Fact]
+        public void FailedAsyncRequestReachesTheCallback()
+        {
+            using var server = new TestHttpServer((req, body) => (string)null);
+            string dead;
+            using (var gone = new TestHttpServer((req, body) => (string)null)) dead = gone.Url;
+            var http = new xHttpRequest();
+            var got = new BlockingCollection<string>();
+            http.RequestAsync(server.Url + "a", "POST", "x", got.Add);
+            Assert.True(got.TryTake(out var reply, 5000));
+            Assert.Equal("", reply);
+            http.RequestAsync(dead + "b", "POST", new NameValueCollection { { "k", "v" } }, got.Add);
+            Assert.True(got.TryTake(out reply, 5000));
+            Assert.Equal("", reply);
+            Run(http.RequestYield(dead + "c", "POST", "x", null));
+            Assert.Equal("", http.RecvString);
+
+            var json = new xJsonRequest();
+            var done = new ManualResetEventSlim();
+            json.RequestAsync(server.Url + "j", "POST", 1, r => done.Set());
+            Assert.True(done.Wait(5000));
+            Assert.Equal("", json.RecvString);
+        }
+
+        [Fact]
+        public void AsyncGetSendsItsParamsInTheQuery()
+        {
+            // Answers a JSON string, so that xJsonRequest can decode it too.
+            using var server = new TestHttpServer((req, body) => "\"" + req.HttpMethod + " " + req.RawUrl + " " + body + "\"");
+            var http = new xHttpRequest();
+            var form = new NameValueCollection { { "k", "v w" } };
+            var got = new BlockingCollection<string>();
+            http.RequestAsync(server.Url + "a", "GET", "q=1", got.Add);
+            Assert.True(got.TryTake(out var reply, 5000));
+            Assert.Equal("\"GET /a?q=1 \"", reply);
+            http.RequestAsync(server.Url + "b", "GET", form, got.Add);
+            Assert.True(got.TryTake(out reply, 5000));
+            Assert.Equal("\"GET /b?k=v+w \"", reply);
+            Run(http.RequestYield(server.Url + "c", "GET", "q=2", null));
+            Assert.Equal("\"GET /c?q=2 \"", http.RecvString);
+            Run(http.RequestYield(server.Url + "d", "GET", form, null));
+            Assert.Equal("\"GET /d?k=v+w \"", http.RecvString);
+
+            var json = new xJsonRequest();
+            var jsonReply = new BlockingCollection<xJsonData>();
+            json.RequestAsync(server.Url + "j", "GET", 7, jsonReply.Add);
+            Assert.True(jsonReply.TryTake(out var data, 5000));
+            Assert.Equal("GET /j?7 ", (string)data);
         }
     }
 }

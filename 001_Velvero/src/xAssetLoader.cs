@@ -196,6 +196,8 @@ namespace Velvero
 					yield return xAssetManager.I.StartCoroutine(CheckLoad());
 				}
 			}
+			// A download-only load ends here; DoLoad and CheckLoad end the others.
+			if(IsDownloadOnly) IsLoading = false;
 		}
 		
 		private IEnumerator DoLoad()

@@ -215,7 +215,10 @@ namespace Velvero
                 {
                     client.Encoding = UTF8Encoding.UTF8;
                     client.UploadStringCompleted += ResponseAsync;
-                    client.UploadStringAsync(new Uri(Address), Method, Params);
+                    client.DownloadStringCompleted += ResponseAsync;
+                    // WebClient sends no body with GET, so the params go in the query.
+                    if (Method == "GET") client.DownloadStringAsync(new Uri(Address + "?" + Params));
+                    else client.UploadStringAsync(new Uri(Address), Method, Params);
                 }
             }
             catch (WebException e)
@@ -252,7 +255,9 @@ namespace Velvero
                 {
                     client.Encoding = UTF8Encoding.UTF8;
                     client.UploadValuesCompleted += ResponseAsync;
-                    client.UploadValuesAsync(new Uri(Address), Method, Params);
+                    client.DownloadStringCompleted += ResponseAsync;
+                    if (Method == "GET") client.DownloadStringAsync(new Uri(Address + "?" + ToHttpParams(Params)));
+                    else client.UploadValuesAsync(new Uri(Address), Method, Params);
                 }
             }
             catch (WebException e)
@@ -289,7 +294,9 @@ namespace Velvero
                 {
                     client.Encoding = Encoding.UTF8;
                     client.UploadStringCompleted += ResponseAsync;
-                    client.UploadStringAsync(new Uri(Address), Method, Params);
+                    client.DownloadStringCompleted += ResponseAsync;
+                    if (Method == "GET") client.DownloadStringAsync(new Uri(Address + "?" + Params));
+                    else client.UploadStringAsync(new Uri(Address), Method, Params);
                 }
             }
             catch (WebException e)
@@ -330,7 +337,9 @@ namespace Velvero
                 {
                     client.Encoding = Encoding.UTF8;
                     client.UploadValuesCompleted += ResponseAsync;
-                    client.UploadValuesAsync(new Uri(Address), Method, Params);
+                    client.DownloadStringCompleted += ResponseAsync;
+                    if (Method == "GET") client.DownloadStringAsync(new Uri(Address + "?" + ToHttpParams(Params)));
+                    else client.UploadValuesAsync(new Uri(Address), Method, Params);
                 }
             }
             catch (WebException e)
@@ -347,9 +356,9 @@ namespace Velvero
         //-----------------------------------------------------------------------------
         protected virtual void ResponseAsync(object Sender, UploadStringCompletedEventArgs Args)
         {
-            // Args.Result throws when the upload failed or was cancelled, so EventRecv is only
-            // called with a successful reply.
-            RecvString = Args.Result;
+            // Args.Result throws when the upload failed or was cancelled: EventRecv then gets an
+            // empty reply.
+            RecvString = Args.Error != null || Args.Cancelled ? "" : Args.Result;
 
             if (EventRecv != null) EventRecv.Invoke(RecvString);
         }
@@ -358,7 +367,16 @@ namespace Velvero
         //-----------------------------------------------------------------------------
         protected virtual void ResponseAsync(object Sender, UploadValuesCompletedEventArgs Args)
         {
-            RecvString = UTF8Encoding.UTF8.GetString(Args.Result);
+            RecvString = Args.Error != null || Args.Cancelled ? "" : UTF8Encoding.UTF8.GetString(Args.Result);
+
+            if (EventRecv != null) EventRecv.Invoke(RecvString);
+        }
+        //-----------------------------------------------------------------------------
+        // ResponseAsync (GET: DownloadStringAsync)
+        //-----------------------------------------------------------------------------
+        protected virtual void ResponseAsync(object Sender, DownloadStringCompletedEventArgs Args)
+        {
+            RecvString = Args.Error != null || Args.Cancelled ? "" : Args.Result;
 
             if (EventRecv != null) EventRecv.Invoke(RecvString);
         }

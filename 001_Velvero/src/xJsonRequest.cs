@@ -45,7 +45,18 @@ namespace Velvero
 
         protected override void ResponseAsync(object Sender, UploadStringCompletedEventArgs Args)
         {
-            RecvString = Args.Result;
+            // A failed or cancelled request gives an empty reply, so JsonRecv gets null.
+            RecvString = Args.Error != null || Args.Cancelled ? "" : Args.Result;
+            RecvData = xJson.Decode(RecvString);
+            if(JsonRecv != null)
+            {
+                JsonRecv(RecvData);
+            }
+        }
+
+        protected override void ResponseAsync(object Sender, DownloadStringCompletedEventArgs Args)
+        {
+            RecvString = Args.Error != null || Args.Cancelled ? "" : Args.Result;
             RecvData = xJson.Decode(RecvString);
             if(JsonRecv != null)
             {

@@ -783,9 +783,9 @@ namespace Velvero
 			// 오브젝트가 서브필드 값을 가지는 경우
 			if( !string.IsNullOrEmpty(SubName) )
 			{
-				// Recurses into the member named SubName, with SubKeyName as the new KeyName. The
-				// outer Name, KeyName and KeyValue are ignored.
-				SetOutObject(xObject.GetValue(Target, SubName), SubName, SubKeyName, null, null, null, ClearList, Node);
+				// Recurses into the member named Name, filling its member SubName with SubKeyName as
+				// the new KeyName. The outer KeyName and KeyValue are ignored.
+				SetOutObject(xObject.GetValue(Target, Name), SubName, SubKeyName, null, null, null, ClearList, Node);
 				return;
 			}
 

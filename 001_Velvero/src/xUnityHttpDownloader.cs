@@ -141,8 +141,7 @@ namespace Velvero {
 				this.Progress = 0.0f;
 				bool isTimeout = false;
 
-				// xTime.Now() is compared directly against Timeout in msec, so both are read in
-				// the same unit here.
+				// xTime.Now() is in seconds and Timeout in msec, so the elapsed time is scaled to msec.
 				double startTime = xTime.Now();
 				using (UnityEngine.WWW www = new UnityEngine.WWW(this.Config.RemoteFileName)) {
 					while (null != www && !www.isDone && string.IsNullOrEmpty(www.error)) {
@@ -150,7 +149,7 @@ namespace Velvero {
 						double now = xTime.Now();
 						// A Timeout of 0 or less disables the limit; once the limit passes, the
 						// whole coroutine stops and no further retries are made.
-						if(0 < this.Config.Timeout && this.Config.Timeout <= (now - startTime)) {
+						if(0 < this.Config.Timeout && this.Config.Timeout <= (now - startTime) * 1000) {
 							isTimeout = true;
 							break;
 						}
@@ -174,7 +173,7 @@ namespace Velvero {
 						}
 
 						// for smoth downloading
-						yield return new WaitForSeconds(this.Config.SleepTime * 0.01f);
+						yield return new WaitForSeconds(this.Config.SleepTime * 0.001f);
 					}
 
 					if(isTimeout) {
@@ -187,7 +186,7 @@ namespace Velvero {
 					if (string.IsNullOrEmpty(ErrorMessage)) {
 
 						// for smoth downloading
-						yield return new WaitForSeconds(this.Config.SleepTime * 0.01f);
+						yield return new WaitForSeconds(this.Config.SleepTime * 0.001f);
 
 						try {
 							// The real received size replaces the estimate, so the final addition

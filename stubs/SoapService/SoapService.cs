@@ -3,7 +3,7 @@
 // decodes the request XML by its header as xRemoteMethod.GetRequestXML encodes it, and answers the
 // document xRemoteMethod.OnRecv reads, computed from the request: the method element with
 // Error='0', Time and every request parameter, and one item per request item, encoded at the
-// request's level.
+// request's level (an RSA request, decrypted with the private key, is answered plain).
 using System;
 using System.IO;
 using System.Net;
@@ -36,8 +36,12 @@ namespace Stubs
         public string SecretKey { set { lock (Secret) Secret.SecretKey = value; } }
 
         public string AuthKey { get; set; }
+        /// <summary>The RSA private key of the pair whose public key the client holds (xSecretManager.GenerateRSAKeys makes both).</summary>
+        public string PrivateKey { set { lock (Secret) Secret.PrivateKey = value; } }
+        /// <summary>The AppIdx the client puts after the R128/ header, as its connection formats it.</summary>
+        public string AppIdx { get; set; } = "";
         public int Served { get; private set; }
-        /// <summary>Header of the last request's payload: "" (plain XML), S064/ or S128/.</summary>
+        /// <summary>Header of the last request's payload: "" (plain XML), S064/, S128/ or R128/.</summary>
         public string LastLevel { get; private set; }
 
         public void Start()
@@ -121,6 +125,14 @@ namespace Stubs
                 string Cipher = Payload.Substring(Level.Length);
                 if (AuthKey.Length > 0 && Cipher.StartsWith(AuthKey)) Cipher = Cipher.Substring(AuthKey.Length);
                 lock (Secret) RequestXml = Secret.DecryptAES(Cipher);
+            }
+            else if (Payload.StartsWith(xSecretHeader.SECRET_HAEDER_RSA))
+            {
+                // R128/ + AppIdx + the RSA cipher. The reply goes back plain: OnRecv decrypts no RSA reply.
+                Level = xSecretHeader.SECRET_HAEDER_RSA;
+                string Cipher = Payload.Substring(Level.Length);
+                if (AppIdx.Length > 0 && Cipher.StartsWith(AppIdx)) Cipher = Cipher.Substring(AppIdx.Length);
+                lock (Secret) RequestXml = Secret.DecryptRSA(Cipher);
             }
 
             var Request = new XmlDocument { XmlResolver = null };
