@@ -1,5 +1,9 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using Velvero;
 using VelveroStubs;
@@ -16,7 +20,8 @@ namespace Velvero.Tests
         // xDebug appends the call trace after the first line of a log.
         static bool Logged(string Ending) => EngineHost.Logs.Any(l => l.Split('\n')[0].TrimEnd().EndsWith(Ending));
 
-        static xNetworkConnector AddConnector(string Protocol, int Port) => Spawn<xNetworkConnector>("Network", Net =>
+        static xNetworkConnector AddConnector(string Protocol, int Port) => AddConnector<xNetworkConnector>(Protocol, Port);
+        static T AddConnector<T>(string Protocol, int Port) where T : xNetworkConnector => Spawn<T>("Network", Net =>
         {
             Net.ProtocolType = Protocol;
             Net.ServerAddress = "127.0.0.1";
@@ -26,7 +31,7 @@ namespace Velvero.Tests
         });
 
         [Fact]
-        public void PacketClientConnectsEchoesAndRunsScriptsOverTcpAndUdp()
+        public void PacketClientConnectsPingsEchoesAndRunsScriptsOverTcpAndUdp()
         {
             foreach (string Protocol in new[] { "TCP", "UDP" })
             {
@@ -35,8 +40,11 @@ namespace Velvero.Tests
                 try
                 {
                     xNetworkConnector Net = AddConnector(Protocol, Server.Port);
+                    Net.Connection.Ping.data.UpdateFreq = 0.1;
                     Net.Connect();
                     Assert.True(EngineHost.RunUntil(() => Net.Connection.Connected), Protocol);
+                    // The connection pings at the ping's own period; the server answers.
+                    Assert.True(EngineHost.RunUntil(() => Net.Connection.Ping.data.Last > 0, 5), Protocol);
 
                     // UDP has no connect step: the server meets the client at its first packet.
                     Net.Connection.SendEcho("echo " + Protocol + " 한글");
@@ -70,6 +78,94 @@ namespace Velvero.Tests
             }
         }
 
+        /// <summary>A game's connector whose log is slow as a socket thread ends, so that a new
+        /// thread has its socket before the old one cleans up.</summary>
+        public class SlowLogConnector : xNetworkConnector
+        {
+            public Thread Ended;
+            protected override void Log(params object[] values)
+            {
+                base.Log(values);
+                if (!"ThreadSocket.End".Equals(values[0])) return;
+                Ended = Thread.CurrentThread;
+                Thread.Sleep(300);
+            }
+        }
+
+        [Fact]
+        public void ConnectWhileConnectedClosesTheOldLinkAndOpensAWorkingOne()
+        {
+            foreach (string Protocol in new[] { "TCP", "UDP" })
+            {
+                EngineHost.Reset();
+                GameServer Server = new GameServer(0, IV, Key);
+                try
+                {
+                    SlowLogConnector Net = AddConnector<SlowLogConnector>(Protocol, Server.Port);
+                    Net.Connect();
+                    Assert.True(EngineHost.RunUntil(() => Net.Connection.Connected), Protocol);
+                    Socket Old = Net.Connection.Socket;
+
+                    // Nothing arrives on the old link, so only closing it ends its receive; the
+                    // old thread ends after the new one has connected, and leaves that link open.
+                    Assert.True(Task.Run(Net.Connect).Wait(5000), Protocol);
+                    Assert.True(EngineHost.RunUntil(() => Net.Ended != null && !Net.Ended.IsAlive, 5), Protocol);
+                    Assert.True(EngineHost.RunUntil(() => Net.Connection.Connected && Net.Connection.Socket != Old, 5), Protocol);
+                    Net.Connection.SendEcho("again " + Protocol);
+                    Assert.True(EngineHost.RunUntil(() => Logged("> again " + Protocol), 5), Protocol);
+                }
+                finally
+                {
+                    EngineHost.Quit();
+                    Server.Dispose();
+                }
+            }
+        }
+
+        [Fact]
+        public void UdpConnectionThatNobodyAnswersClosesAfterLifeTime()
+        {
+            EngineHost.Reset();
+            double LifeTime = xNetworkConnection.LifeTime;
+            using Socket Silent = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            Silent.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+            try
+            {
+                xNetworkConnection.LifeTime = 0.5;
+                xNetworkConnector Net = AddConnector("UDP", ((IPEndPoint)Silent.LocalEndPoint).Port);
+                Net.Connection.Ping.data.UpdateFreq = 0.1;
+                Net.Connect();
+                Assert.True(Net.Connecting);
+                Assert.True(EngineHost.RunUntil(() => Logged("Close Network"), 5));
+                Assert.False(Net.Connecting);
+                Assert.False(Net.Connection.Connected);
+            }
+            finally
+            {
+                xNetworkConnection.LifeTime = LifeTime;
+                EngineHost.Quit();
+            }
+        }
+
+        public enum eKind { Wolf, Dragon }
+
+        public class Monster : xUnityNetworkObject
+        {
+            public eKind Kind = eKind.Wolf;
+            public Monster(int Type, string Name) : base(Type, Name) { }
+            public Monster(xStringTable Table) : base(Table) { }
+        }
+
+        [Fact]
+        public void NetworkObjectEnumFieldRoundTripsThroughText()
+        {
+            EngineHost.Reset();
+            xStringTable Table = new Monster(1, "boss") { Kind = eKind.Dragon }.ToHashTable();
+            Assert.Equal(eKind.Dragon, new Monster(Table).Kind);
+            Table["OBJECT_DATA"] = "{Kind=dragon}";
+            Assert.Equal(eKind.Dragon, new Monster(Table).Kind);
+        }
+
         [Fact]
         public void SessionIsFoundAfterLoginAndGoneAfterItExpires()
         {
@@ -78,7 +174,7 @@ namespace Velvero.Tests
             string SessionID = Guid.NewGuid().ToString("N");
 
             Connection.Login(42, SessionID);
-            Assert.Same(Connection.Session, xSession.GetSession(SessionID));
+            Assert.True(ReferenceEquals(Connection.Session, xSession.GetSession(SessionID)));
             Assert.Equal(42UL, Connection["AccountID"]);
 
             xSession.CheckAlive(xTime.Now());

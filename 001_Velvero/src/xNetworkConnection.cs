@@ -426,10 +426,10 @@ namespace Velvero
                     }
                 }
 
-                // A server expels a peer it has not heard from for LifeTime. A client disconnects
-                // only when it has sent since its last receive and LifeTime has passed since that
-                // send. A client that sends nothing is therefore never timed out, and it still
-                // returns true that round.
+                // A server expels a peer it has not heard from for LifeTime. A client pings every
+                // Ping.data.UpdateFreq, and closes (which wakes its receive) when it has sent since
+                // its last receive and LifeTime has passed since that receive. It still returns
+                // true that round.
                 if (Server)
                 {
                     // 수신 끊김 판정
@@ -442,8 +442,10 @@ namespace Velvero
                 }
                 else
                 {
+                    // 핑 전송
+                    if (Now - Ping.data.StartTime >= Ping.data.UpdateFreq) SendPing();
                     // 수신 끊김 판정
-                    if (SendTime > RecvTime && Now - LifeTime >= SendTime) Disconnect();
+                    if (SendTime > RecvTime && Now - LifeTime >= RecvTime) Close();
                 }
                 return true;
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 
 namespace Velvero
@@ -47,8 +48,9 @@ namespace Velvero
         {                       
             // Runs on SocketThread. It connects under xLock and then stays in RecvSocket while
             // receiving. On exit it clears SocketThread, which Connect polls, and closes the
-            // socket.
+            // socket if it is still the one this thread opened.
             Log("ThreadSocket.Begin");
+            Socket OwnSocket = null;
             try
             {
                 // 스레드 충돌 방지를 위해 잠금
@@ -78,6 +80,7 @@ namespace Velvero
                 }
 
                 // 성공
+                OwnSocket = Connection.Socket;
                 Connection.RecvTime = xTime.Now();
                 // Stays here while receiving. Anything it throws falls to the handlers below and
                 // then to the cleanup after them.
@@ -108,7 +111,7 @@ namespace Velvero
             Log("ThreadSocket.End");
 
             // 소켓 닫기
-            Connection.Close();
+            if (Connection.Socket == OwnSocket) Connection.Close();
         }
 
         /// <summary>
@@ -201,14 +204,15 @@ namespace Velvero
         // ==== 네트워킹 함수 ====
         public virtual void Connect()
         {
-            // If already connected, it disconnects and waits for the old thread to clear
-            // SocketThread. The new thread therefore starts only after the old one has finished.
+            // If already connected, it closes the connection, which wakes the old thread's receive,
+            // and waits for that thread to clear SocketThread. That thread then closes only the
+            // socket it opened, so it leaves the new one alone.
             try
             {
                 // 이미 연결중일시
                 if (Connection.Connected)
                 {
-                    Connection.Disconnect();
+                    Connection.Close();
 
                     // 이전 스레드 완료 대기
                     while (SocketThread != null)

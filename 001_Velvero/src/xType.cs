@@ -28,6 +28,7 @@ namespace Velvero {
             if(Object is DateTime) { Object = DateTime.Parse( Value ); return Object; }
             if(Object is sbyte) { Object = sbyte.Parse( Value ); return Object; }
             if(Object is decimal) { Object = decimal.Parse( Value ); return Object; }
+            if(Object is Enum) { Object = Enum.Parse( Object.GetType(), Value, true ); return Object; }
 
             return null;
         }

@@ -1,9 +1,9 @@
 // Stand-in for the game's packet server (not in the repo), the peer of xNetworkConnector.
 // It is built on the project's own server half of xNetworkConnection (Server = true,
 // Connect(Socket, EndPoint, ...), OnUpdate(now, true)) and listens on 127.0.0.1, TCP and UDP on
-// one port. Each peer gets ACCEPT; ECHO is answered with the text it carried; SCRIPT is answered,
-// encrypted, with the script name and the bits that followed it. Every answer is computed from
-// the packet it answers.
+// one port. Each peer gets ACCEPT; PING is answered with PING (ResponsePing); ECHO is answered
+// with the text it carried; SCRIPT is answered, encrypted, with the script name and the bits that
+// followed it. Every answer is computed from the packet it answers.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -103,7 +103,11 @@ namespace VelveroStubs
         static void OnRecv(xNetworkConnection Connection, xBitStream Stream)
         {
             xPacket.eOrder Order = xPacket.ReadOrder(Stream);
-            if (Order == xPacket.eOrder.ECHO)
+            if (Order == xPacket.eOrder.PING)
+            {
+                Connection.ResponsePing();
+            }
+            else if (Order == xPacket.eOrder.ECHO)
             {
                 Connection.SendEcho(Stream.ReadString());
             }
