@@ -15,6 +15,13 @@ namespace Velvero.Tests
         public xDataDateTime Got = DateTime.MinValue;
     }
 
+    public class BoxRow : xDataRow
+    {
+        [xDataPrimaryKey] public xDataInt Box = 7;
+        public xDataString Note = "";
+        public xDataInt Grade = 0;
+    }
+
     public class DataTableTests
     {
         static void Fill(ItemRow Row, long Owner, bool Equipped, float Weight, decimal Price, DateTime Got)
@@ -62,6 +69,31 @@ namespace Velvero.Tests
 
             AssertSameRows(Items, Values);
             AssertSameRows(Items, KeyValues);
+        }
+
+        [Fact]
+        public void KeyColumnsStartAtTheirDefault()
+        {
+            var boxes = new xDataTable<BoxRow>();
+            Assert.Equal(7, (int)boxes.InsertRow().Box);
+            Assert.Equal("7", boxes.RowKey);
+            Assert.Equal(7, (int)((BoxRow)boxes.CreateRow()).Box);
+        }
+
+        [Fact]
+        public void KeyValuesKeepValuesWithEqualsAndSkipUnknownNames()
+        {
+            var boxes = new xDataTable<BoxRow>();
+            BoxRow row = boxes.InsertRow("3");
+            row.Note = "a=b==";
+            row.Grade = 9;
+            var stream = new xBitStream();
+            boxes.WriteStreamKeyValues(stream, "Note", "Bogus", "Grade");
+            stream.Reset();
+            var copy = new xDataTable<BoxRow>();
+            copy.ReadStreamKeyValues(stream);
+            Assert.Equal("a=b==", (string)copy["3"].Note);
+            Assert.Equal(9, (int)copy["3"].Grade);
         }
     }
 }

@@ -138,5 +138,15 @@ namespace Velvero.Tests
             Assert.Equal("GET /g?q+r HTTP/1.1\nHost: " + host + "\nAccept: */*\nConnection: close\n\n",
                          xWebRequest.Request("http://" + host + "/g", "GET", "q r"));
         }
+
+        public class ScoreBag : xObject { public List<int> Scores = new List<int>(); public List<string> Tags = new List<string>(); }
+
+        [Fact]
+        public void JsonArraysOfPlainValuesFillLists()
+        {
+            var bag = (ScoreBag)xJsonData.Mapping(new ScoreBag(), "{\"Scores\":[5,6,7],\"Tags\":[\"a\",\"b\"]}");
+            Assert.Equal(new[] { 5, 6, 7 }, bag.Scores);
+            Assert.Equal(new[] { "a", "b" }, bag.Tags);
+        }
     }
 }

@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
@@ -99,6 +100,9 @@ namespace Velvero.Tests
             xTrace.Clear();
             using (new xTrace())
                 TracedInner();
+            Assert.DoesNotContain(EngineHost.Logs, l => l.Contains("SynchronizationLockException"));
+            // The watcher thread does not keep a traced program alive.
+            Assert.True(((Thread)typeof(xTrace).GetField("sThread", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).IsBackground);
             var console = Console.Out;
             var output = new StringWriter();
             Console.SetOut(output);
@@ -221,6 +225,18 @@ namespace Velvero.Tests
             Assert.Equal(42, result());
             Assert.Equal(42, result());
             Assert.NotEqual(caller, worker);
+
+            // Two threads waiting on one task both get its result.
+            int sum = 0;
+            var gate = new ManualResetEventSlim();
+            var late = xTask.Start(() => { gate.Wait(10000); return 5; });
+            var waiters = new[] { 0, 1 }.Select(_ => new Thread(() => Interlocked.Add(ref sum, late())) { IsBackground = true }).ToList();
+            waiters.ForEach(t => t.Start());
+            Assert.True(SpinWait.SpinUntil(() => waiters.All(t => (t.ThreadState & ThreadState.WaitSleepJoin) != 0), 5000));
+            Thread.Sleep(50);
+            gate.Set();
+            Assert.All(waiters, t => Assert.True(t.Join(5000), "a waiter never returned"));
+            Assert.Equal(10, sum);
         }
 
         public class PooledItem { }
@@ -249,6 +265,30 @@ namespace Velvero.Tests
             xObjectsPool<PooledItem>.ReleaseObject(ref foreign);
             Assert.Null(foreign);
             Assert.NotSame(keptForeign, xObjectsPool<PooledItem>.GetObject(5));
+        }
+        #endregion
+
+        #region Logs
+        [Fact]
+        public void LogsCloseTheirMarkupCarryOneHeaderAndTraceTheCaller()
+        {
+            EngineHost.Reset();
+            xDebug.LogLevel = xDebug.eLogLevel.DebugNormal;
+            xConsole.WriteColor("red", ConsoleColor.Red, ConsoleColor.Black);
+            xConsole.WriteColor("yellow", ConsoleColor.Yellow, ConsoleColor.Black);
+            Assert.Contains("<b><color=red>ERROR</color></b> : red", EngineHost.LogsOf(LogType.Error));
+            Assert.Contains("<b><color=yellow>WARNING</color></b> : yellow", EngineHost.LogsOf(LogType.Warning));
+
+            // xMonoBehaviour's Assert: the header once, naming the method that asserted.
+            new GameObject("Hero").AddComponent<LogProbe>();
+            EngineHost.Step();
+            var errors = EngineHost.LogsOf(LogType.Error);
+            Assert.Contains(errors, l => l.Contains("[Velvero] [Hero] [LogProbe] [Start] Target == null"));
+            Assert.Contains(errors, l => l.Contains("[Velvero] [Hero] [LogProbe] [Start] no target"));
+
+            xDebug.LogLimit(Guid.NewGuid().ToString(), "limited-a");
+            xDebug.LogLimit(xDebug.eLogLevel.Release, Guid.NewGuid().ToString(), "limited-b");
+            Assert.Equal(2, EngineHost.Logs.Count(l => l.Contains("limited-") && l.Contains("⇒ UtilityJobTests.LogsCloseTheirMarkupCarryOneHeaderAndTraceTheCaller")));
         }
         #endregion
 

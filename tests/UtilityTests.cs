@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Velvero;
@@ -16,6 +17,7 @@ namespace Velvero.Tests
             Assert.Equal("1.2.0.0", new xVersion("1.2").ToString());
             Assert.True(new xVersion("1.10") > new xVersion("1.9"));
             Assert.True(v == xVersion.ToVersion(1, 2, 3, 4));
+            Assert.Contains((xVersion)"1.2.3.4", new HashSet<xVersion> { v });
 
             xVersion before = v;
             v++;
@@ -86,11 +88,26 @@ namespace Velvero.Tests
             Assert.Equal(new DateTime(2024, 6, 14, 23, 59, 59), end);
             xEventTime.GetRecentEventTime(now, xEventTime.REPEAT_TYPE.MONTH, 10, 15, out start, out end);
             Assert.Equal(new DateTime(2024, 5, 15, 23, 59, 59), end);
+            // 25..5 wraps: it starts on the 25th of the month before, and moves on to this month's 25th.
+            xEventTime.GetRecentEventTime(new DateTime(2025, 3, 2), xEventTime.REPEAT_TYPE.MONTH, 25, 5, out start, out end);
+            Assert.Equal(new DateTime(2025, 2, 25), start);
+            Assert.Equal(new DateTime(2025, 3, 5, 23, 59, 59), end);
+            xEventTime.GetRecentEventTime(new DateTime(2025, 2, 3), xEventTime.REPEAT_TYPE.MONTH, 25, 5, out start, out end);
+            Assert.Equal(new DateTime(2025, 1, 25), start);
+            xEventTime.GetRecentEventTime(new DateTime(2025, 3, 10), xEventTime.REPEAT_TYPE.MONTH, 25, 5, out start, out end);
+            Assert.Equal(new DateTime(2025, 3, 25), start);
+            Assert.Equal(new DateTime(2025, 4, 5, 23, 59, 59), end);
 
             // YEAR: days after January 1.
             xEventTime.GetRecentEventTime(now, xEventTime.REPEAT_TYPE.YEAR, 130, 140, out start, out end);
             Assert.Equal(new DateTime(2024, 5, 10, 0, 0, 0), start);
             Assert.Equal(new DateTime(2024, 5, 20, 23, 59, 59), end);
+            // 0..0 is the whole year, leap or common.
+            xEventTime.GetRecentEventTime(now, xEventTime.REPEAT_TYPE.YEAR, 0, 0, out start, out end);
+            Assert.Equal(new DateTime(2024, 12, 31, 23, 59, 59), end);
+            xEventTime.GetRecentEventTime(new DateTime(2025, 6, 1), xEventTime.REPEAT_TYPE.YEAR, 0, 0, out start, out end);
+            Assert.Equal(new DateTime(2025, 1, 1), start);
+            Assert.Equal(new DateTime(2025, 12, 31, 23, 59, 59), end);
         }
 
         [Fact]
@@ -98,6 +115,9 @@ namespace Velvero.Tests
         {
             EngineHost.Reset();
             var secret = new xSecretManager();
+            // No key yet: empty, as xRemoteMethod expects.
+            Assert.Equal("", secret.PublicKey);
+            Assert.Equal("", secret.PrivateKey);
 
             string sealedText = secret.EncryptAES("hello 한국", "key-one");
             Assert.NotEqual("hello 한국", sealedText);

@@ -334,7 +334,7 @@ namespace Velvero
                 {
                     completed = true;
                     ret = Result;
-                    System.Threading.Monitor.Pulse(sync);
+                    System.Threading.Monitor.PulseAll(sync);
                 }
             }, null);
 

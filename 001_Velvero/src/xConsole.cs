@@ -47,9 +47,9 @@ namespace Velvero
                 // Only the foreground colour picks the log level; red logs an error, yellow or
                 // dark yellow a warning, anything else a plain log. The background colour is
                 // ignored.
-                case ConsoleColor.Red        : Debug.LogError  ("<b><color=red>ERROR</color></br> : "   +message); break;
+                case ConsoleColor.Red        : Debug.LogError  ("<b><color=red>ERROR</color></b> : "   +message); break;
                 case ConsoleColor.DarkYellow :
-                case ConsoleColor.Yellow     : Debug.LogWarning("<b><color=yellow>WARNING</color></br> : "+message); break;
+                case ConsoleColor.Yellow     : Debug.LogWarning("<b><color=yellow>WARNING</color></b> : "+message); break;
                 default                      : Debug.Log       (message); break;
                 }
             }

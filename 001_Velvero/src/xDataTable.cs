@@ -188,7 +188,7 @@ namespace Velvero
             object[] IdxKey = new object[PrimaryKey.Count];
             foreach (xDataColumn Column in PrimaryKey.Values)
             {
-                IdxKey[PriKeyIndex] = Column.DefaultValue;
+                IdxKey[PriKeyIndex] = Column.DefaultValue.Value;
                 // Only primary key columns are filled; other columns keep whatever the row
                 // constructor set.
                 Row[Column.Name] = (xDataObject)xDataObject.CreateDataObject(Column.DataType, IdxKey[PriKeyIndex], true);
@@ -217,7 +217,7 @@ namespace Velvero
                 object[] IdxKey = new object[PrimaryKey.Count];
                 foreach (xDataColumn Column in PrimaryKey.Values)
                 {
-                    IdxKey[PriKeyIndex] = Column.DefaultValue;
+                    IdxKey[PriKeyIndex] = Column.DefaultValue.Value;
                     Row[Column.Name] = (xDataObject)xDataObject.CreateDataObject(Column.DataType, IdxKey[PriKeyIndex], true);
                     ++PriKeyIndex;
                 }
@@ -415,8 +415,7 @@ namespace Velvero
                 // 컬럼 수만큼 출력
                 Stream.WriteByte((byte)Columns.Count);
 
-                // Each value goes as "name=value" text, so a value containing '=' becomes
-                // unreadable on the receiving side.
+                // Each value goes as "name=value" text; the reader splits at the first '='.
                 foreach (xDataColumn Column in Columns.Values)
                     Stream.WriteString(string.Format("{0}={1}", Column.Name, Row[Column.Name].Value));
             }
@@ -424,7 +423,7 @@ namespace Velvero
             else
             {
                 // 컬럼 수만큼 출력
-                Stream.WriteByte((byte)ColumnNames.Length);
+                Stream.WriteByte((byte)Array.FindAll(ColumnNames, Name => Columns[Name] != null).Length);
 
                 // 컬럼명을 출력
                 foreach (string ColName in ColumnNames)
@@ -540,7 +539,7 @@ namespace Velvero
             for(int i =0;i <ColumnCount; ++i)
             {
                 // Key=Value 로 읽기
-                string [] KeyValues = Stream.ReadString().Split(new char[]{'='});
+                string [] KeyValues = Stream.ReadString().Split(new char[]{'='}, 2);
                 if (KeyValues.Length == 2)
                 {
                     // 해당 컬럼 데이터 참조

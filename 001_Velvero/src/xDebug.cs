@@ -234,7 +234,7 @@ namespace Velvero
         public static void LogLimit(string Key, object Values, int Limit = 1)
         {
             // This overload logs at Release, the highest level, so it passes any LogLevel setting.
-            LogLimit(eLogLevel.Release, 2, Key, Values, Limit);
+            LogLimit(eLogLevel.Release, 4, Key, Values, Limit);
         }
         /// <summary>
         /// X 번 이상 출력하지 않는 로그
@@ -245,7 +245,7 @@ namespace Velvero
         /// <param name="Limit"></param>
         public static void LogLimit(eLogLevel Level, string Key, object Values, int Limit = 1)
         {
-            LogLimit(Level, 2, Key, Values, Limit);
+            LogLimit(Level, 4, Key, Values, Limit);
         }
         /// <summary>
         /// X 번 이상 출력하지 않는 로그

@@ -114,6 +114,7 @@ namespace Velvero
                             long Day        = CheckTime.Day;
                             long TOTAL      = Day * SecondsOfDay + (long)Span.TotalSeconds;
                             long DayMax     = DateTime.DaysInMonth(CheckTime.Year, CheckTime.Month);
+                            long StartMax   = DayMax;
                             if (StartValue == 0 && EndValue == 0)
                             {
                                 StartValue++;
@@ -122,14 +123,15 @@ namespace Velvero
                             }
                             else
                             {
-                                // A wrap or shift always uses the length of CheckTime's month.
+                                // A wrap starts in the previous month, so the start moves by that
+                                // month's length; the end by the length of CheckTime's month.
                                 if (EndValue < StartValue)
-                                    StartValue  -= DayMax;
+                                    StartValue  -= StartMax = DateTime.DaysInMonth(CheckTime.AddMonths(-1).Year, CheckTime.AddMonths(-1).Month);
                                 EndValue++;
         
                                 if (EndValue <= Day)
                                 {
-                                    StartValue  += DayMax;
+                                    StartValue  += StartMax;
                                     EndValue    += DayMax;
                                 }
                             }
@@ -140,7 +142,7 @@ namespace Velvero
                         return;
 
                     // Seconds - TOTAL is January 1 00:00, so a value N is N days after January 1.
-                    // Both 0 gives January 1 00:00:00 to 366 days later minus one second.
+                    // Both 0 gives January 1 00:00:00 to December 31 23:59:59.
                     case REPEAT_TYPE.YEAR:
                         { 
                             long Seconds    = DateTimeToSeconds(CheckTime);
@@ -150,7 +152,7 @@ namespace Velvero
                             if (StartValue == 0 && EndValue == 0)
                             {
                                 EndValue   += DaysOfYear;
-                                EndValue++;
+                                if (DateTime.IsLeapYear(CheckTime.Year)) EndValue++;
                             }
                             else
                             {

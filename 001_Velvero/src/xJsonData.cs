@@ -76,7 +76,7 @@ namespace Velvero
                         {
                             // Elements are appended, so entries already in the target list are
                             // kept.
-                            TargetList.Add(xObject.CreateInstance1(GenericArgumentType, Enumerator.Current));
+                            TargetList.Add(GenericArgumentType.IsValueType || GenericArgumentType == typeof(string) ? xConvert.ChangeType(Enumerator.Current.Value, GenericArgumentType) : xObject.CreateInstance1(GenericArgumentType, Enumerator.Current));
                         }
                     }
                     else if (Target is ArrayList)

@@ -82,7 +82,7 @@ namespace Velvero
       if (xObject.GetValue(this, memberName) == null)
       {
         var message = memberName + " == null";
-        Error(LogToString(new object[] { message }));
+        xDebug.LogError(3, LogToString(new object[] { message }));
       }
     }
 
@@ -93,7 +93,7 @@ namespace Velvero
       {
         // Distinguishes a null string from an empty one in the message.
         var message = memberName + " == " + (value == null ? "null" : "Empty");
-        Error(LogToString(new object[] { message }));
+        xDebug.LogError(3, LogToString(new object[] { message }));
       }
     }
 
@@ -101,7 +101,7 @@ namespace Velvero
     {
       if (value == null)
       {
-        Error(LogToString(message));
+        xDebug.LogError(3, LogToString(message));
       }
     }
 
@@ -109,7 +109,7 @@ namespace Velvero
     {
       if (!isTrue)
       {
-        Error(LogToString(message));
+        xDebug.LogError(3, LogToString(message));
       }
     }
 

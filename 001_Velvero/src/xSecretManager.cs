@@ -59,7 +59,7 @@ namespace Velvero {
 
         public string PublicKey {
             get{
-                if(_PublicKeyBytes == null){
+                if(_PublicKeyBytes == null && _PublicKey != null){
                     _PublicKeyBytes = Convert.FromBase64String(_PublicKey);
                 }
                 
@@ -77,7 +77,7 @@ namespace Velvero {
 
         public string PrivateKey {
             get{
-                if(_PrivateKeyBytes == null){
+                if(_PrivateKeyBytes == null && _PrivateKey != null){
                     _PrivateKeyBytes = Convert.FromBase64String(_PrivateKey);
                 }
                 

@@ -146,13 +146,13 @@ namespace Velvero {
 
                 // The watcher thread starts with the first trace and is not started again.
                 if(sThread == null) {
-                    sThread = new Thread( this.ThreadCheckTime );
+                    sThread = new Thread( this.ThreadCheckTime ) { IsBackground = true };
                     sThread.Start();
                 }
 
                 int thread_id = Thread.CurrentThread.ManagedThreadId;
 
-                xLock.Lock( thread_id );
+                xLock.Lock( sThreads );
                 // The thread must be registered before AddLayer looks it up by id. A failed lookup
                 // there counts as depth 0.
                 try {
@@ -161,7 +161,7 @@ namespace Velvero {
                 } catch(Exception e) {
 
                 }
-                xLock.Unlock( thread_id );
+                xLock.Unlock( sThreads );
 
                 string layer = "";
                 // AddLayer returns the depth before incrementing and SubLayer the depth after

@@ -214,7 +214,7 @@ namespace Velvero
 
         public override bool Equals(object a)
         {
-            return this.Value.Equals(a);
+            return this.Value.Equals(a is xVersion v ? v.Value : a);
         }
 
         /// <summary>
