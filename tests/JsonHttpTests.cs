@@ -198,5 +198,15 @@ namespace Velvero.Tests
             Assert.True(jsonReply.TryTake(out var data, 5000));
             Assert.Equal("GET /j?7 ", (string)data);
         }
+
+        public class ScoreBag : xObject { public List<int> Scores = new List<int>(); public List<string> Tags = new List<string>(); }
+
+        [Fact]
+        public void JsonArraysOfPlainValuesFillLists()
+        {
+            var bag = (ScoreBag)xJsonData.Mapping(new ScoreBag(), "{\"Scores\":[5,6,7],\"Tags\":[\"a\",\"b\"]}");
+            Assert.Equal(new[] { 5, 6, 7 }, bag.Scores);
+            Assert.Equal(new[] { "a", "b" }, bag.Tags);
+        }
     }
 }
