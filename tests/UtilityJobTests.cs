@@ -274,6 +274,7 @@ namespace Velvero.Tests
         {
             EngineHost.Reset();
             xDebug.LogLevel = xDebug.eLogLevel.DebugNormal;
+            xDebug.sDepth = 2;
             xConsole.WriteColor("red", ConsoleColor.Red, ConsoleColor.Black);
             xConsole.WriteColor("yellow", ConsoleColor.Yellow, ConsoleColor.Black);
             Assert.Contains("<b><color=red>ERROR</color></b> : red", EngineHost.LogsOf(LogType.Error));
