@@ -10,11 +10,15 @@ namespace Velvero.Tests
 {
     public class ScrollListTests
     {
-        // The console as its prefab holds it: a 300x200 list whose viewport (pivot top left)
+        class HList : xInfiniteHScrollRect<xConsoleViewElement, xConsoleViewItem> { }
+
+        // The console as its prefab holds it: a 300xHeight list whose viewport (pivot top left)
         // holds a content column (layout group, size fitter) with one row template of height 20,
-        // a scrollbar, and the xUnityConsole with its detail text above them.
-        static xConsoleView ConsoleScene(out xUnityConsole Console)
+        // a scrollbar, and the xUnityConsole with its detail text above them. An HList lies on
+        // its side: a content row whose row template is 20 wide.
+        static T ConsoleScene<T>(out xUnityConsole Console, float Height = 200f) where T : ScrollRect
         {
+            bool h = typeof(T) == typeof(HList);
             new GameObject("Tweens").AddComponent<xTweenManager>();
             var root = new GameObject("Console", typeof(RectTransform));
             root.SetActive(false);
@@ -24,36 +28,40 @@ namespace Velvero.Tests
 
             var list = xUIBehaviour.CreateChild<RectTransform>(root, "List");
             list.anchorMin = list.anchorMax = new Vector2(0.5f, 0.5f);
-            list.sizeDelta = new Vector2(300f, 200f);
+            list.sizeDelta = new Vector2(300f, Height);
             var viewport = xUIBehaviour.CreateChild<Image>(list.gameObject, "Viewport").rectTransform;
             viewport.gameObject.AddComponent<Mask>();
             viewport.pivot = new Vector2(0f, 1f);
-            var layout = xUIBehaviour.CreateChild<VerticalLayoutGroup>(viewport.gameObject, "Content");
+            HorizontalOrVerticalLayoutGroup layout = h ? xUIBehaviour.CreateChild<HorizontalLayoutGroup>(viewport.gameObject, "Content")
+                : xUIBehaviour.CreateChild<VerticalLayoutGroup>(viewport.gameObject, "Content");
             layout.spacing = 2f;
-            layout.childForceExpandHeight = false;
-            layout.gameObject.AddComponent<ContentSizeFitter>().verticalFit = ContentSizeFitter.FitMode.MinSize;
+            layout.childForceExpandWidth = !h;
+            layout.childForceExpandHeight = h;
+            var fitter = layout.gameObject.AddComponent<ContentSizeFitter>();
+            if (h) fitter.horizontalFit = ContentSizeFitter.FitMode.MinSize; else fitter.verticalFit = ContentSizeFitter.FitMode.MinSize;
             var content = (RectTransform)layout.transform;
-            content.anchorMin = new Vector2(0f, 1f);
+            if (h) content.anchorMax = new Vector2(0f, 1f); else content.anchorMin = new Vector2(0f, 1f);
             content.pivot = new Vector2(0f, 1f);
             var row = xUIBehaviour.CreateChild<xConsoleViewElement>(layout.gameObject, "Row");
-            row.GetComponent<LayoutElement>().minHeight = 20f;
+            if (h) row.GetComponent<LayoutElement>().minWidth = 20f; else row.GetComponent<LayoutElement>().minHeight = 20f;
             row.icon = xUIBehaviour.CreateChild<Image>(row.gameObject, "icon");
             row.message = xUIBehaviour.CreateChild<Text>(row.gameObject, "message");
             var scrollbar = xUIBehaviour.CreateChild<Scrollbar>(list.gameObject, "Scrollbar");
             scrollbar.gameObject.AddComponent<Image>();
             scrollbar.handleRect = xUIBehaviour.CreateChild<Image>(scrollbar.gameObject, "Handle").rectTransform;
 
-            var view = list.gameObject.AddComponent<xConsoleView>();
+            var view = list.gameObject.AddComponent<T>();
             view.viewport = viewport;
             view.content = content;
-            view.horizontal = false;
-            view.verticalScrollbar = scrollbar;
+            view.horizontal = h;
+            view.vertical = !h;
+            if (h) view.horizontalScrollbar = scrollbar; else view.verticalScrollbar = scrollbar;
             root.SetActive(true);
             return view;
         }
 
         // The shown rows, top to bottom.
-        static List<xConsoleViewElement> Rows(xConsoleView View)
+        static List<xConsoleViewElement> Rows(ScrollRect View)
         {
             var rows = new List<xConsoleViewElement>();
             foreach (Transform child in View.content)
@@ -73,11 +81,18 @@ namespace Velvero.Tests
             }
         }
 
+        // The row lies wholly inside the viewport.
+        static bool Whole(ScrollRect View, xConsoleViewElement Row)
+        {
+            Rect r = Row.rectTransform.GetScreenRect(), o = View.viewport.GetScreenRect().Intersect(r);
+            return System.Math.Abs(o.width - r.width) + System.Math.Abs(o.height - r.height) < 0.01f;
+        }
+
         [Fact]
         public void ListRecyclesFewRowsOverManyItems()
         {
             EngineHost.Reset();
-            var view = ConsoleScene(out _);
+            var view = ConsoleScene<xConsoleView>(out _);
             var items = new List<xConsoleViewItem>();
             for (int i = 0; i < 100; i++)
             {
@@ -98,6 +113,7 @@ namespace Velvero.Tests
             EngineHost.Step(60);
             rows = Rows(view);
             Assert.Equal("line 0", rows.First().message.text);
+            Assert.True(Whole(view, rows[0]));
             AssertConsistent(rows);
             Assert.InRange(scrollbar.value, 0f, 0.1f);
 
@@ -113,9 +129,12 @@ namespace Velvero.Tests
             Assert.DoesNotContain(rows, r => r.Node.Value == items[97]);
             Assert.Equal("line 99", rows.Last().message.text);
 
+            // An item far out of view has no row, yet goes from the list.
+            view.RemoveItem(items[1]);
             // Cleared away from the bottom, where rows were still to come below.
             view.ScrollTop();
             EngineHost.Step(60);
+            Assert.Equal(new[] { "line 0", "line 2" }, Rows(view).Take(2).Select(r => r.message.text));
             view.Clear();
             EngineHost.Step(60);
             Assert.Empty(Rows(view));
@@ -125,19 +144,97 @@ namespace Velvero.Tests
         }
 
         [Fact]
-        public void ConsoleRowClickShowsAndCopiesTheStackTrace()
+        public void RowsThatExactlyFillTheViewportKeepFollowing()
         {
             EngineHost.Reset();
-            var view = ConsoleScene(out var console);
-            foreach (var name in new[] { "first", "second", "third" })
-                view.AddAfterItem(new xConsoleViewItem { message = name, stackTrace = name + " at Game.Update()" });
+            // Ten rows of 20 with nine gaps of 2 fill a 218 high viewport exactly.
+            var view = ConsoleScene<xConsoleView>(out _, 218f);
+            for (int i = 0; i < 60; i++)
+                view.AddAfterItem(new xConsoleViewItem { message = "line " + i });
+            EngineHost.Step(300);
+            Assert.Equal("line 59", Rows(view).Last().message.text);
+        }
+
+        [Fact]
+        public void HorizontalListScrollsTopAndRemovesInPlace()
+        {
+            EngineHost.Reset();
+            var list = ConsoleScene<HList>(out _);
+            for (int i = 0; i < 40; i++)
+                list.AddAfterItem(new xConsoleViewItem { message = "h" + i });
+            EngineHost.Step(300);
+            list.ScrollTop();
+            EngineHost.Step(60);
+            var rows = Rows(list);
+            Assert.True(Whole(list, rows[0]));
+
+            list.RemoveItem(rows[2].Node.Value);
+            EngineHost.Step(60);
+            rows = Rows(list);
+            AssertConsistent(rows);
+            Assert.Equal(new[] { "h0", "h1", "h3" }, rows.Take(3).Select(r => r.message.text));
+        }
+
+        [Fact]
+        public void ItemsPutInBesideShownRowsAppearInPlace()
+        {
+            EngineHost.Reset();
+            var view = ConsoleScene<xConsoleView>(out _);
+            for (int i = 0; i < 20; i++)
+                view.AddAfterItem(new xConsoleViewItem { message = "r" + i });
+            EngineHost.Step(60);
+            view.ScrollTop();
+            EngineHost.Step(30);
+            var rows = Rows(view);
+            view.AddBeforeItem(new xConsoleViewItem { message = "-r0" }, rows[0].Node);
+            EngineHost.Step(30);
+            view.AddAfterItem(new xConsoleViewItem { message = "r1+" }, rows[1].Node);
+            EngineHost.Step(30);
+            view.AddBeforeItem(new xConsoleViewItem { message = "-r3" }, rows[3].Node);
+            EngineHost.Step(30);
+            rows = Rows(view);
+            AssertConsistent(rows);
+            Assert.Equal(new[] { "-r0", "r0", "r1", "r1+", "r2", "-r3", "r3" }, rows.Take(7).Select(r => r.message.text));
+        }
+
+        [Fact]
+        public void ABurstOverTheCapShowsTheItemsKept()
+        {
+            EngineHost.Reset();
+            var view = ConsoleScene<xConsoleView>(out _);
+            for (int i = 0; i < 1005; i++)
+                view.AddAfterItem(new xConsoleViewItem { message = "burst " + i });
+            EngineHost.Step(60);
+            // Every row shows a kept item, and the rows fill the viewport.
+            var rows = Rows(view);
+            AssertConsistent(rows);
+            Assert.All(rows, r => Assert.NotNull(r.Node.List));
+            Assert.True(rows.Count >= 10);
+        }
+
+        [Fact]
+        public void ConsoleShowsLogLinesAndAClickShowsTheStackTrace()
+        {
+            EngineHost.Reset();
+            var view = ConsoleScene<xConsoleView>(out var console);
+            xDebug.Log("first");
+            xDebug.LogWarning("second");
+            xDebug.Log("third");
             EngineHost.Step(30);
 
             var rows = Rows(view);
-            Assert.Equal(new[] { "first", "second", "third" }, rows.Select(r => r.message.text));
+            Assert.Equal(3, rows.Count);
+            Assert.All(rows.Zip(new[] { "first", "second", "third" }), p => Assert.Contains(p.Second, p.First.message.text));
+            Assert.Equal(LogType.Warning, rows[1].Node.Value.type);
+
+            // Disabled, the console takes no more lines; its rows still show their traces.
+            console.enabled = false;
+            xDebug.Log("fourth");
+            EngineHost.Step(30);
+            Assert.Equal(3, Rows(view).Count);
             rows[1].OnPointerClick(new PointerEventData());
-            Assert.Equal("second at Game.Update()", console.detailText.text);
-            Assert.Equal("second at Game.Update()", GUIUtility.systemCopyBuffer);
+            Assert.Contains(nameof(ConsoleShowsLogLinesAndAClickShowsTheStackTrace), console.detailText.text);
+            Assert.Equal(console.detailText.text, GUIUtility.systemCopyBuffer);
         }
     }
 }

@@ -302,9 +302,10 @@ namespace Velvero
             else
             {
                 items.AddBefore(beforeNode, item);
+                RebuildFrom(beforeNode.Previous);
             }
 
-            if (currentHeadNode == null)
+            if (currentHeadNode == null && beforeNode == null)
             {
                 currentHeadNode = items.First;
             }
@@ -313,7 +314,7 @@ namespace Velvero
             // the first item, so the oldest item at the far end is the one lost.
             if (items.Count > maxitemCount)
             {
-                items.RemoveLast();
+                RemoveNode(items.Last);
             }
         }
 
@@ -326,11 +327,12 @@ namespace Velvero
             else
             {
                 items.AddAfter(afterNode, item);
+                RebuildFrom(afterNode.Next);
             }
 
             if (items.Count > maxitemCount)
             {
-                items.RemoveFirst();
+                RemoveNode(items.First);
             }
 
             if (currentTailNode == null)
@@ -365,6 +367,8 @@ namespace Velvero
 
             currentHeadNode = null;
             currentTailNode = items.First;
+            // The content goes back to its start, where the first row is built.
+            NormalizedPosition(0f);
 
             float size = 0f;
             while (size < GetDimension(viewport.rect.size))
@@ -428,6 +432,15 @@ namespace Velvero
                 items.Remove(element.Node);
             }
 
+            DestroyFrom(element);
+        }
+
+        /// <summary>
+        /// The row and every row after it are destroyed, for Update to build again from the tail
+        /// cursor.
+        /// </summary>
+        private void DestroyFrom(ELEMENT element)
+        {
             float position = GetPos(element.rectTransform);
 
             ELEMENT[] elements = GetComponentsInChildren<ELEMENT>();
@@ -435,26 +448,59 @@ namespace Velvero
             {
                 float position_ = GetPos(element_.rectTransform);
 
-                if (Direction() == 1)
+                // GetPos is already sign-flipped for the horizontal list, so one comparison
+                // serves both directions.
+                if (position >= position_)
                 {
-                    if (position >= position_)
-                    {
-                        Destroy(element_.gameObject);
-                    }
-                }
-                else
-                {
-                    if (position <= position_)
-                    {
-                        Destroy(element_.gameObject);
-                    }
+                    Destroy(element_.gameObject);
                 }
             }
         }
 
+        /// <summary>
+        /// After node was put in: the row of the item after it, and every row after that, are
+        /// built again from node, as RemoveElement does, without removing anything.
+        /// </summary>
+        private void RebuildFrom(LinkedListNode<ITEM> node)
+        {
+            foreach (ELEMENT element in GetComponentsInChildren<ELEMENT>())
+            {
+                if (element.Node == node.Next)
+                {
+                    currentTailNode = node;
+                    prefabTailIndex = element.prefabIndex;
+                    DestroyFrom(element);
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Drops node from the items. A cursor on it moves on past it, so no row is built for it.
+        /// </summary>
+        private void RemoveNode(LinkedListNode<ITEM> node)
+        {
+            if (currentHeadNode == node)
+            {
+                currentHeadNode = node.Previous;
+            }
+            if (currentTailNode == node)
+            {
+                currentTailNode = node.Next;
+            }
+            items.Remove(node);
+        }
+
         public void RemoveItem(ITEM item)
         {
-            RemoveElement(GetElement(item));
+            ELEMENT element = GetElement(item);
+            LinkedListNode<ITEM> node = items.Find(item);
+            // An item out of view has no row, so it goes from the items alone.
+            if (element == null && node != null)
+            {
+                RemoveNode(node);
+            }
+            RemoveElement(element);
         }
 
         public ELEMENT GetElement(ITEM item)
@@ -639,7 +685,7 @@ namespace Velvero
 
             // At most one row is added per frame, and a frame that adds a row does no recycling.
             // Filling a large gap therefore takes several frames.
-            if (GetDimension(content.rect.size) - contentPosition < viewportSize)
+            if (GetDimension(content.rect.size) - contentPosition <= viewportSize)
             {
                 NewElementAtTail();
                 return;

@@ -32,6 +32,7 @@ namespace UnityEngine
 				logs.Add((type, text));
 				Console.Out.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
 			}
+			Application.Raise(text, new System.Diagnostics.StackTrace(2, true).ToString(), type);
 		}
 		internal static string[] Snapshot(LogType? type) { lock (gate) return logs.Where(l => type == null || l.type == type).Select(l => l.text).ToArray(); }
 		internal static void Clear() { lock (gate) logs.Clear(); }
@@ -80,6 +81,10 @@ namespace UnityEngine
 		public static void Quit() { }
 		/// <summary>Fire and forget: there is no browser to open.</summary>
 		public static void OpenURL(string url) { }
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+		/// <summary>Raised for each Debug log call, with the caller's stack trace.</summary>
+		public static event LogCallback logMessageReceived;
+		internal static void Raise(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
 	}
 
 	public static class PlayerPrefs
