@@ -198,6 +198,44 @@ namespace Velvero.Tests
         }
 
         [Fact]
+        public void FrontAddsToAShortListAndAnInsertAfterTheLastRowAreShown()
+        {
+            EngineHost.Reset();
+            var view = ConsoleScene<xConsoleView>(out _);
+            foreach (var m in new[] { "e2", "e1", "e0" })
+                view.AddBeforeItem(new xConsoleViewItem { message = m });
+            EngineHost.Step(30);
+            Assert.Equal(new[] { "e0", "e1", "e2" }, Rows(view).Select(r => r.message.text));
+
+            EngineHost.Reset();
+            view = ConsoleScene<xConsoleView>(out _);
+            for (int i = 0; i < 3; i++)
+                view.AddAfterItem(new xConsoleViewItem { message = "q" + i });
+            view.AddBeforeItem(new xConsoleViewItem { message = "qf" });
+            EngineHost.Step(30);
+            Assert.Equal(new[] { "qf", "q0", "q1", "q2" }, Rows(view).Select(r => r.message.text));
+
+            // The new item lies right after the last built row, so it is the next row to build.
+            EngineHost.Reset();
+            view = ConsoleScene<xConsoleView>(out _);
+            for (int i = 0; i < 100; i++)
+                view.AddAfterItem(new xConsoleViewItem { message = "p" + i });
+            EngineHost.Step(60);
+            view.ScrollTop();
+            EngineHost.Step(30);
+            view.AddAfterItem(new xConsoleViewItem { message = "x" }, Rows(view).Last().Node);
+            // The list scrolls on towards later items.
+            for (int i = 0; i < 30; i++)
+            {
+                view.content.localPosition += new Vector3(0f, 4f, 0f);
+                EngineHost.Step(1);
+            }
+            var rows = Rows(view);
+            AssertConsistent(rows);
+            Assert.Contains(rows, r => r.message.text == "x");
+        }
+
+        [Fact]
         public void ABurstOverTheCapShowsTheItemsKept()
         {
             EngineHost.Reset();

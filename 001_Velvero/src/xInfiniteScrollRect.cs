@@ -459,7 +459,8 @@ namespace Velvero
 
         /// <summary>
         /// After node was put in: the row of the item after it, and every row after that, are
-        /// built again from node, as RemoveElement does, without removing anything.
+        /// built again from node, as RemoveElement does, without removing anything. When the item
+        /// after it has no row yet but is the next to build, node is built before it.
         /// </summary>
         private void RebuildFrom(LinkedListNode<ITEM> node)
         {
@@ -472,6 +473,11 @@ namespace Velvero
                     DestroyFrom(element);
                     return;
                 }
+            }
+
+            if (currentTailNode == node.Next)
+            {
+                currentTailNode = node;
             }
         }
 
@@ -685,9 +691,8 @@ namespace Velvero
 
             // At most one row is added per frame, and a frame that adds a row does no recycling.
             // Filling a large gap therefore takes several frames.
-            if (GetDimension(content.rect.size) - contentPosition <= viewportSize)
+            if (GetDimension(content.rect.size) - contentPosition <= viewportSize && NewElementAtTail() != null)
             {
-                NewElementAtTail();
                 return;
             }
             // New rows are added at the head while less than half a viewport of content lies above
