@@ -17,6 +17,7 @@ namespace Velvero.Tests
         public xXorLong Gold;
         public xXorFloat Speed;
         public float Rate { get; set; }
+        public int Level { get; private set; }
         public int Add(int a, int b) { return a + b; }
     }
 
@@ -58,6 +59,17 @@ namespace Velvero.Tests
             // Property setters are reached through set_Name.
             Assert.True(xObject.SetValue(p, "Rate", "2.5"));
             Assert.Equal(2.5f, p.Rate);
+            Assert.True(xObject.SetValue(p, "level", "3"));
+            Assert.Equal(3, p.Level);
+            // Mapping into text dictionaries copies every field, a null one as null text.
+            var text = new Dictionary<string, string>();
+            var masked = new Dictionary<string, xXorString>();
+            xObject.Mapping(new CoreProbe { Count = 3 }, text);
+            xObject.Mapping(new CoreProbe { Count = 3 }, masked);
+            Assert.Equal("3", text["Count"]);
+            Assert.Null(text["Name"]);
+            Assert.Equal("3", (string)masked["Count"]);
+            Assert.Null(masked["Hp"].Value);
 
             Assert.Equal("LEVEL_HIGH", xObject.ConstName<CoreProbe>(2));
             Assert.Null(xObject.ConstName<CoreProbe>(9));
@@ -71,6 +83,16 @@ namespace Velvero.Tests
             var c = new GameObject("probe").AddComponent<CoreBehaviour>();
             c["speed"] = "2.5";
             Assert.Equal(2.5f, c.Speed);
+        }
+
+        [Fact]
+        public void SyncObject_SwapsFromNull()
+        {
+            var name = new xSyncObject<string>(null);
+            Assert.True(name.EqualChange(null, "first"));
+            Assert.False(name.EqualChange(null, "second"));
+            Assert.True(name.UnequalChange(null, "third"));
+            Assert.Equal("third", name.Value);
         }
 
         [Fact]
@@ -93,6 +115,8 @@ namespace Velvero.Tests
             Assert.Equal(true, xConvert.ChangeType("1", typeof(bool)));
             Assert.Equal(CoreJumbled.F, xConvert.ChangeType("5", typeof(CoreJumbled)));
             Assert.Equal(42, ((xXorInt)xConvert.ChangeType("42", typeof(xXorInt))).Value);
+            Assert.Equal((sbyte)-5, xConvert.ToSByte(new xXorString("-5")));
+            Assert.Equal((byte)200, xConvert.ToByte(new xXorString("200")));
             Assert.True(xConvert.EqualValue(5, "5"));
             Assert.False(xConvert.EqualValue(null, null));
             Assert.Equal(8589934591L, xConvert.ToInt64(1, -1));

@@ -18,6 +18,7 @@ namespace Velvero.Tests
             Assert.True(new xVersion("1.10") > new xVersion("1.9"));
             Assert.True(v == xVersion.ToVersion(1, 2, 3, 4));
             Assert.Contains((xVersion)"1.2.3.4", new HashSet<xVersion> { v });
+            Assert.True(v != null && !(v == null));
 
             xVersion before = v;
             v++;

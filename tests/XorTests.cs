@@ -21,6 +21,21 @@ namespace Velvero.Tests
         }
 
         [Fact]
+        public void MaskedNumbers_NullChecksAndSteps()
+        {
+            xXorByte b = 5; xXorShort s = 5; xXorUShort us = 5; xXorUInt ui = 5u; xXorULong ul = 5ul;
+            Assert.True(b != null && s != null && us != null && ui != null && ul != null);
+            Assert.False(b == null || s == null || us == null || ui == null || ul == null);
+            xXorShort none = null;
+            Assert.True(none == null);
+            // x++ and x-- yield the old value and leave other references to it alone.
+            var b0 = b; var s0 = s; var us0 = us; var ui0 = ui; var ul0 = ul;
+            Assert.Equal("5 5 5 5 5", $"{b++} {s++} {us++} {ui--} {ul--}");
+            Assert.Equal("6 6 6 4 4", $"{b} {s} {us} {ui} {ul}");
+            Assert.Equal("5 5 5 5 5", $"{b0} {s0} {us0} {ui0} {ul0}");
+        }
+
+        [Fact]
         public void TypedDataCells_GiveBackTheirValue()
         {
             var now = new DateTime(2026, 12, 14, 6, 0, 0);

@@ -108,10 +108,9 @@ namespace Velvero
         public static byte ToByte(string    Value , byte Default=default(byte)){ try { return Convert.ToByte (Value                    ); }catch{ return Default; } }
         public static byte ToByte(object    Value , byte Default=default(byte)){ try { return Convert.ToByte (Value.ToString()         ); }catch{ return Default; } }
         /// <summary>
-        /// This overload is named ToSByte but returns a byte parsed from the xXorString text. Calls
-        /// to ToSByte with an xXorString resolve by the Default argument's type when one is given.
+        /// Parses the xXorString text as a byte.
         /// </summary>
-        public static byte ToSByte(xXorString Value, byte Default = default(byte)) { try { return Convert.ToByte((string)Value); } catch { return Default; } }
+        public static byte ToByte(xXorString Value, byte Default = default(byte)) { try { return Convert.ToByte((string)Value); } catch { return Default; } }
         public static byte ToByte(xXorByte    Value , byte Default=default(byte)){ try { return ((xXorByte)Value).Value                  ; }catch{ return Default; } }
         #endregion
         #region short

@@ -590,10 +590,8 @@ namespace Velvero
                         param_values[i] = xConvert.ChangeType(Value, parameters[i].ParameterType);
                     }
 
-                    // The setter is looked up again by name alone with the default binding, so a
-                    // non-public setter, or a name found only by a case-insensitive match, is not
-                    // found here and the catch makes the method return false.
-                    type.GetMethod(methodInfo.Name).Invoke(Target, param_values);
+                    // The setter found above is called, public or not.
+                    methodInfo.Invoke(Target, param_values);
                     return true;
                 }
             }
@@ -698,8 +696,8 @@ namespace Velvero
                                                            System.Reflection.BindingFlags.NonPublic |
                                                            System.Reflection.BindingFlags.FlattenHierarchy))
             {
-                // A null field value throws here and stops the copy part way through.
-                To[Field.Name] = Field.GetValue(From).ToString();
+                // A null field value is copied as null text.
+                To[Field.Name] = Field.GetValue(From)?.ToString();
             }
         }
 
@@ -715,7 +713,7 @@ namespace Velvero
                                                            System.Reflection.BindingFlags.NonPublic |
                                                            System.Reflection.BindingFlags.FlattenHierarchy))
             {
-                To[Field.Name] = Field.GetValue(From).ToString();
+                To[Field.Name] = Field.GetValue(From)?.ToString();
             }
         }
 

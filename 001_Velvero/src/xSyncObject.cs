@@ -57,8 +57,8 @@ namespace Velvero
             try
             {
                 // Compare and swap run under one lock, so the test and the set happen as a single
-                // step; a null CompValue of reference type throws.
-                if (CompValue.Equals(mValue))
+                // step; a null CompValue matches a null value.
+                if (Equals(CompValue, mValue))
                 {
                     mValue = ChangeValue;
                     return true;
@@ -76,7 +76,7 @@ namespace Velvero
             xLock.Lock(this);
             try
             {
-                if (!CompValue.Equals(mValue))
+                if (!Equals(CompValue, mValue))
                 {
                     mValue = ChangeValue;
                     return true;

@@ -90,7 +90,7 @@ namespace Velvero
 
         /// <summary>
         /// The conversions and operators read Value directly, so a null xVersion throws
-        /// NullReferenceException.
+        /// NullReferenceException, except in == and != between two xVersions.
         /// </summary>
         public static implicit operator string(xVersion Version)
         {
@@ -164,7 +164,7 @@ namespace Velvero
 
         public static bool operator ==(xVersion a, xVersion b)
         {
-            return a.Value == b.Value;
+            return a?.Value == b?.Value;
         }
 
         public static bool operator ==(xVersion a, int b)
@@ -179,7 +179,7 @@ namespace Velvero
 
         public static bool operator !=(xVersion a, xVersion b)
         {
-            return a.Value != b.Value;
+            return a?.Value != b?.Value;
         }
 
         public static bool operator !=(xVersion a, int b)

@@ -116,13 +116,13 @@ namespace Velvero {
         public static bool operator >= (xXorULong a, UInt32 b) { return a.Value >= b; }
         public static bool operator >= (UInt32 a, xXorULong b) { return a >= b.Value; }
 
-        public static bool operator == (xXorULong a, xXorULong b) { return a.Value == b.Value; }
+        public static bool operator == (xXorULong a, xXorULong b) { return a?.Value == b?.Value; }
         public static bool operator == (xXorULong a, UInt64 b) { return a.Value == b; }
         public static bool operator == (UInt64 a, xXorULong b) { return a == b.Value; }
         public static bool operator == (xXorULong a, UInt32 b) { return a.Value == b; }
         public static bool operator == (UInt32 a, xXorULong b) { return a == b.Value; }
 
-        public static bool operator != (xXorULong a, xXorULong b) { return a.Value != b.Value; }
+        public static bool operator != (xXorULong a, xXorULong b) { return a?.Value != b?.Value; }
         public static bool operator != (xXorULong a, UInt64 b) { return a.Value != b; }
         public static bool operator != (UInt64 a, xXorULong b) { return a != b.Value; }
         public static bool operator != (xXorULong a, UInt32 b) { return a.Value != b; }
@@ -198,15 +198,14 @@ namespace Velvero {
         public static UInt64 operator ~ (xXorULong a) { return ~a.Value; }
 
         /// <summary>
-        /// This mutates the operand in place and then wraps the UInt64 result in a new object. The
-        /// variable receiving ++ ends up holding a different instance, while any other reference to
-        /// the old instance also sees the incremented value.
+        /// This wraps the UInt64 result in a new object and leaves the operand as it was, so x++
+        /// yields the old value and any other reference to the old instance keeps it.
         /// </summary>
         public static xXorULong operator ++ (xXorULong a) {
-            return a.Value += 1;
+            return a.Value + 1;
         }
         public static xXorULong operator -- (xXorULong a) {
-            return a.Value -= 1;
+            return a.Value - 1;
         }
 
         /// <summary>
@@ -312,13 +311,13 @@ namespace Velvero {
         public static bool operator >= (xXorUShort a, Int32 b) { return a.Value >= b; }
         public static bool operator >= (Int32 a, xXorUShort b) { return a >= b.Value; }
 
-        public static bool operator == (xXorUShort a, xXorUShort b) { return a.Value == b.Value; }
+        public static bool operator == (xXorUShort a, xXorUShort b) { return a?.Value == b?.Value; }
         public static bool operator == (xXorUShort a, UInt16 b) { return a.Value == b; }
         public static bool operator == (UInt16 a, xXorUShort b) { return a == b.Value; }
         public static bool operator == (xXorUShort a, Int32 b) { return a.Value == b; }
         public static bool operator == (Int32 a, xXorUShort b) { return a == b.Value; }
 
-        public static bool operator != (xXorUShort a, xXorUShort b) { return a.Value != b.Value; }
+        public static bool operator != (xXorUShort a, xXorUShort b) { return a?.Value != b?.Value; }
         public static bool operator != (xXorUShort a, UInt16 b) { return a.Value != b; }
         public static bool operator != (UInt16 a, xXorUShort b) { return a != b.Value; }
         public static bool operator != (xXorUShort a, Int32 b) { return a.Value != b; }
@@ -392,13 +391,13 @@ namespace Velvero {
 
         /// <summary>
         /// The cast narrows the Int32 sum back to 16 bits, so 65535 + 1 becomes 0. As with the
-        /// 64-bit type, the operand instance is mutated and a new instance is returned.
+        /// 64-bit type, the operand instance is left as it was and a new instance is returned.
         /// </summary>
         public static xXorUShort operator ++ (xXorUShort a) {
-            return (UInt16)(a.Value += 1);
+            return (UInt16)(a.Value + 1);
         }
         public static xXorUShort operator -- (xXorUShort a) {
-            return (UInt16)(a.Value -= 1);
+            return (UInt16)(a.Value - 1);
         }
 
         /// <summary>

@@ -262,10 +262,10 @@ namespace Velvero {
 
 
         // ==
-        public static bool operator == ( xXorByte a, xXorByte b ) { return a.Value == b.Value; }
+        public static bool operator == ( xXorByte a, xXorByte b ) { return a?.Value == b?.Value; }
         /// <summary>
-        /// Comparing with null dereferences the null side and throws; test with (object)x == null
-        /// instead.
+        /// Comparing with null gives true only when both sides are null; a null side with a number
+        /// throws.
         /// </summary>
         public static bool operator == ( xXorByte a, byte b ) { return a.Value == b; }
         public static bool operator == ( byte a, xXorByte b ) { return a == b.Value; }
@@ -278,7 +278,7 @@ namespace Velvero {
 
 
         // !=
-        public static bool operator != ( xXorByte a, xXorByte b ) { return a.Value != b.Value; }
+        public static bool operator != ( xXorByte a, xXorByte b ) { return a?.Value != b?.Value; }
         public static bool operator != ( xXorByte a, byte b ) { return a.Value != b; }
         public static bool operator != ( byte a, xXorByte b ) { return a != b.Value; }
 
@@ -427,11 +427,9 @@ namespace Velvero {
 
         // ++
         public static xXorByte operator ++ ( xXorByte a ) {
-            // Wraps within a byte, so 255 becomes 0. The operand itself is changed and a new
-            // instance is returned. Every reference to the same object therefore sees the new
-            // value, and x++ yields the incremented value just like ++x.
+            // Wraps within a byte, so 255 becomes 0. The operand is left as it was and a new
+            // instance is returned, so other references keep the old value and x++ yields it.
             byte t = ( byte )(a.Value + 1);
-            a.Value = t;
             return ( xXorByte )t;
         }
 
@@ -440,7 +438,6 @@ namespace Velvero {
         public static xXorByte operator -- ( xXorByte a ) {
             // Wraps the same way in the other direction: 0 becomes 255.
             byte t = ( byte )(a.Value - 1);
-            a.Value = t;
             return ( xXorByte )t;
         }
 

@@ -83,12 +83,12 @@ namespace Velvero
 		public static bool operator >= (short a, xXorShort b) { return (a >= (short)b.Value); }
 		public static bool operator >= (xXorShort a, int b) { return (a.Value >= b); }
 		public static bool operator >= (int a, xXorShort b) { return (a >= b.Value); }
-		public static bool operator == (xXorShort a, xXorShort b) { return (a.Value == b.Value); }
+		public static bool operator == (xXorShort a, xXorShort b) { return (a?.Value == b?.Value); }
 		public static bool operator == (xXorShort a, short b) { return (a.Value == (short)b); }
 		public static bool operator == (short a, xXorShort b) { return (a == (short)b.Value); }
 		public static bool operator == (xXorShort a, int b) { return (a.Value == b); }
 		public static bool operator == (int a, xXorShort b) { return (a == b.Value); }
-		public static bool operator != (xXorShort a, xXorShort b) { return (a.Value != b.Value); }
+		public static bool operator != (xXorShort a, xXorShort b) { return (a?.Value != b?.Value); }
 		public static bool operator != (xXorShort a, short b) { return (a.Value != (short)b); }
 		public static bool operator != (short a, xXorShort b) { return (a != (short)b.Value); }
 		public static bool operator != (xXorShort a, int b) { return (a.Value != b); }
@@ -174,14 +174,14 @@ namespace Velvero
 		public static int operator ~ (xXorShort a) { return ~ a.Value; }
 		/// <summary>
 		/// The value is cast back to short, so in an unchecked context 32767 + 1 wraps to -32768.
-		/// The operand is updated in place, and a new wrapper holding the same value is returned.
+		/// The operand is left as it was, and a new wrapper holding the new value is returned.
 		/// </summary>
-		public static xXorShort operator ++ (xXorShort a) { short B = (short)(a.Value + 1); a.Value = B; return (xXorShort)B; }
+		public static xXorShort operator ++ (xXorShort a) { short B = (short)(a.Value + 1); return (xXorShort)B; }
 		/// <summary>
 		/// In an unchecked context, -32768 - 1 wraps to 32767. As with ++, the operand itself is
-		/// changed.
+		/// left as it was.
 		/// </summary>
-		public static xXorShort operator -- (xXorShort a) { short B = (short)(a.Value - 1); a.Value = B; return (xXorShort)B; }
+		public static xXorShort operator -- (xXorShort a) { short B = (short)(a.Value - 1); return (xXorShort)B; }
 		/// <summary>
 		/// The argument is converted to short with fallback 0, and only then compared with the
 		/// decoded value.

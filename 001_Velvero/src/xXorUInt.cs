@@ -85,12 +85,12 @@ namespace Velvero
 		/// <summary>
 		/// Both sides are uint, so the comparison is on the full 32-bit values.
 		/// </summary>
-		public static bool operator == (xXorUInt a, xXorUInt b) { return (a.Value == b.Value); }
+		public static bool operator == (xXorUInt a, xXorUInt b) { return (a?.Value == b?.Value); }
 		public static bool operator == (xXorUInt a, uint b) { return (a.Value == b); }
 		public static bool operator == (uint a, xXorUInt b) { return (a == b.Value); }
 		public static bool operator == (xXorUInt a, int b) { return (a.Value == b); }
 		public static bool operator == (int a, xXorUInt b) { return (a == b.Value); }
-		public static bool operator != (xXorUInt a, xXorUInt b) { return (a.Value != b.Value); }
+		public static bool operator != (xXorUInt a, xXorUInt b) { return (a?.Value != b?.Value); }
 		public static bool operator != (xXorUInt a, uint b) { return (a.Value != b); }
 		public static bool operator != (uint a, xXorUInt b) { return (a != b.Value); }
 		public static bool operator != (xXorUInt a, int b) { return (a.Value != b); }
@@ -177,15 +177,15 @@ namespace Velvero
 		public static uint operator >> (xXorUInt a, int b) { return a.Value >> b; }
 		public static uint operator ~ (xXorUInt a) { return ~ a.Value; }
 		/// <summary>
-		/// In an unchecked context, 4294967295 + 1 wraps to 0. The operand is updated in place, and
-		/// a new wrapper holding the same value is returned.
+		/// In an unchecked context, 4294967295 + 1 wraps to 0. The operand is left as it was, and
+		/// a new wrapper holding the new value is returned.
 		/// </summary>
-		public static xXorUInt operator ++ (xXorUInt a) { uint B = (uint)(a.Value + 1); a.Value = B; return (xXorUInt)B; }
+		public static xXorUInt operator ++ (xXorUInt a) { uint B = (uint)(a.Value + 1); return (xXorUInt)B; }
 		/// <summary>
 		/// In an unchecked context, 0 - 1 wraps to 4294967295. As with ++, the operand itself is
-		/// changed.
+		/// left as it was.
 		/// </summary>
-		public static xXorUInt operator -- (xXorUInt a) { uint B = (uint)(a.Value - 1); a.Value = B; return (xXorUInt)B; }
+		public static xXorUInt operator -- (xXorUInt a) { uint B = (uint)(a.Value - 1); return (xXorUInt)B; }
 		/// <summary>
 		/// The argument is converted to uint with fallback 0, and only then compared with the
 		/// decoded value.
