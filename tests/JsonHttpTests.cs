@@ -140,14 +140,46 @@ namespace Velvero.Tests
             Assert.EndsWith("\n\na=1&b=x+y", post);
             Assert.Equal("GET /g?q+r HTTP/1.1\nHost: " + host + "\nAccept: */*\nConnection: close\n\n",
                          xWebRequest.Request("http://" + host + "/g", "GET", "q r"));
+            Assert.StartsWith("GET /g?a=1&b=x+y HTTP/1.1\n", xWebRequest.Request("http://" + host + "/g", "GET", "a=1&b=x y"));
+        }
+
+        [Fact]
+        public void WebRequestReadsTheWholeReply()
+        {
+            string big = new string('x', 10000);
+            using var server = new TestTcpServer(reader =>
+            {
+                string first = reader.ReadLine();
+                while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+                if (first.StartsWith("GET /big")) return "HTTP/1.1 200 OK\r\nContent-Length: 10000\r\n\r\n" + big;
+                if (first.StartsWith("GET /chunked")) return "HTTP/1.1 200 OK\r\nTransfer-Encoding: chunked\r\n\r\n5\r\nhello\r\n0\r\n\r\n";
+                return "";
+            });
+            string url = "http://127.0.0.1:" + server.Port + "/";
+            Assert.Equal(big, xWebRequest.Request(url + "big", "GET", "q"));
+            Assert.Equal("hello", xWebRequest.Request(url + "chunked", "GET", "q"));
+
+            var web = new xWebRequest();
+            var got = new BlockingCollection<string>();
+            var form = new NameValueCollection { { "q", "1" } };
+            Assert.True(web.RequestAsync(url + "big", "GET", form, got.Add));
+            Assert.True(got.TryTake(out var reply, 5000));
+            Assert.Equal(big, reply);
+            Assert.True(web.RequestAsync(url + "chunked", "GET", form, got.Add));
+            Assert.True(got.TryTake(out reply, 5000));
+            Assert.Equal("hello", reply);
+            // The server closes without a reply: the coroutine still ends.
+            Run(web.RequestUnity3D(url + "none", "GET", "q"));
         }
 
         /// <summary>Runs a RequestYield coroutine to its end, for at most 5 s.</summary>
         static void Run(IEnumerator Routine)
         {
             var watch = Stopwatch.StartNew();
-            while (Routine.MoveNext()) { Assert.True(watch.Elapsed.TotalSeconds < 5, "RequestYield never ended"); Thread.Sleep(2); }
+            while (Routine.MoveNext()) { if (Routine.Current is IEnumerator Inner) Run(Inner); Assert.True(watch.Elapsed.TotalSeconds < 5, "RequestYield never ended"); Thread.Sleep(2); }
         }
+
+        class JsonYield : xJsonRequest { public IEnumerator Yield(string Address) => RequestYield(Address, "POST", 1, null); }
 
         [Fact]
         public void FailedAsyncRequestReachesTheCallback()
@@ -171,6 +203,9 @@ namespace Velvero.Tests
             json.RequestAsync(server.Url + "j", "POST", 1, r => done.Set());
             Assert.True(done.Wait(5000));
             Assert.Equal("", json.RecvString);
+            var yielding = new JsonYield();
+            Run(yielding.Yield(dead + "y"));
+            Assert.Null(yielding.RecvData);
         }
 
         [Fact]
@@ -199,6 +234,7 @@ namespace Velvero.Tests
             Assert.Equal("GET /j?7 ", (string)data);
         }
 
+        public class ArrayBag : xObject { public ArrayList Raw = new ArrayList(); public int[] Ids = new int[0]; public JsonItem[] Items = new JsonItem[0]; }
         public class ScoreBag : xObject { public List<int> Scores = new List<int>(); public List<string> Tags = new List<string>(); }
 
         [Fact]
@@ -207,6 +243,11 @@ namespace Velvero.Tests
             var bag = (ScoreBag)xJsonData.Mapping(new ScoreBag(), "{\"Scores\":[5,6,7],\"Tags\":[\"a\",\"b\"]}");
             Assert.Equal(new[] { 5, 6, 7 }, bag.Scores);
             Assert.Equal(new[] { "a", "b" }, bag.Tags);
+
+            var arrays = (ArrayBag)xJsonData.Mapping(new ArrayBag(), "{\"Raw\":[\"a\",\"b\"],\"Ids\":[5,6],\"Items\":[{\"Name\":\"gem\",\"Count\":3}]}");
+            Assert.Equal(new object[] { "a", "b" }, arrays.Raw.ToArray());
+            Assert.Equal(new[] { 5, 6 }, arrays.Ids);
+            Assert.Equal("gem", Assert.Single(arrays.Items).Name);
         }
     }
 }

@@ -64,12 +64,11 @@ namespace Velvero
                 }
                 else if (DataClassType == typeof(List<xJsonData>))
                 {
-                    if (Target is IList)
+                    if (Target is IList && Target.GetType().IsGenericType)
                     {
                         IList TargetList = (IList)Target;
-                        // Takes the element type from the first generic argument, so the target
-                        // must be a generic list. A non-generic IList throws at this point, and
-                        // the catch below swallows it.
+                        // Takes the element type from the first generic argument. An ArrayList or
+                        // an array goes on to the branches below.
                         Type GenericArgumentType = Target.GetType().GetGenericArguments()[0];
                         List<xJsonData>.Enumerator Enumerator = ((List<xJsonData>)Data).GetEnumerator();
                         while (Enumerator.MoveNext())
@@ -86,7 +85,8 @@ namespace Velvero
                         List<xJsonData>.Enumerator Enumerator = ((List<xJsonData>)Data).GetEnumerator();
                         while (Enumerator.MoveNext())
                         {
-                            TargetList.Add(xObject.CreateInstance1(ItemArgumentType, Enumerator.Current));
+                            // A plain ArrayList (items of type object) keeps the decoded values.
+                            TargetList.Add(ItemArgumentType == typeof(object) ? Enumerator.Current.Value : xObject.CreateInstance1(ItemArgumentType, Enumerator.Current));
                         }
                     }
                     else if (Target is Array)
@@ -94,15 +94,14 @@ namespace Velvero
                         // An array cannot grow, so the elements are collected first and a new
                         // array replaces Target.
                         ArrayList TargetList = new ArrayList();
-                        Type ItemArgumentType = Target.GetType().GetProperty("Item").PropertyType;
+                        Type ItemArgumentType = Target.GetType().GetElementType();
                         List<xJsonData>.Enumerator Enumerator = ((List<xJsonData>)Data).GetEnumerator();
                         while (Enumerator.MoveNext())
                         {
-                            TargetList.Add(xObject.CreateInstance1(ItemArgumentType, Enumerator.Current));
+                            TargetList.Add(ItemArgumentType.IsValueType || ItemArgumentType == typeof(string) ? xConvert.ChangeType(Enumerator.Current.Value, ItemArgumentType) : xObject.CreateInstance1(ItemArgumentType, Enumerator.Current));
                         }
-                        // The array built here is a plain object array, not an array of the
-                        // original element type.
-                        Target = TargetList.ToArray();
+                        // The new array has the original element type.
+                        Target = TargetList.ToArray(ItemArgumentType);
                     }
                 }
                 else

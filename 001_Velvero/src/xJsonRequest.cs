@@ -37,7 +37,8 @@ namespace Velvero
             // EventHandler에 요청완료 이벤트 코드 작성
             this.JsonRecv = JsonRecv;
             yield return base.RequestYield(Address, Method, xJson.Encode(Params, false), null);
-            while(RecvData == null)
+            // A failed request leaves RecvData null with an empty RecvString.
+            while(RecvData == null && RecvString != "")
             {
                 yield return 0;
             }

@@ -134,7 +134,8 @@ namespace Velvero
 
         public static string MakeRequestData(string Host, ushort Port, string Method, string Uri, string Params, xStringTable ChangeHeaders = null)
         {
-            return MakeHttpRequestData(Host, Port, Method, Uri, System.Uri.EscapeDataString(Params).Replace("%20", "+"), ChangeHeaders);
+            // Params is already formed, so its '&' and '=' separators stay as they are.
+            return MakeHttpRequestData(Host, Port, Method, Uri, System.Uri.EscapeDataString(Params).Replace("%20", "+").Replace("%26", "&").Replace("%3D", "="), ChangeHeaders);
         }
 
         protected static string MakeHttpRequestData(string Host, ushort Port, string Method, string Uri, string Params, xStringTable ChangeHeaders = null)
@@ -263,7 +264,11 @@ namespace Velvero
 
                     ServerStream.ReadTimeout = RECV_TIMEOUT;
                     byte[] Buffer = new byte[MAX_PACKET_SIZE];
-                    int StreamSize = ServerStream.Read(Buffer, 0, MAX_PACKET_SIZE);
+                    // The server closes after its reply (Connection: close), so it is read until then.
+                    MemoryStream Recv = new MemoryStream();
+                    for(int Size; (Size = ServerStream.Read(Buffer, 0, MAX_PACKET_SIZE)) > 0; ) Recv.Write(Buffer, 0, Size);
+                    int StreamSize = (int)Recv.Length;
+                    Buffer = Recv.ToArray();
                     ServerStream.Close();
                     TcpClient.Close();
 
@@ -273,7 +278,8 @@ namespace Velvero
                     }
 
                     // 대부분의 HTTP 문서는 분리자가 "\r\n\r\n" 4개이다.
-                    string[] RecvData = Encoding.UTF8.GetString(Buffer, 0, StreamSize).Split(HeaderSplitor, StringSplitOptions.None);
+                    // Only the first one ends the head; the body may hold more.
+                    string[] RecvData = Encoding.UTF8.GetString(Buffer, 0, StreamSize).Split(HeaderSplitor, 2, StringSplitOptions.None);
                     if(RecvData.Length != 2)
                     {
                         return "";
@@ -365,6 +371,7 @@ namespace Velvero
                 StreamWriter Writer = new StreamWriter(ServerStream);
                 Writer.Write(Params);
                 Writer.Flush();
+                ServerStream.ReadTimeout = RECV_TIMEOUT;
                 // 수신 대기
                 ServerStream.BeginRead(RecvBuffer, 0, MAX_PACKET_SIZE, OnRecv, null);
                 return true;
@@ -386,23 +393,27 @@ namespace Velvero
                 {
                     // 수신된 버퍼를 스트링으로 변환한다.
                     NetworkStream ServerStream = TcpClient.GetStream();
-                    ushort RecvSize = (ushort)ServerStream.EndRead(result);
+                    // The rest of the reply is read until the server closes.
+                    MemoryStream Recv = new MemoryStream();
+                    for(int Size = ServerStream.EndRead(result); Size > 0; Size = ServerStream.Read(RecvBuffer, 0, MAX_PACKET_SIZE)) Recv.Write(RecvBuffer, 0, Size);
+                    int RecvSize = (int)Recv.Length;
 					ServerStream.Close();
                     TcpClient.Close();
 
                     if(RecvSize > 0)
                     {
                         // 수신결과를 HTTP 문서로 변환
-                        string RecvBody = Encoding.UTF8.GetString(RecvBuffer, 0, RecvSize);
+                        string RecvBody = Encoding.UTF8.GetString(Recv.ToArray(), 0, RecvSize);
                         // 분리된 수신 데이터
-                        RecvData = RecvBody.Split(HeaderSplitor, StringSplitOptions.None);
+                        RecvData = RecvBody.Split(HeaderSplitor, 2, StringSplitOptions.None);
 
                         // Chunked 로 끊어서 보내지는 문서인경우 파싱해서 읽어야 한다.
                         if(RecvData.Length != 2)
                         {
+                            // No blank line ends the head: an empty reply, as Request gives.
                             if(EventRecv != null)
                             {
-                                EventRecv(RecvData[1]);
+                                EventRecv("");
                             }
                         }
                         else if(RecvData[0].Contains("Transfer-Encoding: chunked"))
@@ -424,7 +435,8 @@ namespace Velvero
             {
             }
             
-            RecvData = null;
+            // Not null, so that RequestUnity3D stops waiting.
+            RecvData = new string[0];
             if(EventRecv != null)
             {
                 EventRecv("");
