@@ -147,6 +147,89 @@ namespace Velvero.Tests
             }
         }
 
+        [Fact]
+        public void UdpPacketsThatArriveOutOfOrderAreAllHandledInOrder()
+        {
+            EngineHost.Reset();
+            using Socket Peer = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            Peer.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+            try
+            {
+                xNetworkConnector Net = AddConnector("UDP", ((IPEndPoint)Peer.LocalEndPoint).Port);
+                Net.Connect();
+                Assert.True(EngineHost.RunUntil(() => Net.Connection.Connected));
+                EndPoint Client = new IPEndPoint(IPAddress.Loopback, ((IPEndPoint)Net.Connection.Socket.LocalEndPoint).Port);
+
+                // Datagram 2 comes before datagram 1, and nothing follows them.
+                foreach (var (Order, Text) in new[] { (2, "second"), (1, "first") })
+                {
+                    xBitStream Stream = new xBitStream();
+                    xPacket.WriteOrder(Stream, xPacket.eOrder.ECHO);
+                    Stream.WriteString(Text);
+                    byte[] Data = Stream.ToByteArray();
+                    Peer.SendTo(new[] { (byte)Order }.Concat(BitConverter.GetBytes((ushort)Data.Length)).Concat(Data).ToArray(), Client);
+                }
+                Assert.True(EngineHost.RunUntil(() => Logged("> first") && Logged("> second"), 5));
+                Assert.True(Array.FindIndex(EngineHost.Logs, l => l.Contains("> first")) < Array.FindIndex(EngineHost.Logs, l => l.Contains("> second")));
+            }
+            finally
+            {
+                EngineHost.Quit();
+            }
+        }
+
+        [Fact]
+        public void NetworkManagerDisconnectDropsTheCallThatWasRunning()
+        {
+            EngineHost.Reset();
+            int Served = 0;
+            using ManualResetEventSlim Gate = new ManualResetEventSlim(true);
+            // Every call fails with 404; while the gate is shut the answer waits.
+            using TestHttpServer Server = new TestHttpServer((Request, Body) => { Interlocked.Increment(ref Served); Gate.Wait(5000); return (string)null; });
+
+            GameObject Managers = new GameObject("Managers");
+            Managers.SetActive(false);
+            xNetworkManager Manager = Managers.AddComponent<xNetworkManager>();
+            Managers.AddComponent<xSoapManager>().Namespace = new xSoapNamespace();
+            GameObject Root = new GameObject("Service");
+            Root.SetActive(false);
+            xUnityHttpConnection Connection = Root.AddComponent<xUnityHttpConnection>();
+            Connection.Hosts = new System.Collections.Generic.List<xStringKeyPair> { new xStringKeyPair("Local", new Uri(Server.Url).Authority) };
+            Connection.SecretManager = new xSecretManager();
+            Connection._AuthKey = "AUTH7";
+            Root.AddComponent<xRemoteService>().Connection = Connection;
+            GameObject User = new GameObject("User");
+            User.transform.SetParent(Root.transform);
+            User.AddComponent<xRemoteController>()._Name = "User";
+            xRemoteMethod Method = User.AddComponent<xRemoteMethod>();
+            Method._Name = "GetProfile";
+            Managers.SetActive(true);
+            Root.SetActive(true);
+            EngineHost.Step();
+            int Calls = 0;
+
+            // Disconnect while the manager waits to send a failed call again: it is not sent again.
+            Method.Request(m => Calls++);
+            Assert.True(EngineHost.RunUntil(() => EngineHost.Logs.Any(l => l.Contains("NETWORK ERROR"))));
+            Manager.Disconnect();
+            EngineHost.RunFor(1f);
+            Assert.Equal(0, Manager.State);
+            Assert.Equal(0, Calls);
+
+            // Disconnect while a call waits for its answer, and a new call at once: only the new
+            // one runs, and its three failed tries end in one callback.
+            Gate.Reset();
+            Method.Request(m => Calls++);
+            Assert.True(EngineHost.RunUntil(() => Served == 2));
+            Manager.Disconnect();
+            Method.Request(m => Calls++);
+            Gate.Set();
+            Assert.True(EngineHost.RunUntil(() => Calls > 0));
+            EngineHost.RunFor(1f);
+            Assert.Equal(1, Calls);
+            Assert.Equal(5, Served);
+        }
+
         public enum eKind { Wolf, Dragon }
 
         public class Monster : xUnityNetworkObject

@@ -419,10 +419,11 @@ namespace Velvero
                     // write.
                     SentTime = Now;
 
+                    // Flush empties the buffer under the lock, so a packet another thread buffers
+                    // right after it is kept for the next round.
                     if (SendBufferPos > 0)
                     {
                         Flush();
-                        SendBufferPos = 0;
                     }
                 }
 
@@ -724,25 +725,13 @@ namespace Velvero
             Order++;
             if (Order == 0) Order = 1; // 0=Reserved
 
-            xBinaryPacket NextPacket;
-            // Held packets that now follow RecvOrder are released first. Example: with RecvOrder
-            // 4, order 6 is held. Order 5 is then queued directly, and 6 leaves the hold at the
-            // start of the next call.
-            while ((NextPacket = RecvDelayQueue[Order]) != null)
-            {
-                RecvDelayQueue.Remove(Order);
-                RecvOrder = Order;
-                RecvQueue.Enqueue(NextPacket);
-
-                Order++;
-                if (Order == 0) Order = 1; // 0=Reserved
-            }
-
             if (PackeOrder == Order)
             {
-                if (Order == 0) Order = 1;// 0=Reserved
                 RecvOrder = Order;
                 RecvQueue.Enqueue(new xBinaryPacket(RecvBuffer, Bytes - PacketOrderSize));
+
+                Order++;
+                if (Order == 0) Order = 1;// 0=Reserved
             }
             else
             {
@@ -755,6 +744,19 @@ namespace Velvero
                     throw new xNetworkException("RecvDelayQueue.Count=" + RecvDelayQueue.Count);
 
                 RecvDelayQueue[PackeOrder] = new xBinaryPacket(RecvBuffer, Bytes - PacketOrderSize);
+            }
+
+            xBinaryPacket NextPacket;
+            // Held packets that now follow RecvOrder are released after it. Example: with RecvOrder
+            // 4, order 6 is held. When order 5 arrives it is queued, and 6 right after it.
+            while ((NextPacket = RecvDelayQueue[Order]) != null)
+            {
+                RecvDelayQueue.Remove(Order);
+                RecvOrder = Order;
+                RecvQueue.Enqueue(NextPacket);
+
+                Order++;
+                if (Order == 0) Order = 1; // 0=Reserved
             }
         }
 

@@ -71,6 +71,9 @@ namespace Velvero
                 {
                     // 실패
                     OnConnect(false, e.Message);
+                    // Still under the lock, so the socket closed here is the one this thread opened.
+                    SocketThread = null;
+                    Connection.Close();
                     return;
                 }
                 finally

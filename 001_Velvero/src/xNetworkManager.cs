@@ -113,9 +113,10 @@ namespace Velvero
     #region Coroutine
     private void Update()
     {
-      if (State == 0)
+      if (State == 0 && WebRequest == null)
       {
-        // Run sets State to 1 on its first frame, so only one request runs at a time.
+        // Run sets State to 1 on its first frame and clears WebRequest when it ends, so only one
+        // request runs at a time, also while a Run that Disconnect dropped is ending.
         if (RequestQueue.Count > 0)
         {
           StartCoroutine(Run());
@@ -222,6 +223,8 @@ namespace Velvero
               if (IsTimeout == false && ReqCount < AutoRetryCount)
               {
                 yield return new WaitForSeconds(0.5f);
+                // A Disconnect during the wait drops the call.
+                if (State == 0) break;
                 Log(xUnityTag.FontColor("Request Again = " + ReqCount, "#ffff00ff"));
                 ++ReqCount;
                 continue;
