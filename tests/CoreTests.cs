@@ -204,6 +204,34 @@ namespace Velvero.Tests
         }
 
         [Fact]
+        public void Table_SearchesPastNullCells()
+        {
+            var t = new xTable<string, string, string>();
+            t["r1", "c1"] = null;
+            t["r2", "c1"] = "x";
+            Assert.Equal("r2", t.GetKey("c1", "x", "none"));
+            Assert.Equal("r2", t.GetKey(new[] { "c1" }, new[] { "x" }, "none"));
+            Assert.Equal(new List<string> { "r2" }, t.GetKeys(new[] { "c1" }, new[] { "x" }));
+            Assert.Equal(new List<string> { "r2" }, t.GetKeys("c1", "x"));
+        }
+
+        [Fact]
+        public void Table_EnumeratesWhileRowsAreWritten()
+        {
+            var t = new xTable<int, string, int>();
+            t[1, "c"] = 1;
+            t[2, "c"] = 2;
+            var seen = new List<int>();
+            foreach (var row in t)
+            {
+                seen.Add(row.Key);
+                t[row.Key + 10, "c"] = 0;
+            }
+            Assert.Equal(new[] { 1, 2 }, seen);
+            Assert.Equal(4, t.Count);
+        }
+
+        [Fact]
         public void KeyPairLists()
         {
             var l = new xStringKeyPairList();

@@ -153,6 +153,13 @@ namespace Velvero.Tests
                 }
             }
 
+            // A lock taken before tracing was switched on is still released.
+            var held = new object();
+            xLock.Lock(held);
+            xLock.UseTraceDeadLock = true;
+            try { xLock.Unlock(held); } finally { xLock.UseTraceDeadLock = false; }
+            Assert.False(Monitor.IsEntered(held));
+
             var owner = new xSyncObject<int>(0);
             int winners = 0;
             RunThreads(8, i => { if (owner.EqualChange(0, i + 1)) Interlocked.Increment(ref winners); });
@@ -237,6 +244,11 @@ namespace Velvero.Tests
             gate.Set();
             Assert.All(waiters, t => Assert.True(t.Join(5000), "a waiter never returned"));
             Assert.Equal(10, sum);
+
+            // A function that throws hands its exception to every caller.
+            var failed = xTask.Start<int>(() => throw new InvalidOperationException("no result"));
+            Assert.Throws<InvalidOperationException>(() => failed());
+            Assert.Throws<InvalidOperationException>(() => failed());
         }
 
         public class PooledItem { }

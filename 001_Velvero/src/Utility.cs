@@ -321,15 +321,18 @@ namespace Velvero
         public static AsyncTask<T> Start<T>(AsyncTask<T> function)
         {
             var ret = default(T);
+            Exception error = null;
 
             bool completed = false;
             object sync = new object();
             // The callback sets completed, stores the result and pulses while holding sync, so a
             // waiter that checked completed under the same lock cannot miss the pulse. The function
-            // runs on a pool thread (delegate BeginInvoke is not supported on .NET Core).
+            // runs on a pool thread (delegate BeginInvoke is not supported on .NET Core). An
+            // exception from the function is kept and thrown to every caller, as EndInvoke did.
             System.Threading.ThreadPool.QueueUserWorkItem(State =>
             {
-                T Result = function();
+                T Result = default(T);
+                try { Result = function(); } catch (Exception e) { error = e; }
                 lock (sync)
                 {
                     completed = true;
@@ -339,8 +342,8 @@ namespace Velvero
             }, null);
 
             // The returned delegate blocks the caller until the function finishes, then returns
-            // its result. After completion every further call returns the same stored value at
-            // once, without running the function again.
+            // its result, or throws the function's exception. After completion every further call
+            // returns the same stored value at once, without running the function again.
             return () =>
             {
                 lock (sync)
@@ -350,6 +353,8 @@ namespace Velvero
                     // forever, since the pulse has already happened.
                     if(completed == false)
                         System.Threading.Monitor.Wait(sync);
+                    if(error != null)
+                        System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
                     return ret;
                 }
             };

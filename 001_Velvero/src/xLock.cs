@@ -75,20 +75,21 @@ namespace Velvero
             {
                 try  
                 {
-                    // Every Unlock must be paired with a Lock taken while tracing was on; if
-                    // tracing is switched on in between, this lookup throws and the error is only
-                    // logged.
+                    // A lock taken before tracing was switched on has no recorded entry; it is
+                    // released all the same.
                     if(UseTraceDeadLock)
                     {
                         lock (sLockStack)
                         {
                             int tid = Thread.CurrentThread.ManagedThreadId;
-                            var tLockStack = sLockStack[tid];
                             // Locks are assumed to be released in reverse order; only the top
                             // entry is removed, whichever object is passed.
-                            tLockStack.Pop();
-                            if(tLockStack.Count == 0)
-                                sLockStack.Remove(tid);
+                            if(sLockStack.TryGetValue(tid, out var tLockStack))
+                            {
+                                tLockStack.Pop();
+                                if(tLockStack.Count == 0)
+                                    sLockStack.Remove(tid);
+                            }
                         }
                     }
            

@@ -9,7 +9,8 @@ public class xMutex
 {
     #region Variables
 
-    private bool Lock;
+    // Volatile, so the spin in WaitOne reads the flag again on every pass.
+    private volatile bool Lock;
 
     #endregion
 

@@ -18,7 +18,8 @@ namespace Velvero
         public static void GarbageCollect()
         {
             // Drops only the idle objects. Handed-out ones stay listed in Use.
-            Available.Clear();
+            lock (Available)
+                Available.Clear();
             GC.Collect();
         }
 

@@ -327,9 +327,9 @@ namespace Velvero {
         public IDictionaryEnumerator GetDictionaryEnumerator() {
             Lock.EnterReadLock();
             try {
-                // The lock covers only creating the enumerator, not iterating with it. A write
-                // made during a later foreach makes MoveNext throw InvalidOperationException.
-                return Table.GetEnumerator();
+                // The enumerator walks a copy of the rows taken under the lock, so writes made
+                // during a later foreach do not disturb it. The rows' columns are shared.
+                return new Dictionary<TRow, Dictionary<TColumn, TValue>>(Table).GetEnumerator();
             } finally {
                 Lock.ExitReadLock();
             }
@@ -342,7 +342,7 @@ namespace Velvero {
         public IEnumerator<KeyValuePair<TRow, Dictionary<TColumn, TValue>>> GetEnumerator() {
             Lock.EnterReadLock();
             try {
-                return Table.GetEnumerator();
+                return new Dictionary<TRow, Dictionary<TColumn, TValue>>(Table).GetEnumerator();
             } finally {
                 Lock.ExitReadLock();
             }
@@ -355,9 +355,9 @@ namespace Velvero {
         public IEnumerator<KeyValuePair<TColumn, TValue>> GetRowEnumerator(TRow Row) {
             Lock.EnterReadLock();
             try {
-                // As with GetEnumerator, only creation is locked. A missing row gives null, not an
-                // empty enumerator.
-                return Table[Row].GetEnumerator();
+                // As with GetEnumerator, a copy of the row is walked. A missing row gives null, not
+                // an empty enumerator.
+                return new Dictionary<TColumn, TValue>(Table[Row]).GetEnumerator();
             } catch {
                 return null;
             } finally {
@@ -378,7 +378,7 @@ namespace Velvero {
                 foreach (KeyValuePair<TRow, Dictionary<TColumn, TValue>> row in Table) {
                     foreach (KeyValuePair<TColumn, TValue> col in row.Value) {
                         if (ColumnName.ToString().Equals(col.Key.ToString(), StringComparison.OrdinalIgnoreCase)) {
-                            if (ColumnValue.ToString().Equals(col.Value.ToString(), StringComparison.OrdinalIgnoreCase)) {
+                            if (ColumnValue.ToString().Equals(col.Value?.ToString(), StringComparison.OrdinalIgnoreCase)) {
                                 return row.Key;
                             }
                         }
@@ -410,7 +410,7 @@ namespace Velvero {
                             isMatch = false;
                             break;
                         }
-                        if (!ColumnValues[i].ToString().Equals(Value.ToString(), StringComparison.OrdinalIgnoreCase)) {
+                        if (!ColumnValues[i].ToString().Equals(Value?.ToString(), StringComparison.OrdinalIgnoreCase)) {
                             isMatch = false;
                             break;
                         }
@@ -442,7 +442,7 @@ namespace Velvero {
                             isMatch = false;
                             break;
                         }
-                        if (!ColumnValues[i].ToString().Equals(Value.ToString(), StringComparison.OrdinalIgnoreCase)) {
+                        if (!ColumnValues[i].ToString().Equals(Value?.ToString(), StringComparison.OrdinalIgnoreCase)) {
                             isMatch = false;
                             break;
                         }
@@ -469,7 +469,7 @@ namespace Velvero {
                 foreach (KeyValuePair<TRow, Dictionary<TColumn, TValue>> row in Table) {
                     foreach (KeyValuePair<TColumn, TValue> col in row.Value) {
                         if (ColumnName.ToString().Equals(col.Key.ToString(), StringComparison.OrdinalIgnoreCase)) {
-                            if (ColumnValue.ToString().Equals(col.Value.ToString(), StringComparison.OrdinalIgnoreCase)) {
+                            if (ColumnValue.ToString().Equals(col.Value?.ToString(), StringComparison.OrdinalIgnoreCase)) {
                                 Rows.Add(row.Key);
                             }
                         }

@@ -145,9 +145,11 @@ namespace Velvero {
             try {
 
                 // The watcher thread starts with the first trace and is not started again.
-                if(sThread == null) {
-                    sThread = new Thread( this.ThreadCheckTime ) { IsBackground = true };
-                    sThread.Start();
+                lock(sThreads) {
+                    if(sThread == null) {
+                        sThread = new Thread( this.ThreadCheckTime ) { IsBackground = true };
+                        sThread.Start();
+                    }
                 }
 
                 int thread_id = Thread.CurrentThread.ManagedThreadId;
