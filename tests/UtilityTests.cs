@@ -131,6 +131,7 @@ namespace Velvero.Tests
             Assert.True(xSecretManager.CompareMD5String("abc", "900150983CD24FB0D6963F7D28E17F72"));
 
             Assert.Equal("a&lt;b&gt;&amp;&quot;c&apos;", xSecretManager.EscapeXML("a<b>&\"c'"));
+            Assert.Equal("Kim &amp; &quot;Lee&quot;", xSecretManager.EscapeXML("Kim & \"Lee\""));
             Assert.Equal("a<b>&\"c'", xSecretManager.UnescapeXML("a&lt;b&gt;&amp;&quot;c&apos;"));
             Assert.Equal("a+b%26c%3d%c3%a4", xSecretManager.EscapeURL("a b&c=ä"));
             Assert.Equal("a b&c=ä", xSecretManager.UnescapeURL("a+b%26c%3d%c3%a4"));
@@ -151,6 +152,8 @@ namespace Velvero.Tests
                 string rsa = secret.EncryptRSA("for your eyes");
                 Assert.NotEqual("for your eyes", rsa);
                 Assert.Equal("for your eyes", secret.DecryptRSA(rsa));
+                // Longer than one RSA block: the encryption fails and hands back no plain text.
+                Assert.Null(secret.EncryptRSA(new string('x', 200)));
 
                 // Keys read back from the files work in another manager.
                 var other = new xSecretManager();
@@ -162,6 +165,28 @@ namespace Velvero.Tests
             finally
             {
                 Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void LocalDataVectorsReadMissingAsZeroAndSurviveACommaLocale()
+        {
+            EngineHost.Reset();
+            Assert.Equal(Vector3.zero, xLocalData.GetVector3("A", "never"));
+            Assert.Equal(new Quaternion(0f, 0f, 0f, 0f), xLocalData.GetQuaternion("A", "never"));
+
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                xLocalData.SetVector2("A", "v2", new Vector2(1.5f, -2.25f));
+                xLocalData.SetVector4("A", "v4", new Vector4(0.5f, 1f, 2.5f, 3f));
+                Assert.Equal(new Vector2(1.5f, -2.25f), xLocalData.GetVector2("A", "v2"));
+                Assert.Equal(new Vector4(0.5f, 1f, 2.5f, 3f), xLocalData.GetVector4("A", "v4"));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
             }
         }
     }

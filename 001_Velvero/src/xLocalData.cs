@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 namespace Velvero
 {
@@ -44,27 +45,34 @@ namespace Velvero
         public static Vector2 GetVector2(string AccountIdx, string Key)
         {
             // The stored text must contain at least as many comma-separated parts as the type has
-            // components.
-            string[] v = Load(AccountIdx, Key).Split(',');
-            return new Vector2(xConvert.ToSingle(v[0], 0f), xConvert.ToSingle(v[1], 0f));
+            // components. A missing entry reads as zeros.
+            string[] v = (Load(AccountIdx, Key) ?? "0,0,0,0").Split(',');
+            return new Vector2(ToSingle(v[0]), ToSingle(v[1]));
         }
 
         public static Vector3 GetVector3(string AccountIdx, string Key)
         {
-            string[] v = Load(AccountIdx, Key).Split(',');
-            return new Vector3(xConvert.ToSingle(v[0], 0f), xConvert.ToSingle(v[1], 0f), xConvert.ToSingle(v[2], 0f));
+            string[] v = (Load(AccountIdx, Key) ?? "0,0,0,0").Split(',');
+            return new Vector3(ToSingle(v[0]), ToSingle(v[1]), ToSingle(v[2]));
         }
 
         public static Vector4 GetVector4(string AccountIdx, string Key)
         {
-            string[] v = Load(AccountIdx, Key).Split(',');
-            return new Vector4(xConvert.ToSingle(v[0], 0f), xConvert.ToSingle(v[1], 0f), xConvert.ToSingle(v[2], 0f), xConvert.ToSingle(v[3], 0f));
+            string[] v = (Load(AccountIdx, Key) ?? "0,0,0,0").Split(',');
+            return new Vector4(ToSingle(v[0]), ToSingle(v[1]), ToSingle(v[2]), ToSingle(v[3]));
         }
 
         public static Quaternion GetQuaternion(string AccountIdx, string Key)
         {
-            string[] v = Load(AccountIdx, Key).Split(',');
-            return new Quaternion(xConvert.ToSingle(v[0], 0f), xConvert.ToSingle(v[1], 0f), xConvert.ToSingle(v[2], 0f), xConvert.ToSingle(v[3], 0f));
+            string[] v = (Load(AccountIdx, Key) ?? "0,0,0,0").Split(',');
+            return new Quaternion(ToSingle(v[0]), ToSingle(v[1]), ToSingle(v[2]), ToSingle(v[3]));
+        }
+
+        // Vector parts are read in the invariant culture they are written in; an unreadable part is 0.
+        private static float ToSingle(string Value)
+        {
+            float Result;
+            return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out Result) ? Result : 0f;
         }
         #endregion Get
 
@@ -106,23 +114,24 @@ namespace Velvero
 
         public static bool SetVector2(string AccountIdx, string Key, Vector2 Value)
         {
-            // Vectors are stored as comma-joined floats in the current culture's number format.
-            return Save(AccountIdx, Key, xConvert.ToString(Value.x.ToString() + "," + Value.y.ToString()));
+            // Vectors are stored as comma-joined floats in the invariant culture's number format, so
+            // a comma decimal separator cannot split a component.
+            return Save(AccountIdx, Key, xConvert.ToString(Value.x.ToString(CultureInfo.InvariantCulture) + "," + Value.y.ToString(CultureInfo.InvariantCulture)));
         }
 
         public static bool SetVector3(string AccountIdx, string Key, Vector3 Value)
         {
-            return Save(AccountIdx, Key, xConvert.ToString(Value.x + "," + Value.y + "," + Value.z));
+            return Save(AccountIdx, Key, xConvert.ToString(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", Value.x, Value.y, Value.z)));
         }
 
         public static bool SetVector4(string AccountIdx, string Key, Vector4 Value)
         {
-            return Save(AccountIdx, Key, xConvert.ToString(Value.x + "," + Value.y + "," + Value.z + "," + Value.w));
+            return Save(AccountIdx, Key, xConvert.ToString(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", Value.x, Value.y, Value.z, Value.w)));
         }
 
         public static bool SetQuaternion(string AccountIdx, string Key, Quaternion Value)
         {
-            return Save(AccountIdx, Key, xConvert.ToString(Value.x + "," + Value.y + "," + Value.z + "," + Value.w));
+            return Save(AccountIdx, Key, xConvert.ToString(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", Value.x, Value.y, Value.z, Value.w)));
         }
         #endregion Set
 

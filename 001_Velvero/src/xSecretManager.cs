@@ -226,7 +226,8 @@ namespace Velvero {
                 return Convert.ToBase64String(EncryptRSA(UTF8Bytes,false));
             } catch(Exception ex){
                 xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Encrypt Error : "+ex.Message,"#ff0000ff"));
-                return Text;
+                // A failed encryption, e.g. a text longer than one RSA block, never hands back the plain text.
+                return null;
             }
         }
 
@@ -262,7 +263,7 @@ namespace Velvero {
             if(string.IsNullOrEmpty(Text))
                 return Text;
 
-            if(SecurityElement.IsValidText(Text))
+            if(Text.IndexOfAny(new char[]{'<', '>', '&', '"', '\''}) < 0)
                 return Text;
 
             return SecurityElement.Escape(Text);

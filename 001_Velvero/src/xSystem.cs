@@ -70,8 +70,9 @@ namespace Velvero
         /// <returns></returns>
         public static string GetDirectoryName(string PathName)
         {
-            // Path.GetDirectoryName returns null for a root, and Replace then throws.
-            return sDirSpliterRegex.Replace(Path.GetDirectoryName(PathName), DirSpliter);
+            // Path.GetDirectoryName returns null for a root, which is returned as is.
+            string DirectoryName = Path.GetDirectoryName(PathName);
+            return DirectoryName == null ? null : sDirSpliterRegex.Replace(DirectoryName, DirSpliter);
         }
 
         /// <summary>
