@@ -119,6 +119,30 @@ namespace Velvero.Tests
             Action("Later", xAction.eType.OnStart, 1f, Param(probe, "ActionProbe", "ActionProbe/Mark/(String)", 0f, "later"));
             EngineHost.RunFor(0.5f);
             Assert.Equal(new[] { "done", "went on", "later" }, Probe.Calls);
+
+            // A step that throws in the manager (no member picked) ends its action; later actions still run.
+            Action("Empty", xAction.eType.OnStart, 1f, new xActionParam());
+            Action("After", xAction.eType.OnStart, 1f, Param(probe, "ActionProbe", "ActionProbe/Mark/(String)", 0f, "after"));
+            EngineHost.RunFor(0.5f);
+            Assert.Equal(new[] { "done", "went on", "later", "after" }, Probe.Calls);
+        }
+
+        [Fact]
+        public void StepsFindTheirComponentByIndexAndConvertLinkedValues()
+        {
+            EngineHost.Reset();
+            var probe = Scene();
+            probe.AddComponent<Collider>();
+            var other = probe.AddComponent<ActionProbe>();
+            var second = Param(probe, "ActionProbe", "ActionProbe/Mark/(String)", 0f, "second");
+            second.ComponentNameIndex = 1;
+            // A text parameter with no stored text takes the linked sum as text.
+            var text = Param(probe, "ActionProbe", "ActionProbe/Mark/(String)", 0f);
+            text.Link[0] = 0;
+            Action("Start", xAction.eType.OnStart, 1f, Param(probe, "ActionProbe", "ActionProbe/Add/(Int32,Int32)", 0f, 2, 3), text, second);
+            EngineHost.Step(2);
+            Assert.Equal(new[] { "Add(2,3)", "5" }, Probe.Calls);
+            Assert.Equal(new[] { "second" }, other.Calls);
         }
 
         [Fact]

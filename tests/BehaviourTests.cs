@@ -113,6 +113,12 @@ namespace Velvero.Tests
             Assert.Equal(0f, camera.position.z, 3);
             // Its target is the ground under the screen centre, which moved with it.
             Assert.Equal(camera.position.x, drag.CameraTargetPos.x, 3);
+
+            // Left unset, the GUI camera is the main one, here the drag camera, which also sees the ground.
+            drag.GUICamera = drag.DragCamera;
+            float x = camera.position.x;
+            Drag(new Vector3(100f, 300f, 0f), new Vector3(300f, 300f, 0f));
+            Assert.True(camera.position.x < x - 0.1f);
         }
 
         static void Drag(Vector3 From, Vector3 To)

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Velvero;
 using Xunit;
@@ -116,6 +117,13 @@ namespace Velvero.Tests
             Assert.False(xTweenManager.I.IsPlay(owner.GetInstanceID()));
             EngineHost.Step(2);
             Assert.Equal(3f, value);
+
+            // The same owner tweened as a Vector3 gets a tween of its own; its float tween is kept for later calls.
+            xTweenManager.I.TweenVector3(owner, () => owner.position, v => owner.position = v, xTweenEase.Type.Linear, new Vector3(0f, 2f, 0f), 0.5f);
+            StepWhile(() => xTweenManager.I.IsPlay(owner.GetInstanceID()));
+            Assert.Equal(new Vector3(0f, 2f, 0f), owner.position);
+            xTweenManager.I.TweenFloat(owner, () => value, v => value = v, xTweenEase.Type.Linear, 5f, 0.5f);
+            Assert.Same(tween, owner.gameObject.GetComponents<xTweenFloat>().Single());
         }
     }
 }

@@ -99,83 +99,88 @@ namespace Velvero
         /// </summary>
         private IEnumerator OnAction(xAction Action)
         {
-            for (int i = 0; i < Action.Params.Count; ++i)
+            // The finally lets Update start the next queued action, also when a step throws.
+            try
             {
-                xActionParam Param = Action.Params[i];
-
-                if (Param.Delay > 0.0f)
-                    yield return new WaitForSeconds(Param.Delay);
-
-                // A goto/wait step whose call failed leaves Return null; the action goes on to the next.
-                // GotoIfTrue re-runs the step every frame until Return is true. It then sets i to
-                // Int32s[3], and after the loop's ++i the next step is Int32s[3]+1. Example:
-                // Int32s[3]=4 continues at step 5.
-                if (Param.MemberName.StartsWith("xAction/GotoIfTrue/"))
+                for (int i = 0; i < Action.Params.Count; ++i)
                 {
-                    while (true)
+                    xActionParam Param = Action.Params[i];
+
+                    if (Param.Delay > 0.0f)
+                        yield return new WaitForSeconds(Param.Delay);
+
+                    // A goto/wait step whose call failed leaves Return null; the action goes on to the next.
+                    // GotoIfTrue re-runs the step every frame until Return is true. It then sets i to
+                    // Int32s[3], and after the loop's ++i the next step is Int32s[3]+1. Example:
+                    // Int32s[3]=4 continues at step 5.
+                    if (Param.MemberName.StartsWith("xAction/GotoIfTrue/"))
                     {
-                        Param.OnAction(Action);
-                        if (!(Param.Return is bool))
-                            break;
-                        if ((bool)Param.Return)
+                        while (true)
                         {
-                            i = Param.Int32s[3];
-                            break;
-                        }
+                            Param.OnAction(Action);
+                            if (!(Param.Return is bool))
+                                break;
+                            if ((bool)Param.Return)
+                            {
+                                i = Param.Int32s[3];
+                                break;
+                            }
 
-                        yield return new WaitForEndOfFrame();
+                            yield return new WaitForEndOfFrame();
+                        }
                     }
-                }
-                else if (Param.MemberName.StartsWith("xAction/GotoIfFalse/"))
-                {
-                    // GotoIfFalse makes the same jump once Return becomes false.
-                    while (true)
+                    else if (Param.MemberName.StartsWith("xAction/GotoIfFalse/"))
                     {
-                        Param.OnAction(Action);
-                        if (!(Param.Return is bool))
-                            break;
-                        if (!(bool)Param.Return)
+                        // GotoIfFalse makes the same jump once Return becomes false.
+                        while (true)
                         {
-                            i = Param.Int32s[3];
-                            break;
+                            Param.OnAction(Action);
+                            if (!(Param.Return is bool))
+                                break;
+                            if (!(bool)Param.Return)
+                            {
+                                i = Param.Int32s[3];
+                                break;
+                            }
+
+                            yield return new WaitForEndOfFrame();
                         }
-
-                        yield return new WaitForEndOfFrame();
                     }
-                }
-                else if (Param.MemberName.StartsWith("xAction/WaitIfTrue/"))
-                {
-                    // WaitIfTrue repeats the step every Singles[3] seconds while Return stays
-                    // true, then moves to the next step.
-                    while (true)
+                    else if (Param.MemberName.StartsWith("xAction/WaitIfTrue/"))
+                    {
+                        // WaitIfTrue repeats the step every Singles[3] seconds while Return stays
+                        // true, then moves to the next step.
+                        while (true)
+                        {
+                            Param.OnAction(Action);
+                            if (!(Param.Return is true))
+                                break;
+
+                            yield return new WaitForSeconds(Param.Singles[3]);
+                        }
+                    }
+                    else if (Param.MemberName.StartsWith("xAction/WaitIfFalse/"))
+                    {
+                        // WaitIfFalse repeats while Return stays false.
+                        while (true)
+                        {
+                            Param.OnAction(Action);
+                            if (!(Param.Return is false))
+                                break;
+
+                            yield return new WaitForSeconds(Param.Singles[3]);
+                        }
+                    }
+                    else
                     {
                         Param.OnAction(Action);
-                        if (!(Param.Return is true))
-                            break;
-
-                        yield return new WaitForSeconds(Param.Singles[3]);
                     }
-                }
-                else if (Param.MemberName.StartsWith("xAction/WaitIfFalse/"))
-                {
-                    // WaitIfFalse repeats while Return stays false.
-                    while (true)
-                    {
-                        Param.OnAction(Action);
-                        if (!(Param.Return is false))
-                            break;
-
-                        yield return new WaitForSeconds(Param.Singles[3]);
-                    }
-                }
-                else
-                {
-                    Param.OnAction(Action);
                 }
             }
-
-            // Lets Update start the next queued action.
-            IsRunning = false;
+            finally
+            {
+                IsRunning = false;
+            }
         }
     }
 }

@@ -27,9 +27,9 @@ namespace Velvero
 
         protected virtual void OnDestroy()
         {
-            // Removal is by name only, so destroying a duplicate-named object also drops the entry
-            // of the first one that registered.
-            if (ActionObjects.ContainsKey(name) == true)
+            // Only the entry this object registered is removed; a duplicate-named object leaves the
+            // first one's entry in place.
+            if (ActionObjects.ContainsKey(name) == true && ActionObjects[name] == gameObject)
             {
                 ActionObjects.Remove(name);
             }

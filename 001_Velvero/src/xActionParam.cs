@@ -509,16 +509,14 @@ namespace Velvero
                         {
                             if (Item != null)
                             {
-                                // Count numbers the same-named components found one after another.
-                                // Another component type in between sets it back to 0.
+                                // Count numbers the same-named components in their order on Target,
+                                // whatever other components lie between them.
                                 if (Item.GetType().Name == ComponentName)
                                 {
                                     if (Count == ComponentNameIndex)
                                         Component = Item;
                                     Count++;
                                 }
-                                else
-                                    Count = 0;
                             }
                         }
                     }
@@ -553,6 +551,9 @@ namespace Velvero
                     continue;
                 if (Item.Name.Equals("LateUpdate"))
                     continue;
+                // Generic methods are rejected, because a call needs concrete parameter types.
+                if (Item.IsGenericMethod)
+                    continue;
                 //
                 StringBuilder SB = new StringBuilder();
                 SB.Append(Item.DeclaringType.Name);
@@ -564,12 +565,6 @@ namespace Velvero
                 bool Valid = true;
                 foreach (var PI in Item.GetParameters())
                 {
-                    // Generic methods are rejected, because a call needs concrete parameter types.
-                    if (Item.IsGenericMethod)
-                    {
-                        Valid = false;
-                        break;
-                    }
                     // A method is listed only if every parameter has a storable type. Example:
                     // M(int, Vector3) is kept, while M(int, List<int>) is dropped.
                     if (!IsActionParam(PI.ParameterType))
@@ -911,11 +906,11 @@ namespace Velvero
                                 if (LinkReturn != null)
                                 {
                                     // The target type comes from the stored argument. When that is
-                                    // null, the link's own type is used, so its value passes
-                                    // through unchanged.
-                                    System.Type ParamType = Params[i] == null ? LinkReturn.GetType() : Params[i].GetType();
+                                    // null, the declared parameter or field type is used, and a
+                                    // value of that type passes through unchanged.
+                                    System.Type ParamType = Params[i] != null ? Params[i].GetType() : MemberInfo.Info.MemberType == MemberTypes.Method ? ((MethodInfo)MemberInfo.Info).GetParameters()[i].ParameterType : ((FieldInfo)MemberInfo.Info).FieldType;
                                     System.Type ReturnType = LinkReturn.GetType();
-                                    if (ParamType == ReturnType)
+                                    if (ParamType.IsAssignableFrom(ReturnType))
                                         Params[i] = LinkReturn;
                                     else
                                     {

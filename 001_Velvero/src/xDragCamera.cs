@@ -99,15 +99,15 @@ namespace Velvero
     }
 
     /// <summary>
-    /// True when the pointer is over anything on the GUI camera's culling mask; this can be
-    /// overridden for other UI systems.
+    /// True when the pointer is over anything on the GUI camera's culling mask but the ground, which
+    /// it also sees when it falls back to the main camera; this can be overridden for other UI systems.
     /// </summary>
     protected virtual bool HitTestGUI()
     {
       RaycastHit Hit;
       if (GUICamera != null)
       {
-        if (Physics.Raycast(GUICamera.ScreenPointToRay(Input.mousePosition), out Hit, Mathf.Infinity, GUICamera.cullingMask) == true)
+        if (Physics.Raycast(GUICamera.ScreenPointToRay(Input.mousePosition), out Hit, Mathf.Infinity, GUICamera.cullingMask & ~(int)GroundLayerMask) == true)
         {
           return true;
         }

@@ -22,10 +22,12 @@ namespace Velvero
         xTween GetTween<T>(Component owner) where T : xTween
         {
             xTween tween            = null;
-            // One tween per owner, keyed by instance ID. A later call with another tween type gets
-            // the stored component back, and the callers' casts assume it matches.
+            // One tween per owner, keyed by instance ID. A later call with another tween type stores
+            // the owner's tween of that type instead, made on first use.
             int ownerId      = owner.GetInstanceID();
             tweens.TryGetValue(ownerId, out tween);
+            if (!(tween is T))
+                tween = tweens[ownerId] = System.Array.Find(owner.gameObject.GetComponents<T>(), t => t.id == ownerId);
             if (tween == null)
                 tween = tweens[ownerId] = (T)owner.gameObject.AddComponent<T>();
             if(tween != null)
