@@ -73,6 +73,30 @@ namespace Velvero.Tests
         }
 
         [Fact]
+        public void LoaderUsesTheDownloadWhenTheCacheCannotBeWritten()
+        {
+            EngineHost.Reset();
+            var png = Png(4, 3);
+            using var server = new TestHttpServer((req, _) => png);
+            Managers();
+            xFileCacheManager.I.ClearAllFiles();
+            // A file where the server's cache folder belongs makes writing the cache fail.
+            var blocker = Path.GetDirectoryName(xFileCacheManager.I.GetCacheName(server.Url + "img.png"));
+            Directory.CreateDirectory(Path.GetDirectoryName(blocker));
+            File.WriteAllBytes(blocker, new byte[1]);
+            try
+            {
+                var loader = Loader(server.Url + "img.png", true);
+                Assert.Equal(4, Shown(loader).width);
+                Assert.Equal(1, server.Count("/img.png"));
+            }
+            finally
+            {
+                File.Delete(blocker);
+            }
+        }
+
+        [Fact]
         public void DownloadManagerWritesQueuedFiles()
         {
             EngineHost.Reset();

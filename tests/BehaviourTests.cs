@@ -72,6 +72,13 @@ namespace Velvero.Tests
             var empty = new GameObject("NoImages").AddComponent<xSplashScreen>();
             Assert.Contains(EngineHost.LogsOf(LogType.Error), l => l.Contains("BGImages == 0"));
             Assert.True(empty.GetComponent<GUITexture>() == null);
+
+            // On a portrait screen the image fills the height and keeps its aspect.
+            EngineHost.ScreenWidth = 600;
+            EngineHost.ScreenHeight = 800;
+            var portrait = new[] { new Texture2D(200, 400, TextureFormat.RGBA32, false) };
+            var tall = Spawn<xSplashScreen>("Portrait", s => s.BGImages = portrait);
+            Assert.Equal(new Rect(-200f, -400f, 400f, 800f), tall.GetComponent<GUITexture>().pixelInset);
         }
         #endregion
 

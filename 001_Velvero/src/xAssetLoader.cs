@@ -283,7 +283,15 @@ namespace Velvero
 							
 							// 실제 다운된 파일명으로 다시 호출
 							SetLoadURL();
-							yield return xAssetManager.I.StartCoroutine(OnLoadExternal(IsDownloadOnly));
+							// When the cache file could not be written, the downloaded data is used rather than downloading again.
+							if(LoadURL.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+							{
+								yield return xAssetManager.I.StartCoroutine(OnLoadExternal(IsDownloadOnly));
+							}
+							else if(IsDownloadOnly == false)
+							{
+								OnLoadAsset(www);
+							}
 						}
 						else if(IsDownloadOnly == false)
 						{

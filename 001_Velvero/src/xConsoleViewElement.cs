@@ -18,7 +18,11 @@ namespace Velvero
             base.Reset();
             if (icon != null)
             {
-                AspectRatioFitter fitter = icon.gameObject.AddComponent<AspectRatioFitter>();
+                AspectRatioFitter fitter = icon.GetComponent<AspectRatioFitter>();
+                if (fitter == null)
+                {
+                    fitter = icon.gameObject.AddComponent<AspectRatioFitter>();
+                }
                 fitter.aspectMode = AspectRatioFitter.AspectMode.FitInParent;
                 fitter.aspectRatio = 1f;
             }

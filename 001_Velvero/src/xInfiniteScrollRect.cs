@@ -164,8 +164,8 @@ namespace Velvero
                         }
                         else
                         {
-                            rtElement.anchorMin = new Vector2(0f, size - size * (j + 0));
-                            rtElement.anchorMax = new Vector2(1f, size - size * (j + -1));
+                            rtElement.anchorMin = new Vector2(0f, 1f - size * (j + 1));
+                            rtElement.anchorMax = new Vector2(1f, 1f - size * (j + 0));
                         }
 
                         Color color = j % 2 == 0 ? new Color(1f, 1f, 1f, 1f) : new Color(0.8f, 0.8f, 0.8f, 1f);

@@ -70,10 +70,10 @@ namespace Velvero
                         }
                         else
                         {
-                            // In portrait the height is taken from the screen width, so the image
-                            // is narrower than the screen.
-                            height = Screen.width;
-                            width = height * Screen.width / Screen.height;
+                            // In portrait the height is taken from the screen height and the width
+                            // keeps the image's aspect.
+                            height = Screen.height;
+                            width = height * BGTexture.texture.width / BGTexture.texture.height;
                         }
                         break;
                     }

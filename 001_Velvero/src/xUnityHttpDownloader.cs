@@ -137,6 +137,8 @@ namespace Velvero {
 			this.Retry = 0;
 			while (this.Retry < this.Config.Retry) {
 				this.FileSize = Config.FileSize;
+				// Bytes counted by a failed attempt are taken back out of the shared total.
+				xUnityDownloadManager.AddDownloadBytes(-this.DownloadSize);
 				this.DownloadSize = 0;
 				this.Progress = 0.0f;
 				bool isTimeout = false;

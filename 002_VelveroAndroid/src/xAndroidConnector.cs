@@ -195,7 +195,7 @@ namespace Velvero.Android {
 		//......................
 
 		protected virtual void OnAndroid(string MethodName, params string[] Params) {
-			xDebug.Log("Method=" + MethodName + ",Params=" + Params);
+			xDebug.Log("Method=" + MethodName + ",Params=" + string.Join(",", Params));
 		}
 	}
 }

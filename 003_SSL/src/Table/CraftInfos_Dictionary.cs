@@ -14,14 +14,14 @@ public class CraftInfos_Dictionary : CraftInfos
 		// Registered before loading, so the manager points at this table even if base loading
 		// fails.
 		sslProcess.I.Table.dicCraftInfos = this;
-		base.Load(filename);
+		bool IsLoaded = base.Load(filename);
 		// Indexer assignment, not Add: a repeated CraftID keeps the last record instead of
 		// throwing, and entries from an earlier load stay unless overwritten.
 		foreach(CraftInfos.Record rec in dataset)
 		{
 			dic[rec.CraftID] = rec;
 		}
-		return true;
+		return IsLoaded;
 	}
 	public override void LoadBundle()
 	{
