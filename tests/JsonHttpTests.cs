@@ -152,12 +152,12 @@ namespace Velvero.Tests
                 string first = reader.ReadLine();
                 while (!string.IsNullOrEmpty(reader.ReadLine())) { }
                 if (first.StartsWith("GET /big")) return "HTTP/1.1 200 OK\r\nContent-Length: 10000\r\n\r\n" + big;
-                if (first.StartsWith("GET /chunked")) return "HTTP/1.1 200 OK\r\nTransfer-Encoding: chunked\r\n\r\n5\r\nhello\r\n0\r\n\r\n";
+                if (first.StartsWith("GET /chunked")) return "HTTP/1.1 200 OK\r\nTransfer-Encoding: chunked\r\n\r\n5\r\nhello\r\n6\r\n world\r\n0\r\n\r\n";
                 return "";
             });
             string url = "http://127.0.0.1:" + server.Port + "/";
             Assert.Equal(big, xWebRequest.Request(url + "big", "GET", "q"));
-            Assert.Equal("hello", xWebRequest.Request(url + "chunked", "GET", "q"));
+            Assert.Equal("hello world", xWebRequest.Request(url + "chunked", "GET", "q"));
 
             var web = new xWebRequest();
             var got = new BlockingCollection<string>();
@@ -167,7 +167,7 @@ namespace Velvero.Tests
             Assert.Equal(big, reply);
             Assert.True(web.RequestAsync(url + "chunked", "GET", form, got.Add));
             Assert.True(got.TryTake(out reply, 5000));
-            Assert.Equal("hello", reply);
+            Assert.Equal("hello world", reply);
             // The server closes without a reply: the coroutine still ends.
             Run(web.RequestUnity3D(url + "none", "GET", "q"));
         }

@@ -462,7 +462,7 @@ namespace Velvero
 			StringBuilder xml = new StringBuilder();
 
 			// The login fields go in at positions 0 and 1, so PKID and AuthKey become the first
-			// attributes of the request element. Each call of GetRequestXML inserts them again.
+			// attributes of the request element. A later call updates them in place.
 			switch( AuthType )
 			{
 				case AUTH_TYPE.REQ_AUTH:

@@ -288,7 +288,7 @@ namespace Velvero
                     // Chunked 로 끊어서 보내지는 문서인경우 파싱해서 읽어야 한다.
                     if(RecvData[0].Contains("Transfer-Encoding: chunked"))
                     {
-                        return RecvData[1].Split(ChunkSplitor, StringSplitOptions.None)[1];
+                        return JoinChunks(RecvData[1]);
                     }
                     return RecvData[1];
                 }
@@ -420,7 +420,7 @@ namespace Velvero
                         {
                             if(EventRecv != null)
                             {
-                                EventRecv(RecvData[1].Split(ChunkSplitor, StringSplitOptions.None)[1]);
+                                EventRecv(JoinChunks(RecvData[1]));
                             }
                         }
                         else if(EventRecv != null)
@@ -446,6 +446,24 @@ namespace Velvero
         private static string[] HeaderSplitor = new string[]{"\r\n\r\n"};
 
         private static string[] ChunkSplitor = new string[]{"\r\n"};
+
+        // A chunked body is its chunks joined: each is a hex byte count, a line break, that many
+        // bytes and a line break; a count of 0 ends it.
+        private static string JoinChunks(string Body)
+        {
+            byte[] Data = Encoding.UTF8.GetBytes(Body);
+            MemoryStream Joined = new MemoryStream();
+            int Pos = 0;
+            while(true)
+            {
+                int LineEnd = Array.IndexOf(Data, (byte)'\n', Pos) + 1;
+                int Size = Convert.ToInt32(Encoding.ASCII.GetString(Data, Pos, LineEnd - Pos).Split(';')[0].Trim(), 16);
+                if(Size == 0)
+                    return Encoding.UTF8.GetString(Joined.ToArray());
+                Joined.Write(Data, LineEnd, Size);
+                Pos = LineEnd + Size + ChunkSplitor[0].Length;
+            }
+        }
 
         private event xHTTPRecv EventRecv;
     }
