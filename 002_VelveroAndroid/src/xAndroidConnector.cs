@@ -177,15 +177,15 @@ namespace Velvero.Android {
 		#region Debug Console
 
 		public void Log(string Message) {
-			xDebug.Log(xUnityTag.FontColor(Message, "#a52a2aff"));
+			xDebug.Log(xUnityTag.FontColor(Message, xHTMLColor.Brown));
 		}
 
 		public void Warning(string Message) {
-			xDebug.LogWarning(xUnityTag.FontColor(Message, "#a52a2aff"));
+			xDebug.LogWarning(xUnityTag.FontColor(Message, xHTMLColor.Brown));
 		}
 
 		public void Error(string Message) {
-			xDebug.LogError(xUnityTag.FontColor(Message, "#a52a2aff"));
+			xDebug.LogError(xUnityTag.FontColor(Message, xHTMLColor.Brown));
 		}
 
 		#endregion
