@@ -89,7 +89,7 @@ namespace Velvero
             // are shorter and can collide, e.g. (1,null,3) gives "1.3".
             foreach (xDataColumn Column in PrimaryKey.Values)
             {
-                xDataObject Data = (xDataObject)Row[Column.Name];
+                xDataObject Data = Row[Column.Name];
                 if (Data != null)
                 {
                     if (count > 0)
@@ -191,7 +191,7 @@ namespace Velvero
                 IdxKey[PriKeyIndex] = Column.DefaultValue.Value;
                 // Only primary key columns are filled; other columns keep whatever the row
                 // constructor set.
-                Row[Column.Name] = (xDataObject)xDataObject.CreateDataObject(Column.DataType, IdxKey[PriKeyIndex], true);
+                Row[Column.Name] = xDataObject.CreateDataObject(Column.DataType, IdxKey[PriKeyIndex], true);
                 ++PriKeyIndex;
             }
 
@@ -218,7 +218,7 @@ namespace Velvero
                 foreach (xDataColumn Column in PrimaryKey.Values)
                 {
                     IdxKey[PriKeyIndex] = Column.DefaultValue.Value;
-                    Row[Column.Name] = (xDataObject)xDataObject.CreateDataObject(Column.DataType, IdxKey[PriKeyIndex], true);
+                    Row[Column.Name] = xDataObject.CreateDataObject(Column.DataType, IdxKey[PriKeyIndex], true);
                     ++PriKeyIndex;
                 }
                 // All rows inserted without a key share the same default key, so each new one
@@ -284,7 +284,7 @@ namespace Velvero
             RemoveRow(newRowKey);
 
             // Row 추가
-            Rows[newRowKey] = (T)Instance;
+            Rows[newRowKey] = Instance;
 
             // 추가된 키값 저장
             RowKey = newRowKey;
@@ -478,7 +478,7 @@ namespace Velvero
             {
                 foreach (xDataColumn Column in Columns.Values)
                 {
-                    Value = (object) Stream.ReadObject(Column.DataType);
+                    Value = Stream.ReadObject(Column.DataType);
                     // The false flag is passed for received values, while values from local
                     // inserts and key text pass true.
                     Row[Column.Name] = xDataObject.CreateDataObject(Column.DataType, Value, false);
@@ -492,7 +492,7 @@ namespace Velvero
                     xDataColumn Column = Columns[ColumnName];
                     if (Column != null)
                     {
-                        Value = (object) Stream.ReadObject(Column.DataType);
+                        Value = Stream.ReadObject(Column.DataType);
                         Row[Column.Name] = xDataObject.CreateDataObject(Column.DataType, Value, false);
                     }
                 }
