@@ -81,10 +81,9 @@ namespace Velvero
         /// </summary>
         public static sbyte ToSByte(xXorString  Value  , sbyte Default=default(sbyte)){ try { return Convert.ToSByte ( (string)Value          ); }catch{ return Default; } }
         /// <summary>
-        /// The cast is to the parameter's own type, so this just reads the wrapper's Value
-        /// property.
+        /// Reads the wrapper's Value property.
         /// </summary>
-        public static sbyte ToSByte(xXorSByte   Value  , sbyte Default=default(sbyte)){ try { return ((xXorSByte)Value).Value                  ; }catch{ return Default; } }
+        public static sbyte ToSByte(xXorSByte   Value  , sbyte Default=default(sbyte)){ try { return Value.Value                  ; }catch{ return Default; } }
         #endregion
         #region byte
         /// <summary>
@@ -111,7 +110,7 @@ namespace Velvero
         /// Parses the xXorString text as a byte.
         /// </summary>
         public static byte ToByte(xXorString Value, byte Default = default(byte)) { try { return Convert.ToByte((string)Value); } catch { return Default; } }
-        public static byte ToByte(xXorByte    Value , byte Default=default(byte)){ try { return ((xXorByte)Value).Value                  ; }catch{ return Default; } }
+        public static byte ToByte(xXorByte    Value , byte Default=default(byte)){ try { return Value.Value                  ; }catch{ return Default; } }
         #endregion
         #region short
         /// <summary>
@@ -135,7 +134,7 @@ namespace Velvero
         public static short ToInt16(string    Value , short Default=default(short)){ try { return Convert.ToInt16 (Value                    ); }catch{ return Default; } }
         public static short ToInt16(object    Value , short Default=default(short)){ try { return Convert.ToInt16 (Value.ToString()         ); }catch{ return Default; } }
         public static short ToInt16(xXorString Value, short Default = default(short)) { try { return Convert.ToInt16((string)Value); } catch { return Default; } }
-        public static short ToInt16(xXorShort    Value, short Default = default(short)) { try { return ((xXorShort)Value).Value                  ; } catch { return Default; } }
+        public static short ToInt16(xXorShort    Value, short Default = default(short)) { try { return Value.Value                  ; } catch { return Default; } }
         #endregion
         #region ushort
         public static ushort ToUInt16(bool      Value , ushort Default=default(ushort)){ try { return Convert.ToUInt16 (Value                    ); }catch{ return Default; } }
@@ -155,7 +154,7 @@ namespace Velvero
         public static ushort ToUInt16(string    Value , ushort Default=default(ushort)){ try { return Convert.ToUInt16 (Value                    ); }catch{ return Default; } }
         public static ushort ToUInt16(object    Value , ushort Default=default(ushort)){ try { return Convert.ToUInt16 (Value.ToString()         ); }catch{ return Default; } }
         public static ushort ToUInt16(xXorString Value, ushort Default = default(ushort)) { try { return Convert.ToUInt16((string)Value); } catch { return Default; } }
-        public static ushort ToUInt16(xXorUShort   Value, ushort Default = default(ushort)) { try { return ((xXorUShort)Value).Value                  ; } catch { return Default; } }
+        public static ushort ToUInt16(xXorUShort   Value, ushort Default = default(ushort)) { try { return Value.Value                  ; } catch { return Default; } }
         #endregion
         #region int
         /// <summary>
@@ -186,7 +185,7 @@ namespace Velvero
         public static int ToInt32(string    Value , int Default=default(int)){ try { return Convert.ToInt32 (Value                    ); }catch{ return Default; } }
         public static int ToInt32(object    Value , int Default=default(int)){ try { return Convert.ToInt32 (Value.ToString()         ); }catch{ return Default; } }
         public static int ToInt32(xXorString Value, int Default = default(int)) { try { return Convert.ToInt32((string)Value); } catch { return Default; } }
-        public static int ToInt32(xXorInt      Value, int Default = default(int)) { try { return ((xXorInt)Value).Value                  ; } catch { return Default; } }
+        public static int ToInt32(xXorInt      Value, int Default = default(int)) { try { return Value.Value                  ; } catch { return Default; } }
         #endregion
         #region uint
         /// <summary>
@@ -210,7 +209,7 @@ namespace Velvero
         public static uint ToUInt32(string    Value , uint Default=default(uint)){ try { return Convert.ToUInt32 (Value                    ); }catch{ return Default; } }
         public static uint ToUInt32(object    Value , uint Default=default(uint)){ try { return Convert.ToUInt32 (Value.ToString()         ); }catch{ return Default; } }
         public static uint ToUInt32(xXorString Value, uint Default = default(uint)) { try { return Convert.ToUInt32((string)Value); } catch { return Default; } }
-        public static uint ToUInt32(xXorUInt   Value, uint Default = default(uint)) { try { return ((xXorUInt)Value).Value                  ; } catch { return Default; } }
+        public static uint ToUInt32(xXorUInt   Value, uint Default = default(uint)) { try { return Value.Value                  ; } catch { return Default; } }
         #endregion
         #region long
         public static long ToInt64(bool      Value , long Default=default(long)){ try { return Convert.ToInt64 (Value                    ); }catch{ return Default; } }
@@ -237,7 +236,7 @@ namespace Velvero
         /// returns Default.
         /// </summary>
         public static long ToInt64(xXorString Value, long Default = default(long)) { try { return Convert.ToInt64((string)Value); } catch { return Default; } }
-        public static long ToInt64(xXorLong       Value, long Default = default(long)) { try { return ((xXorLong   )Value).Value                  ; } catch { return Default; } }
+        public static long ToInt64(xXorLong       Value, long Default = default(long)) { try { return Value.Value                  ; } catch { return Default; } }
         #endregion
         #region ulong
         public static ulong ToUInt64(bool      Value , ulong Default=default(ulong)){ try { return Convert.ToUInt64 (Value                    ); }catch{ return Default; } }
@@ -261,7 +260,7 @@ namespace Velvero
         public static ulong ToUInt64(string    Value , ulong Default=default(ulong)){ try { return Convert.ToUInt64 (Value                    ); }catch{ return Default; } }
         public static ulong ToUInt64(object    Value , ulong Default=default(ulong)){ try { return Convert.ToUInt64 (Value.ToString()         ); }catch{ return Default; } }
         public static ulong ToUInt64(xXorString Value, ulong Default = default(ulong)) { try { return Convert.ToUInt64((string)Value); } catch { return Default; } }
-        public static ulong ToUInt64(xXorULong    Value, ulong Default = default(ulong)) { try { return ((xXorULong )Value).Value                  ; } catch { return Default; } }
+        public static ulong ToUInt64(xXorULong    Value, ulong Default = default(ulong)) { try { return Value.Value                  ; } catch { return Default; } }
         #endregion
         #region float
         /// <summary>
@@ -290,7 +289,7 @@ namespace Velvero
         public static float ToSingle(string    Value , float Default=default(float)){ try { return Convert.ToSingle (Value                    ); }catch{ return Default; } }
         public static float ToSingle(object    Value , float Default=default(float)){ try { return Convert.ToSingle (Value.ToString()         ); }catch{ return Default; } }
         public static float ToSingle(xXorString Value, float Default = default(float)) { try { return Convert.ToSingle((string)Value); } catch { return Default; } }
-        public static float ToSingle(xXorFloat   Value, float Default = default(float)) { try { return ((xXorFloat)Value).Value                  ; } catch { return Default; } }
+        public static float ToSingle(xXorFloat   Value, float Default = default(float)) { try { return Value.Value                  ; } catch { return Default; } }
         #endregion
         #region double
         public static double ToDouble(bool      Value , double Default=default(double)){ try { return Convert.ToDouble (Value                    ); }catch{ return Default; } }
@@ -314,7 +313,7 @@ namespace Velvero
         public static double ToDouble(string    Value , double Default=default(double)){ try { return Convert.ToDouble (Value                    ); }catch{ return Default; } }
         public static double ToDouble(object    Value , double Default=default(double)){ try { return Convert.ToDouble (Value.ToString()         ); }catch{ return Default; } }
         public static double ToDouble(xXorString Value, double Default = default(double)) { try { return Convert.ToDouble((string)Value); } catch { return Default; } }
-        public static double ToDouble(xXorDouble    Value, double Default = default(double)) { try { return ((xXorDouble)Value).Value                  ; } catch { return Default; } }
+        public static double ToDouble(xXorDouble    Value, double Default = default(double)) { try { return Value.Value                  ; } catch { return Default; } }
         #endregion
         #region decimal
         /// <summary>
@@ -338,7 +337,7 @@ namespace Velvero
         public static decimal ToDecimal(string    Value , decimal Default=default(decimal)){ try { return Convert.ToDecimal (Value                    ); }catch{ return Default; } }
         public static decimal ToDecimal(object    Value , decimal Default=default(decimal)){ try { return Convert.ToDecimal (Value.ToString()         ); }catch{ return Default; } }
         public static decimal ToDecimal(xXorString Value, decimal Default = default(decimal)) { try { return Convert.ToDecimal((string)Value); } catch { return Default; } }
-        public static decimal ToDecimal(xXorDecimal Value, decimal Default = default(decimal)) { try { return ((xXorDecimal)Value).Value                  ; } catch { return Default; } }
+        public static decimal ToDecimal(xXorDecimal Value, decimal Default = default(decimal)) { try { return Value.Value                  ; } catch { return Default; } }
         #endregion
         #region DateTime
         /// <summary>
