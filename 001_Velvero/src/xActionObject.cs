@@ -227,8 +227,8 @@ namespace Velvero
             {
                 // Unparenting at once makes the parent report no children right away, even though
                 // Destroy runs later in the frame.
-                Component c = (Component)t; c.transform.parent = null;
-                Destroy(c.gameObject);
+                t.transform.parent = null;
+                Destroy(t.gameObject);
             }
         }
 
