@@ -152,8 +152,7 @@ namespace Velvero
                 Buffer.Append(HEXCODE[(Value[i] >> 4)]);
                 Buffer.Append(HEXCODE[(Value[i] & 0xF)]);
             }
-            String HexValue = Buffer.ToString();
-            return HexValue;
+            return Buffer.ToString();
         }
 
         /// <summary>
