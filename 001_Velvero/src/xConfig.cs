@@ -21,16 +21,16 @@ namespace Velvero
                 // otherwise and the catch turns that into default(T).
                 var Result  = (T)Activator.CreateInstance(typeof(T));
                 var Type    = Result.GetType();                                
-                foreach (string n in NameValues.Keys)
+                foreach (string Key in NameValues.Keys)
                 {
-                    FieldInfo i;
+                    FieldInfo info;
                     // Keys match public instance fields case-insensitively; keys with no matching
                     // field are skipped silently.
-                    if ((i = Type.GetField( n, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public | BindingFlags.FlattenHierarchy)) != null)
+                    if ((info = Type.GetField( Key, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public | BindingFlags.FlattenHierarchy)) != null)
                     {
                         // The current field value is passed so StringToObject can convert the text
                         // to that field's type.
-                        i.SetValue(Result, xType.StringToObject(i.GetValue(Result), NameValues[ n]));
+                        info.SetValue(Result, xType.StringToObject(info.GetValue(Result), NameValues[ Key]));
                         IsApply = true;
                     }
                 }
