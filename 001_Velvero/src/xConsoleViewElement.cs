@@ -36,13 +36,13 @@ namespace Velvero
         {
             if (Node != null)
             {
-                xConsoleViewItem D = Node.Value;
-                if (D != null)
+                xConsoleViewItem Item = Node.Value;
+                if (Item != null)
                 {
                     xUnityConsole Console = GetComponentInParent<xUnityConsole>();
                     if (Console != null && Console.detailText != null)
                     {
-                        Console.detailText.text = D.stackTrace;
+                        Console.detailText.text = Item.stackTrace;
                         Console.detailText.ToClipboard();
                     }
                 }
