@@ -189,8 +189,8 @@ namespace Velvero
         #endregion
         #region uint
         /// <summary>
-        /// Unsigned targets reject any negative input, even -0.4 after rounding to 0? No: -0.4
-        /// rounds to 0 and succeeds, while -1 returns Default.
+        /// Unsigned targets reject a value that is negative after rounding: -0.4 rounds to 0 and
+        /// succeeds, while -1 returns Default.
         /// </summary>
         public static uint ToUInt32(bool      Value , uint Default=default(uint)){ try { return Convert.ToUInt32 (Value                    ); }catch{ return Default; } }
         public static uint ToUInt32(sbyte     Value , uint Default=default(uint)){ try { return Convert.ToUInt32 (Value                    ); }catch{ return Default; } }
