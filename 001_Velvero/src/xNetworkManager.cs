@@ -33,7 +33,7 @@ namespace Velvero
         _State = value;
         if (RequestingDlg != null)
         {
-          if (_State == 0)
+          if (_State == xNetworkState.Idle)
           {
             RequestingDlg.Close();
           }
@@ -73,7 +73,7 @@ namespace Velvero
       }
 
       // Starting at 0 closes the requesting dialog, so no overlay remains from the scene setup.
-      State = 0;
+      State = xNetworkState.Idle;
       if (ReconnectDlg != null)
       {
         ReconnectDlg.Close();
@@ -91,7 +91,7 @@ namespace Velvero
     /// </summary>
     public void Retry()
     {
-      State = 2;
+      State = xNetworkState.Again;
     }
 
     /// <summary>
@@ -100,7 +100,7 @@ namespace Velvero
     /// </summary>
     public void Disconnect()
     {
-      State = 0;
+      State = xNetworkState.Idle;
       RequestQueue.Clear();
 
       if (WebRequest != null)
@@ -113,7 +113,7 @@ namespace Velvero
     #region Coroutine
     private void Update()
     {
-      if (State == 0 && WebRequest == null)
+      if (State == xNetworkState.Idle && WebRequest == null)
       {
         // Run sets State to 1 on its first frame and clears WebRequest when it ends, so only one
         // request runs at a time, also while a Run that Disconnect dropped is ending.
@@ -166,7 +166,7 @@ namespace Velvero
       int ReqCount = 1;
       do
       {
-        State = 1;
+        State = xNetworkState.Requesting;
         PreRequest(LastMethod);
         bool IsTimeout = false;
 
@@ -194,7 +194,7 @@ namespace Velvero
 
           // If Disconnect set State to 0 during the wait, the result is dropped without a
           // callback.
-          if (State == 1)
+          if (State == xNetworkState.Requesting)
           {
             if (IsTimeout)
             {
@@ -224,7 +224,7 @@ namespace Velvero
               {
                 yield return new WaitForSeconds(0.5f);
                 // A Disconnect during the wait drops the call.
-                if (State == 0) break;
+                if (State == xNetworkState.Idle) break;
                 Log(xUnityTag.FontColor("Request Again = " + ReqCount, "#ffff00ff"));
                 ++ReqCount;
                 continue;
@@ -251,13 +251,13 @@ namespace Velvero
 
                 // Blocks the queue until the reconnect dialog sets State, to 2 to retry or to 0 to
                 // give up.
-                while (State == 1)
+                while (State == xNetworkState.Requesting)
                 {
                   // Wait until exit dialog
                   yield return new WaitForSeconds(0.2f);
                 }
 
-                if (State == 2)
+                if (State == xNetworkState.Again)
                 {
                   // A manual retry gets one attempt before the dialog is shown again.
                   ReqCount = AutoRetryCount;
@@ -275,7 +275,7 @@ namespace Velvero
       while (true);
 
       WebRequest = null;
-      State = 0;
+      State = xNetworkState.Idle;
     }
     #endregion
   }
