@@ -39,7 +39,7 @@ namespace Velvero
 
       if(BlockObject == null)
       {
-        Error(xUnityTag.FontColor("BlockObject==null", "#ff0000ff"));
+        Error(xUnityTag.FontColor("BlockObject==null", xHTMLColor.Red));
         return;
       }
 
@@ -48,7 +48,7 @@ namespace Velvero
       var Component = BlockObject.GetComponent<xDontDestroy>();
       if(Component == null)
       {
-        Error(xUnityTag.FontColor("BlockObject.GetComponent<xDontDestroy>()==null", "#ff0000ff"));
+        Error(xUnityTag.FontColor("BlockObject.GetComponent<xDontDestroy>()==null", xHTMLColor.Red));
       }
     }
   }

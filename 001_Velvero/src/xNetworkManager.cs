@@ -65,11 +65,11 @@ namespace Velvero
 
       if (ReconnectDlg == null)
       {
-        Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(new { ReconnectDlg }, "#ffa500ff"));
+        Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(new { ReconnectDlg }, xHTMLColor.Orange));
       }
       if (RequestingDlg == null)
       {
-        Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(new { RequestingDlg }, "#ffa500ff"));
+        Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(new { RequestingDlg }, xHTMLColor.Orange));
       }
 
       // Starting at 0 closes the requesting dialog, so no overlay remains from the scene setup.
@@ -217,7 +217,7 @@ namespace Velvero
             }
             else
             {
-              Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("NETWORK ERROR : ", "#ff0000ff") + ErrorMessage);
+              Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("NETWORK ERROR : ", xHTMLColor.Red) + ErrorMessage);
 
               // Retry 
               if (IsTimeout == false && ReqCount < AutoRetryCount)
@@ -225,7 +225,7 @@ namespace Velvero
                 yield return new WaitForSeconds(0.5f);
                 // A Disconnect during the wait drops the call.
                 if (State == xNetworkState.Idle) break;
-                Log(xUnityTag.FontColor("Request Again = " + ReqCount, "#ffff00ff"));
+                Log(xUnityTag.FontColor("Request Again = " + ReqCount, xHTMLColor.Yellow));
                 ++ReqCount;
                 continue;
               }
