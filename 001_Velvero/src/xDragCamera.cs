@@ -85,8 +85,7 @@ namespace Velvero
       // Negated so the world follows the pointer: dragging right moves the camera left.
       WorldPos *= -1;
 
-      Vector3 Pos = CameraPos + WorldPos;
-      transform.position = Pos;
+      transform.position = CameraPos + WorldPos;
 
       RaycastHit HitInfo;
       if (Physics.Raycast(DragCamera.ScreenPointToRay(ViewCenter), out HitInfo, Mathf.Infinity, (int)GroundLayerMask) == true)

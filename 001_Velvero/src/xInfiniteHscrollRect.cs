@@ -51,8 +51,7 @@ namespace Velvero
 
         protected override float GetPos(RectTransform element)
         {
-            float pos = -element.localPosition.x - content.localPosition.x;
-            return pos;
+            return -element.localPosition.x - content.localPosition.x;
         }
 
         protected override int Direction()

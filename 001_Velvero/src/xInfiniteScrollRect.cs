@@ -726,8 +726,7 @@ namespace Velvero
                         // back by that row's size so the rows below it stay where they were on
                         // screen. With a 40 unit row at y 60, the content moves down 40 and the
                         // next row takes its place.
-                        RectTransform CtRt = content;
-                        CtRt.localPosition -= (Vector3)vector;
+                        content.localPosition -= (Vector3)vector;
 
                         // Every shift of the content made here or in NewElementAtHead is added to
                         // dragOffset. OnDrag sees a nonzero offset and restarts the drag, so
@@ -957,8 +956,7 @@ namespace Velvero
             // The new row becomes the first child so the layout group places it on top. The
             // content then moves by the row's size so the rows already shown don't jump down.
             element.transform.SetAsFirstSibling();
-            RectTransform rt = content;
-            rt.localPosition += (Vector3)ToVector(GetElementSize(element));
+            content.localPosition += (Vector3)ToVector(GetElementSize(element));
 
             dragOffset += ToVector(GetElementSize(element));
 

@@ -172,8 +172,7 @@ namespace Velvero
 
         #region Connect
         // A fresh WWW is created for each attempt and disposed when the attempt ends.
-        var RequestMethod = LastMethod.WebRequest();
-        using (WebRequest = RequestMethod)
+        using (WebRequest = LastMethod.WebRequest())
         {
           bool IsSuccess = false;
           string ErrorMessage = string.Empty;
