@@ -46,7 +46,7 @@ namespace Velvero
                 // Compared by name text, so aliases that share a value resolve to the first
                 // matching entry.
                 if (Names.GetValue(i).ToString() == Value.ToString())
-                    return (Int32)i;
+                    return i;
             }
             return -1;
         }
