@@ -657,20 +657,20 @@ namespace Velvero
                 size += elementPrefabSizes[i];
             }
 
-            int first = index / length;
-            float firstSize = size * first;
+            int cycles = index / length;
+            float totalSize = size * cycles;
 
             i = 0;
-            int temp = first * length;
+            int itemIndex = cycles * length;
 
-            while (temp < index)
+            while (itemIndex < index)
             {
-                firstSize += elementPrefabSizes[i];
-                temp++;
+                totalSize += elementPrefabSizes[i];
+                itemIndex++;
                 i++;
             }
 
-            return firstSize;
+            return totalSize;
         }
 
         protected virtual void Update()
