@@ -39,17 +39,17 @@ namespace Velvero
             Uri = "";
 
             string[] arr;
-            int cnt = 2;
+            int index = 2;
             // Returns false when there is no '/' or the address starts with one; the outs then
             // keep their empty defaults.
             if (Address.IndexOf('/') <= 0) return false;
 
             arr = Address.Split('/');
-            if (arr.Length <= cnt) return false;
+            if (arr.Length <= index) return false;
 
-            if( arr[cnt].IndexOf(':') > 0 )
+            if( arr[index].IndexOf(':') > 0 )
             {
-                string[] subarr = arr[cnt].Split(':');
+                string[] subarr = arr[index].Split(':');
                 Host = subarr[0];
                 // UInt16.Parse throws on a non-numeric port or one above 65535; that is not turned
                 // into false.
@@ -57,7 +57,7 @@ namespace Velvero
             }
             else
             {
-                Host = arr[cnt];
+                Host = arr[index];
                 // Port 80 is used whatever the scheme.
                 Port = 80;
             }
@@ -66,11 +66,11 @@ namespace Velvero
 
             // Segments after the host are rejoined with leading slashes. With no path Uri stays
             // empty, and a trailing slash is kept as a trailing '/'.
-            cnt++;
-            for (; cnt < arr.Length; cnt++)
+            index++;
+            for (; index < arr.Length; index++)
             {
                 SB.Append('/');
-                SB.Append(arr[cnt]);
+                SB.Append(arr[index]);
             }
             Uri = SB.ToString();            
             return true;
