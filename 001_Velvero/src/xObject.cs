@@ -322,17 +322,17 @@ namespace Velvero
         /// </summary>
         public static System.Reflection.PropertyInfo GetProperty(Type type, string name)
         {
-            var tmp = type.GetProperty(name, System.Reflection.BindingFlags.Public |
-                                             System.Reflection.BindingFlags.Instance |
-                                             System.Reflection.BindingFlags.NonPublic |
-                                             System.Reflection.BindingFlags.IgnoreCase);
+            var property = type.GetProperty(name, System.Reflection.BindingFlags.Public |
+                                                  System.Reflection.BindingFlags.Instance |
+                                                  System.Reflection.BindingFlags.NonPublic |
+                                                  System.Reflection.BindingFlags.IgnoreCase);
 
             // The search stops below MonoBehaviour and object, so members declared on those bases,
             // or on UnityEngine types above MonoBehaviour, are never found here.
-            if (tmp == null && type.BaseType != typeof(UnityEngine.MonoBehaviour) && type.BaseType != typeof(System.Object))
+            if (property == null && type.BaseType != typeof(UnityEngine.MonoBehaviour) && type.BaseType != typeof(System.Object))
                 return GetProperty(type.BaseType, name);
 
-            return tmp;
+            return property;
         }
 
         /// <summary>
@@ -340,15 +340,15 @@ namespace Velvero
         /// </summary>
         public static System.Reflection.FieldInfo GetField(Type type, string name)
         {
-            var tmp = type.GetField(name, System.Reflection.BindingFlags.Public |
-                                          System.Reflection.BindingFlags.Instance |
-                                          System.Reflection.BindingFlags.NonPublic |
-                                          System.Reflection.BindingFlags.IgnoreCase);
+            var field = type.GetField(name, System.Reflection.BindingFlags.Public |
+                                            System.Reflection.BindingFlags.Instance |
+                                            System.Reflection.BindingFlags.NonPublic |
+                                            System.Reflection.BindingFlags.IgnoreCase);
 
-            if (tmp == null && type.BaseType != typeof(UnityEngine.MonoBehaviour) && type.BaseType != typeof(System.Object))
+            if (field == null && type.BaseType != typeof(UnityEngine.MonoBehaviour) && type.BaseType != typeof(System.Object))
                 return GetField(type.BaseType, name);
 
-            return tmp;
+            return field;
         }
 
 
@@ -404,9 +404,9 @@ namespace Velvero
 
             while (type != null && type != lastBaseType)
             {
-                var tmp = type.GetProperties(flags);
-                for (int i = 0; i < tmp.Length; i++)
-                    propertys.Add(tmp[i]);
+                var declared = type.GetProperties(flags);
+                for (int i = 0; i < declared.Length; i++)
+                    propertys.Add(declared[i]);
 
                 type = type.BaseType;
             }
@@ -421,9 +421,9 @@ namespace Velvero
 
             while (type != null && type != lastBaseType)
             {
-                var tmp = type.GetFields(flags);
-                for (int i = 0; i < tmp.Length; i++)
-                    fields.Add(tmp[i]);
+                var declared = type.GetFields(flags);
+                for (int i = 0; i < declared.Length; i++)
+                    fields.Add(declared[i]);
 
                 type = type.BaseType;
             }
