@@ -829,8 +829,8 @@ namespace Velvero
 
                     float visibleSize = GetDimension(vs.size - (vs.size - visibleRect.size));
 
-                    // The handle size is the visible share of the whole list, and line 714 keeps
-                    // it from going below a tenth.
+                    // The handle size is the visible share of the whole list, and the check below
+                    // keeps it from going below a tenth.
                     float handleSize = visibleSize / GetContentSize(items.Count);
                     scrollBar.size = handleSize;
 
