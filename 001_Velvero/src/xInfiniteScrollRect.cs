@@ -657,20 +657,20 @@ namespace Velvero
                 size += elementPrefabSizes[i];
             }
 
-            int first = index / length;
-            float firstSize = size * first;
+            int cycles = index / length;
+            float totalSize = size * cycles;
 
             i = 0;
-            int temp = first * length;
+            int itemIndex = cycles * length;
 
-            while (temp < index)
+            while (itemIndex < index)
             {
-                firstSize += elementPrefabSizes[i];
-                temp++;
+                totalSize += elementPrefabSizes[i];
+                itemIndex++;
                 i++;
             }
 
-            return firstSize;
+            return totalSize;
         }
 
         protected virtual void Update()
@@ -726,8 +726,7 @@ namespace Velvero
                         // back by that row's size so the rows below it stay where they were on
                         // screen. With a 40 unit row at y 60, the content moves down 40 and the
                         // next row takes its place.
-                        RectTransform CtRt = content;
-                        CtRt.localPosition -= (Vector3)vector;
+                        content.localPosition -= (Vector3)vector;
 
                         // Every shift of the content made here or in NewElementAtHead is added to
                         // dragOffset. OnDrag sees a nonzero offset and restarts the drag, so
@@ -830,8 +829,8 @@ namespace Velvero
 
                     float visibleSize = GetDimension(vs.size - (vs.size - visibleRect.size));
 
-                    // The handle size is the visible share of the whole list, and line 714 keeps
-                    // it from going below a tenth.
+                    // The handle size is the visible share of the whole list, and the check below
+                    // keeps it from going below a tenth.
                     float handleSize = visibleSize / GetContentSize(items.Count);
                     scrollBar.size = handleSize;
 
@@ -957,8 +956,7 @@ namespace Velvero
             // The new row becomes the first child so the layout group places it on top. The
             // content then moves by the row's size so the rows already shown don't jump down.
             element.transform.SetAsFirstSibling();
-            RectTransform rt = content;
-            rt.localPosition += (Vector3)ToVector(GetElementSize(element));
+            content.localPosition += (Vector3)ToVector(GetElementSize(element));
 
             dragOffset += ToVector(GetElementSize(element));
 
