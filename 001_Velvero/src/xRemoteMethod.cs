@@ -584,7 +584,7 @@ namespace Velvero
 			// failure: 11 means the reply did not parse or had no response node, 12 means an empty
 			// response body, 13 means SetOutParams found no node named Name. A parsed ResultCode
 			// attribute replaces it.
-			ResultCode = 11;
+			ResultCode = xResultCode.ERROR_FAILED_CONECTION;
 
 			try
 			{
@@ -600,7 +600,7 @@ namespace Velvero
 					string XmlText = nodes[0].InnerXml;
 					if( string.IsNullOrEmpty(XmlText) )
 					{
-						ResultCode = 12;
+						ResultCode = xResultCode.ERROR_PROTOCOL_CONTENT_EMPTY;
 					}
 					else
 					{
@@ -626,7 +626,7 @@ namespace Velvero
 							Log("[RESPONSE.XML : " + xUnityTag.FontColor(xSecretManager.UnescapeURL(XmlText), "#00ff00ff") + "]");
 
 						if(!SetOutParams(XmlText))
-							ResultCode = 13;
+							ResultCode = xResultCode.ERROR_PROTOCOL_CONTENT_INVALID;
 					}
 				}
 
@@ -928,7 +928,7 @@ namespace Velvero
 			if (OnRecvAction != null)
 				OnRecvAction(this);
 
-			if( ResultCode == 0 )
+			if( ResultCode == xResultCode.ERROR_SUCCESS )
 			{
 				if( SuccessAction != null )
 				{
