@@ -80,7 +80,7 @@ namespace Velvero
 		/// A method-level SECRET_PARENT defers to the controller's level.
 		/// </summary>
 		public int SecretLevel
-		{ get { return (_SecretLevel == (int)xSecretLevel.SECRET_PARENT) ? Controller.SecretLevel : _SecretLevel; }
+		{ get { return (_SecretLevel == xSecretLevel.SECRET_PARENT) ? Controller.SecretLevel : _SecretLevel; }
 		  set { _SecretLevel = value; } }
 
 		public int AuthType { get { return _AuthType; } set { _AuthType = value; } }
@@ -498,21 +498,21 @@ namespace Velvero
 			int iRecvSecretType = xSecretResponseType.NORMAL;
 			// SECRET_AES and SECRET_RSA fall back to BASE64 when the key they need is empty, so a missing
 			// key still yields a readable request.
-			if( SecretLevel == (int)xSecretLevel.SECRET_AES )
+			if( SecretLevel == xSecretLevel.SECRET_AES )
 			{
 				if( string.IsNullOrEmpty(SecretManager.SecretKey) )
 					iRecvSecretType = xSecretResponseType.BASE64;	// 요청/응답 : AES/BASE64
 				else
 					iRecvSecretType = xSecretResponseType.AES;		// 요청/응답 : AES/AES
 			}
-			else if( SecretLevel == (int)xSecretLevel.SECRET_RSA )
+			else if( SecretLevel == xSecretLevel.SECRET_RSA )
 			{
 				if( string.IsNullOrEmpty(SecretManager.PublicKey) )
 					iRecvSecretType = xSecretResponseType.BASE64;	// 요청/응답 : AES/BASE64
 				else
 					iRecvSecretType = xSecretResponseType.RSA;		// 요청/응답 : AES/RSA
 			}
-			else if( SecretLevel == (int)xSecretLevel.SECRET_BASE64 )
+			else if( SecretLevel == xSecretLevel.SECRET_BASE64 )
 				iRecvSecretType = xSecretResponseType.BASE64;		// 요청/응답 : NORMAL/BASE64
 			else iRecvSecretType = xSecretResponseType.NORMAL;		// 요청/응답 : NORMAL/NORMAL
 
@@ -895,7 +895,7 @@ namespace Velvero
 							if (xObject.IsValueType(_Type))
 								xObject.SetValue(Target, Name, xSecretManager.UnescapeURL(KeyValue));
 							else
-								SetOutObject(xObject.GetValue(Target, Name), (string)null, (string)null, (string)null, (string)null, (string)null, ClearList, Node);
+								SetOutObject(xObject.GetValue(Target, Name), null, null, null, null, null, ClearList, Node);
 						}
 					}
 					else
@@ -912,7 +912,7 @@ namespace Velvero
 							}
 						}
 						else
-							SetOutObject(xObject.GetValue(Target, Name), null, (string)null, (string)null, (string)null, (string)null, ClearList, Node);
+							SetOutObject(xObject.GetValue(Target, Name), null, null, null, null, null, ClearList, Node);
 					}
 				}
 			}
