@@ -39,7 +39,7 @@ namespace Velvero
                 Columns = new xSafeDictionary<string, xDataColumn>();
 
                 // 데이터 Row 생성
-                xDataRow Row = (xDataRow)(object)Activator.CreateInstance(typeof(T));
+                xDataRow Row = (xDataRow)Activator.CreateInstance(typeof(T));
                 // The sample row is used only to read its schema and is never added to a table.
                 Row.State = xDataRow.eState.Select;
 
