@@ -36,7 +36,7 @@ namespace Velvero
         /// With UseXOR on, RealValue holds the scrambled byte, and only this property returns the
         /// plain value.
         /// </summary>
-        public new Byte Value { get { return UseXOR ? (Byte)xXorByte.XOR1((Byte)RealValue) : (Byte)RealValue; } set { RealValue = UseXOR ? xXorByte.XOR1(value) : value; Modify = true; } }
+        public new Byte Value { get { return UseXOR ? xXorByte.XOR1((Byte)RealValue) : (Byte)RealValue; } set { RealValue = UseXOR ? xXorByte.XOR1(value) : value; Modify = true; } }
         public override string ToString() { return Value.ToString(); }
         public static implicit operator xDataByte(Byte Value) { return new xDataByte(Value, true); }
         public static implicit operator Byte(xDataByte Data) { if (Data == null) { return default(Byte); } return Data.Value; }
