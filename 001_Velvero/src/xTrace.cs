@@ -234,7 +234,7 @@ namespace Velvero {
 
                     int thread_id = Thread.CurrentThread.ManagedThreadId;
 
-                    double render_time = xTime.Now();
+                    double now = xTime.Now();
 
                     string layer = "";
                     int count = SubLayer( thread_id );
@@ -253,7 +253,7 @@ namespace Velvero {
                         xTime.GmtNowToString() + ":" +
                         thread_id.ToString( "d05" ) + layer + "<" +
                         stackFrames[ 2 ].GetMethod().ReflectedType.Name + "::" + stackFrames[ 2 ].GetMethod().Name + "=>" +
-                        (render_time - this.CreateTime) );
+                        (now - this.CreateTime) );
 
                     xLock.Lock( sActives );
                     try {
@@ -329,7 +329,7 @@ namespace Velvero {
                 // SlowFuncDelayTime.
                 Thread.Sleep( 1000 );
 
-                double render_time = xTime.Now();
+                double now = xTime.Now();
                 bool process = false;
 
                 xLock.Lock( sActives );
@@ -337,7 +337,7 @@ namespace Velvero {
                     int count = 0;
 
                     foreach(var item in sActives.Values) {
-                        if(render_time - item.CreateTime > sSlowFuncDelayTime) {
+                        if(now - item.CreateTime > sSlowFuncDelayTime) {
                             process = true;
                             break;
                         }
