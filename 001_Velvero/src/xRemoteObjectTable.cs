@@ -36,13 +36,13 @@ namespace Velvero
 			this.AccountIdx = AccountIdx;
 			try
 			{
-				Dictionary<string, xJsonData> xaJsonShops = (Dictionary<string, xJsonData>)xJson.Decode(xLocalData.Load(AccountIdx, GetType().Name));
-				if(xaJsonShops == null)
+				Dictionary<string, xJsonData> xaJsonObjects = (Dictionary<string, xJsonData>)xJson.Decode(xLocalData.Load(AccountIdx, GetType().Name));
+				if(xaJsonObjects == null)
 				{
 					return false;
 				}
 				
-				foreach(KeyValuePair<string, xJsonData> kx in xaJsonShops)
+				foreach(KeyValuePair<string, xJsonData> kx in xaJsonObjects)
 				{
 					if(kx.Value.Value is Dictionary<string, xJsonData>)
 					{
