@@ -107,8 +107,8 @@ namespace Velvero {
             if (attr != null)
             {
                 if (attr.Type.IsSubclassOf(typeof(Component)))
-                    foreach (var some in GetComponentsInChildren(attr.Type))
-                        Destroy(some);
+                    foreach (var component in GetComponentsInChildren(attr.Type))
+                        Destroy(component);
             }
 
             // empty table
@@ -543,7 +543,7 @@ namespace Velvero {
                                         var errCount = 0;
                                         // A field may link to several tables. It passes if any one
                                         // of them holds the value in the named column.
-                                        foreach (var linkAttr1 in linkAttrs) {
+                                        foreach (var linkAttr in linkAttrs) {
                                             if (success)
                                                 break;
 
@@ -551,8 +551,8 @@ namespace Velvero {
                                                 if (linkTable == null)
                                                     continue;
 
-                                                if (linkAttr1.Type == linkTable.GetType()) {
-                                                    success = (linkTable.Find<object>(linkAttr1.Field, value) != null);
+                                                if (linkAttr.Type == linkTable.GetType()) {
+                                                    success = (linkTable.Find<object>(linkAttr.Field, value) != null);
                                                     if (success)
                                                         break;
 
@@ -593,7 +593,7 @@ namespace Velvero {
                                                         .Append(xUnityTag.FontColor(key, "#ffff00ff"))
                                                         .Append(xUnityTag.FontColor("}", "#ffffffff"))
                                                         .Append(xUnityTag.FontColor(" ---x--> ", "#ff0000ff"))
-                                                        .Append(xUnityTag.FontColor(linkAttr1.Type.Name + "." + linkAttr1.Field + "]", "#ffffffff"))
+                                                        .Append(xUnityTag.FontColor(linkAttr.Type.Name + "." + linkAttr.Field + "]", "#ffffffff"))
                                                         .Append('\n');
                                                     // Only the first table in LinkTables of the matching
                                                     // type is searched for each link target.
