@@ -407,8 +407,7 @@ namespace Velvero {
             if (attr != null) {
                 if (attr.Type.IsSubclassOf(typeof(Component)))  { 
                     // 컴포넌트인 경우
-                    var obj = gameObject.AddComponent(attr.Type);
-                    return obj;
+                    return gameObject.AddComponent(attr.Type);
                 }
                 else {
                     // 일반 클래스인 경우
