@@ -29,7 +29,7 @@ namespace Velvero
             if (!(tween is T))
                 tween = tweens[ownerId] = System.Array.Find(owner.gameObject.GetComponents<T>(), t => t.id == ownerId);
             if (tween == null)
-                tween = tweens[ownerId] = (T)owner.gameObject.AddComponent<T>();
+                tween = tweens[ownerId] = owner.gameObject.AddComponent<T>();
             if(tween != null)
                 tween.id = ownerId;
             return tween;
