@@ -201,7 +201,7 @@ namespace Velvero {
 
         // DateTime
         public static implicit operator DateTime ( xXorByte Object ) {
-            return xConvert.ToDateTime( Object.Value, ( DateTime )default( DateTime ) );
+            return xConvert.ToDateTime( Object.Value, default( DateTime ) );
         }
 
 

@@ -60,8 +60,8 @@ namespace Velvero
 		public static implicit operator double(xXorShort Object) { return xConvert.ToDouble(Object.Value); }
 		public static implicit operator DateTime(xXorShort Object) { return xConvert.ToDateTime(Object.Value); }
 		public static bool operator < (xXorShort a, xXorShort b) { return (a.Value < b.Value); }
-		public static bool operator < (xXorShort a, short b) { return (a.Value < (short)b); }
-		public static bool operator < (short a, xXorShort b) { return (a < (short)b.Value); }
+		public static bool operator < (xXorShort a, short b) { return (a.Value < b); }
+		public static bool operator < (short a, xXorShort b) { return (a < b.Value); }
 		/// <summary>
 		/// A short compared with an int is widened to int first, so the comparison is exact for any
 		/// int value.
@@ -69,28 +69,28 @@ namespace Velvero
 		public static bool operator < (xXorShort a, int b) { return (a.Value < b); }
 		public static bool operator < (int a, xXorShort b) { return (a < b.Value); }
 		public static bool operator > (xXorShort a, xXorShort b) { return (a.Value > b.Value); }
-		public static bool operator > (xXorShort a, short b) { return (a.Value > (short)b); }
-		public static bool operator > (short a, xXorShort b) { return (a > (short)b.Value); }
+		public static bool operator > (xXorShort a, short b) { return (a.Value > b); }
+		public static bool operator > (short a, xXorShort b) { return (a > b.Value); }
 		public static bool operator > (xXorShort a, int b) { return (a.Value > b); }
 		public static bool operator > (int a, xXorShort b) { return (a > b.Value); }
 		public static bool operator <= (xXorShort a, xXorShort b) { return (a.Value <= b.Value); }
-		public static bool operator <= (xXorShort a, short b) { return (a.Value <= (short)b); }
-		public static bool operator <= (short a, xXorShort b) { return (a <= (short)b.Value); }
+		public static bool operator <= (xXorShort a, short b) { return (a.Value <= b); }
+		public static bool operator <= (short a, xXorShort b) { return (a <= b.Value); }
 		public static bool operator <= (xXorShort a, int b) { return (a.Value <= b); }
 		public static bool operator <= (int a, xXorShort b) { return (a <= b.Value); }
 		public static bool operator >= (xXorShort a, xXorShort b) { return (a.Value >= b.Value); }
-		public static bool operator >= (xXorShort a, short b) { return (a.Value >= (short)b); }
-		public static bool operator >= (short a, xXorShort b) { return (a >= (short)b.Value); }
+		public static bool operator >= (xXorShort a, short b) { return (a.Value >= b); }
+		public static bool operator >= (short a, xXorShort b) { return (a >= b.Value); }
 		public static bool operator >= (xXorShort a, int b) { return (a.Value >= b); }
 		public static bool operator >= (int a, xXorShort b) { return (a >= b.Value); }
 		public static bool operator == (xXorShort a, xXorShort b) { return (a?.Value == b?.Value); }
-		public static bool operator == (xXorShort a, short b) { return (a.Value == (short)b); }
-		public static bool operator == (short a, xXorShort b) { return (a == (short)b.Value); }
+		public static bool operator == (xXorShort a, short b) { return (a.Value == b); }
+		public static bool operator == (short a, xXorShort b) { return (a == b.Value); }
 		public static bool operator == (xXorShort a, int b) { return (a.Value == b); }
 		public static bool operator == (int a, xXorShort b) { return (a == b.Value); }
 		public static bool operator != (xXorShort a, xXorShort b) { return (a?.Value != b?.Value); }
-		public static bool operator != (xXorShort a, short b) { return (a.Value != (short)b); }
-		public static bool operator != (short a, xXorShort b) { return (a != (short)b.Value); }
+		public static bool operator != (xXorShort a, short b) { return (a.Value != b); }
+		public static bool operator != (short a, xXorShort b) { return (a != b.Value); }
 		public static bool operator != (xXorShort a, int b) { return (a.Value != b); }
 		public static bool operator != (int a, xXorShort b) { return (a != b.Value); }
 		/// <summary>
