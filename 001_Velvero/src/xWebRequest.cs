@@ -82,22 +82,22 @@ namespace Velvero
         {
             char[] Buffer = new char[HTMLDoc.Length];
             int Index = 0;
-            bool Landmark = false;
+            bool InTag = false;
 
             for(int i=0; i<HTMLDoc.Length; ++i)
             {
                 char Input = HTMLDoc[i];
                 if(Input == '<')
                 {
-                    Landmark = true;
+                    InTag = true;
                     continue;
                 }
                 if(Input == '>')
                 {
-                    Landmark = false;
+                    InTag = false;
                     continue;
                 }
-                if(Landmark == false)
+                if(InTag == false)
                 {
                     Buffer[Index] = Input;
                     ++Index;
