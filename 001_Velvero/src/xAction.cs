@@ -421,7 +421,7 @@ public class xAction : xActionNode
 		}
 		catch (System.Exception Ex)
 		{
-			xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Exception : " + Ex.Message, "#ff0000ff"));
+			xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Exception : " + Ex.Message, xHTMLColor.Red));
 		}
 		return null;
 	}
@@ -437,7 +437,7 @@ public class xAction : xActionNode
 		}
 		catch (System.Exception Ex)
 		{
-			xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Exception : " + Ex.Message, "#ff0000ff"));
+			xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Exception : " + Ex.Message, xHTMLColor.Red));
 		}
 		return null;
 	}
@@ -453,7 +453,7 @@ public class xAction : xActionNode
 		}
 		catch (System.Exception Ex)
 		{
-			xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Exception : " + Ex.Message, "#ff0000ff"));
+			xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Exception : " + Ex.Message, xHTMLColor.Red));
 		}
 		return null;
 	}
@@ -467,7 +467,7 @@ public class xAction : xActionNode
 		}
 		catch (System.Exception Ex)
 		{
-			xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Exception : " + Ex.Message, "#ff0000ff"));
+			xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Exception : " + Ex.Message, xHTMLColor.Red));
 		}
 		return null;
 	}

@@ -41,7 +41,7 @@ namespace Velvero
             if (EnableActions.TryGetValue(ObjectName, out Action))
                 return Action;
 
-            xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(string.Format("EnableAction( {0} )=>null", ObjectName), "#ff0000ff"));
+            xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(string.Format("EnableAction( {0} )=>null", ObjectName), xHTMLColor.Red));
             return null;
         }
 
@@ -89,7 +89,7 @@ namespace Velvero
                 // Clears the flag so the next frame can dequeue again, then rethrows so the error
                 // still reaches Unity.
                 IsRunning = false;
-                Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(e.Message, "#ff0000ff"));
+                Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(e.Message, xHTMLColor.Red));
                 throw e;
             }
         }

@@ -952,7 +952,7 @@ namespace Velvero
                                         else if (ParamType == typeof(xXorString))
                                             Params[i] = new xXorString(xConvert.ToString(LinkReturn));
                                         else
-                                            xDebug.Log(xDebug.eLogLevel.DebugNormal, xUnityTag.FontColor(string.Format("xActionParam.DoAction.Link({0}) != Return({1})", ParamType.Name, ReturnType.Name), "#ff0000ff"));
+                                            xDebug.Log(xDebug.eLogLevel.DebugNormal, xUnityTag.FontColor(string.Format("xActionParam.DoAction.Link({0}) != Return({1})", ParamType.Name, ReturnType.Name), xHTMLColor.Red));
                                     }
                                 }
                             }
@@ -974,13 +974,13 @@ namespace Velvero
                             // type.
                             MethodInfo Method = Target.GetType().GetMethod(Names[1], ParameterTyles);
                             if (Method == null)
-                                xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(string.Format("ACTION FAILED : {0}/{1}/{2} ⇒ {3}/{4}( {{{5}}} ) ⇒ {6}", Action.name, Action.Title, Title, Target.name, Names[1], xSerialize<object>.ToString(Params), xSerialize<object>.ToString(Return)), "#ff0000ff"));
+                                xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(string.Format("ACTION FAILED : {0}/{1}/{2} ⇒ {3}/{4}( {{{5}}} ) ⇒ {6}", Action.name, Action.Title, Title, Target.name, Names[1], xSerialize<object>.ToString(Params), xSerialize<object>.ToString(Return)), xHTMLColor.Red));
                             else
                             {
                                 // Return keeps the method's result, which is null for void
                                 // methods, so later steps can Link to it.
                                 Return = Method.Invoke(Target, Params);
-                                xDebug.Log(xDebug.eLogLevel.DebugNormal, xUnityTag.FontColor(string.Format("ACTION : {0}/{1}/{2} ⇒ {3}/{4}( {{{5}}} ) ⇒ {6}", Action.name, Action.Title, Title, Target.name, Names[1], xSerialize<object>.ToString(Params), xSerialize<object>.ToString(Return)), "#ffa500ff"));
+                                xDebug.Log(xDebug.eLogLevel.DebugNormal, xUnityTag.FontColor(string.Format("ACTION : {0}/{1}/{2} ⇒ {3}/{4}( {{{5}}} ) ⇒ {6}", Action.name, Action.Title, Title, Target.name, Names[1], xSerialize<object>.ToString(Params), xSerialize<object>.ToString(Return)), xHTMLColor.Orange));
                             }
                         }
                         else
@@ -989,11 +989,11 @@ namespace Velvero
                             MethodInfo Method = ComponentType.GetMethod(Names[1], ParameterTyles);
                             //
                             if (Method == null)
-                                xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(string.Format("ACTION FAILED : {0}/{1}/{2} ⇒ {3}/{4}/{5}( {{{6}}} ) ⇒ {7}", Action.name, Action.Title, Title, Target.name, ComponentType.Name, Names[1], xSerialize<object>.ToString(Params), xSerialize<object>.ToString(Return)), "#ff0000ff"));
+                                xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(string.Format("ACTION FAILED : {0}/{1}/{2} ⇒ {3}/{4}/{5}( {{{6}}} ) ⇒ {7}", Action.name, Action.Title, Title, Target.name, ComponentType.Name, Names[1], xSerialize<object>.ToString(Params), xSerialize<object>.ToString(Return)), xHTMLColor.Red));
                             else
                             {
                                 Return = Method.Invoke(Component, Params);
-                                xDebug.Log(xDebug.eLogLevel.DebugNormal, xUnityTag.FontColor(string.Format("ACTION : {0}/{1}/{2} ⇒ {3}/{4}/{5}( {{{6}}} ) ⇒ {7}", Action.name, Action.Title, Title, Target.name, ComponentType.Name, Names[1], xSerialize<object>.ToString(Params), xSerialize<object>.ToString(Return)), "#ffa500ff"));
+                                xDebug.Log(xDebug.eLogLevel.DebugNormal, xUnityTag.FontColor(string.Format("ACTION : {0}/{1}/{2} ⇒ {3}/{4}/{5}( {{{6}}} ) ⇒ {7}", Action.name, Action.Title, Title, Target.name, ComponentType.Name, Names[1], xSerialize<object>.ToString(Params), xSerialize<object>.ToString(Return)), xHTMLColor.Orange));
                             }
                         }
                     }
@@ -1006,7 +1006,7 @@ namespace Velvero
                                 FieldInfo Field = Target.GetType().GetField(Names[1]);
                                 //
                                 if (Field == null)
-                                    xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(string.Format("ACTION FAILED : {0}/{1}/{2} ⇒ {3}/{4}={5}", Action.name, Action.Title, Title, Target.name, Names[1], xSerialize<object>.ToString(Return)), "#ff0000ff"));
+                                    xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(string.Format("ACTION FAILED : {0}/{1}/{2} ⇒ {3}/{4}={5}", Action.name, Action.Title, Title, Target.name, Names[1], xSerialize<object>.ToString(Return)), xHTMLColor.Red));
                                 else
                                 {
                                     if (IsFieldSet)
@@ -1021,7 +1021,7 @@ namespace Velvero
                                     else
                                         Return = Field.GetValue(Target);
                                     //
-                                    xDebug.Log(xDebug.eLogLevel.DebugNormal, xUnityTag.FontColor(string.Format("ACTION : {0}/{1}/{2} ⇒ {3}/{4}={5}", Action.name, Action.Title, Title, Target.name, Names[1], xSerialize<object>.ToString(Return)), "#ffa500ff"));
+                                    xDebug.Log(xDebug.eLogLevel.DebugNormal, xUnityTag.FontColor(string.Format("ACTION : {0}/{1}/{2} ⇒ {3}/{4}={5}", Action.name, Action.Title, Title, Target.name, Names[1], xSerialize<object>.ToString(Return)), xHTMLColor.Orange));
                                 }
                             }
                             else
@@ -1030,7 +1030,7 @@ namespace Velvero
                                 FieldInfo Field = ComponentType.GetField(Names[1]);
                                 //
                                 if (Field == null)
-                                    xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(string.Format("ACTION : {0}/{1}/{2} ⇒ {3}/{4}/{5}={6}", Action.name, Action.Title, Title, Target.name, ComponentType.Name, Names[1], xSerialize<object>.ToString(Return)), "#ff0000ff"));
+                                    xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(string.Format("ACTION : {0}/{1}/{2} ⇒ {3}/{4}/{5}={6}", Action.name, Action.Title, Title, Target.name, ComponentType.Name, Names[1], xSerialize<object>.ToString(Return)), xHTMLColor.Red));
                                 else
                                 {
                                     if (IsFieldSet)
@@ -1041,7 +1041,7 @@ namespace Velvero
                                     else
                                         Return = Field.GetValue(Component);
                                     //
-                                    xDebug.Log(xDebug.eLogLevel.DebugNormal, xUnityTag.FontColor(string.Format("ACTION : {0}/{1}/{2} ⇒ {3}/{4}/{5}={6}", Action.name, Action.Title, Title, Target.name, ComponentType.Name, Names[1], xSerialize<object>.ToString(Return)), "#ffa500ff"));
+                                    xDebug.Log(xDebug.eLogLevel.DebugNormal, xUnityTag.FontColor(string.Format("ACTION : {0}/{1}/{2} ⇒ {3}/{4}/{5}={6}", Action.name, Action.Title, Title, Target.name, ComponentType.Name, Names[1], xSerialize<object>.ToString(Return)), xHTMLColor.Orange));
                                 }
                             }
                         }
@@ -1052,7 +1052,7 @@ namespace Velvero
             {
                 // Exceptions, including those thrown by the invoked method, are logged and not
                 // rethrown, and Finish still runs.
-                xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Exception : " + e.Message, "#ff0000ff"));
+                xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Exception : " + e.Message, xHTMLColor.Red));
             }
             //
             if (Finish != null)

@@ -310,7 +310,7 @@ namespace Velvero
 
                 if (Controller == null)
                 {
-                    Error(xUnityTag.FontColor("RemoteController==null", "#ff0000ff"));
+                    Error(xUnityTag.FontColor("RemoteController==null", xHTMLColor.Red));
                     Application.Quit();
                     return;
                 }
@@ -486,9 +486,9 @@ namespace Velvero
 			xml.Append("</").Append(Name).Append(">");
 
 			if( Application.isEditor )
-				Log("[REQUEST.XML]" + ToDocumentXML(xSecretManager.UnescapeURL(xml.ToString()), "#00ffffff"));
+				Log("[REQUEST.XML]" + ToDocumentXML(xSecretManager.UnescapeURL(xml.ToString()), xHTMLColor.Cyan));
 			else
-				Log("[REQUEST.XML : " + xUnityTag.FontColor(xSecretManager.UnescapeURL(xml.ToString()), "#00ffffff") + "]");
+				Log("[REQUEST.XML : " + xUnityTag.FontColor(xSecretManager.UnescapeURL(xml.ToString()), xHTMLColor.Cyan) + "]");
 
 			xSecretManager SecretManager = Controller.Service.Connection.SecretManager;
 
@@ -621,9 +621,9 @@ namespace Velvero
 						}
 
 						if( Application.isEditor )
-							Log("[RESPONSE.XML]" + ToDocumentXML(xSecretManager.UnescapeURL(XmlText), "#00ff00ff"));
+							Log("[RESPONSE.XML]" + ToDocumentXML(xSecretManager.UnescapeURL(XmlText), xHTMLColor.Lime));
 						else
-							Log("[RESPONSE.XML : " + xUnityTag.FontColor(xSecretManager.UnescapeURL(XmlText), "#00ff00ff") + "]");
+							Log("[RESPONSE.XML : " + xUnityTag.FontColor(xSecretManager.UnescapeURL(XmlText), xHTMLColor.Lime) + "]");
 
 						if(!SetOutParams(XmlText))
 							ResultCode = xResultCode.ERROR_PROTOCOL_CONTENT_INVALID;
@@ -664,7 +664,7 @@ namespace Velvero
 			XmlNode XmlNodeResult = XmlDoc.SelectSingleNode(Name);
 			if( XmlNodeResult == null )
 			{
-				Log(xUnityTag.FontColor("XmlDoc.SelectSingleNode(" + Name + ")=>null", "#ff0000ff"));
+				Log(xUnityTag.FontColor("XmlDoc.SelectSingleNode(" + Name + ")=>null", xHTMLColor.Red));
 				return false;
 			}
 
@@ -707,7 +707,7 @@ namespace Velvero
 			XmlNodeList ItemXmlList = Doc.GetElementsByTagName(ItemsName);
 			if (ItemXmlList == null)
 			{
-				Log(xUnityTag.FontColor("Doc.GetElementsByTagName(" + ItemsName + ")=>null", "#ff0000ff"));
+				Log(xUnityTag.FontColor("Doc.GetElementsByTagName(" + ItemsName + ")=>null", xHTMLColor.Red));
 				return;
 			}
 

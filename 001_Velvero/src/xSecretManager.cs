@@ -160,7 +160,7 @@ namespace Velvero {
                 byte[] UTF8Bytes = Encoding.UTF8.GetBytes(Text);
                 return Convert.ToBase64String(EncryptAES(UTF8Bytes));
             }catch(Exception ex){
-                xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Encrypt Error : "+ex.Message,"#ff0000ff"));
+                xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Encrypt Error : "+ex.Message,xHTMLColor.Red));
                 return Text;
             }
         }
@@ -179,7 +179,7 @@ namespace Velvero {
             try {
                 return Encoding.UTF8.GetString(DecryptAES(Convert.FromBase64String(EncryptString)));
             }catch(Exception ex){
-                xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Decrypt Error : "+ex.Message,"#ff0000ff"));
+                xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Decrypt Error : "+ex.Message,xHTMLColor.Red));
                 return EncryptString;
             }
         }
@@ -207,7 +207,7 @@ namespace Velvero {
                         return true;
                     }
             } catch(Exception ex){
-                xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("GenerateRSAKeys Error : "+ex.Message,"#ff0000ff"));
+                xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("GenerateRSAKeys Error : "+ex.Message,xHTMLColor.Red));
             }
             return false;
         }
@@ -225,7 +225,7 @@ namespace Velvero {
                 byte[] UTF8Bytes = Encoding.UTF8.GetBytes(Text);
                 return Convert.ToBase64String(EncryptRSA(UTF8Bytes,false));
             } catch(Exception ex){
-                xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Encrypt Error : "+ex.Message,"#ff0000ff"));
+                xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Encrypt Error : "+ex.Message,xHTMLColor.Red));
                 // A failed encryption, e.g. a text longer than one RSA block, never hands back the plain text.
                 return null;
             }
@@ -242,7 +242,7 @@ namespace Velvero {
             try{
                 return Encoding.UTF8.GetString(DecryptRSA(Convert.FromBase64String(EncryptString),false));
             }catch(Exception ex){
-                xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Decrypt Error : "+ex.Message,"#ff0000ff"));
+                xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Decrypt Error : "+ex.Message,xHTMLColor.Red));
                 return EncryptString;
             }
         }

@@ -78,7 +78,7 @@ namespace Velvero {
 
         public WWW Request(xRemoteMethod Method){
             string URL = Method.RequestURL;
-            Log(xDebug.eLogLevel.DebugNormal, "[REQUEST.URL : " + xUnityTag.FontColor(URL, "#ff00ffff")+"]");
+            Log(xDebug.eLogLevel.DebugNormal, "[REQUEST.URL : " + xUnityTag.FontColor(URL, xHTMLColor.Magenta)+"]");
 
             switch(this.DataProtocol){
                 case eDataProtocol.SOAP:
@@ -86,7 +86,7 @@ namespace Velvero {
                     Soap.AddProperty(xSoapManager.I.Namespace.Request, Method.GetRequestXML());
 
                     string Data = Soap.ToSoapString();
-                    Log(xDebug.eLogLevel.DebugLow, "[REQUEST.SOAP : ", xUnityTag.FontColor(Data, "#808080ff")+"]");
+                    Log(xDebug.eLogLevel.DebugLow, "[REQUEST.SOAP : ", xUnityTag.FontColor(Data, xHTMLColor.Grey)+"]");
 
                     return new WWW(URL, Encoding.UTF8.GetBytes(Data), this.Headers);
             }

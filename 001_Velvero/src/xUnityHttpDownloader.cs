@@ -239,7 +239,7 @@ namespace Velvero {
 				this.Retry++;
 			}
 
-			xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Exception", "#ff0000ff") + " = " + ErrorMessage);
+			xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Exception", xHTMLColor.Red) + " = " + ErrorMessage);
 
 			// Reached after every attempt fails, a timeout or an exception; destruction triggers
 			// OnDisable, which deletes any partial file.

@@ -29,7 +29,7 @@ namespace Velvero
                 double gap = xTime.Now()-beg;
                 // Only collections that take at least GCWarningSpeed seconds are logged.
                 if (gap >= GCWarningSpeed)
-                    Log(xUnityTag.FontColor(string.Format("GCSpeed={0}sec", gap), "#ffff00ff"));
+                    Log(xUnityTag.FontColor(string.Format("GCSpeed={0}sec", gap), xHTMLColor.Yellow));
             }
 
             if (Time.frameCount % RCFrameCount == 0)
@@ -38,7 +38,7 @@ namespace Velvero
                 Resources.UnloadUnusedAssets();
                 double gap = xTime.Now()-beg;
                 if (gap >= RCWarningSpeed)
-                    Log(xUnityTag.FontColor(string.Format("RCSpeed={0}sec", gap), "#ffff00ff"));
+                    Log(xUnityTag.FontColor(string.Format("RCSpeed={0}sec", gap), xHTMLColor.Yellow));
             }
         }
 

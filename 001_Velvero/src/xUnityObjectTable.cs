@@ -564,12 +564,12 @@ namespace Velvero {
                                                             break;      // 다음 테이블에서 찾기
 
                                                         // 모든 테이블에서 찾지 못한 경우
-                                                        err.Append(xUnityTag.FontColor("[", "#ffffffff"))
-                                                            .Append(xUnityTag.FontColor("TABLE LINK ERROR", "#ff0000ff"))
-                                                            .Append(xUnityTag.FontColor(string.Concat(" : [", ID, "]", fieldInfo.DeclaringType.Name, ".", fieldInfo.Name, "{"), "#ffffffff"))
-                                                            .Append(xUnityTag.FontColor(key, "#ffff00ff"))
-                                                            .Append(xUnityTag.FontColor("}", "#ffffffff"))
-                                                            .Append(xUnityTag.FontColor(" ---x--> ", "#ff0000ff"));
+                                                        err.Append(xUnityTag.FontColor("[", xHTMLColor.White))
+                                                            .Append(xUnityTag.FontColor("TABLE LINK ERROR", xHTMLColor.Red))
+                                                            .Append(xUnityTag.FontColor(string.Concat(" : [", ID, "]", fieldInfo.DeclaringType.Name, ".", fieldInfo.Name, "{"), xHTMLColor.White))
+                                                            .Append(xUnityTag.FontColor(key, xHTMLColor.Yellow))
+                                                            .Append(xUnityTag.FontColor("}", xHTMLColor.White))
+                                                            .Append(xUnityTag.FontColor(" ---x--> ", xHTMLColor.Red));
 
                                                         StringBuilder tables = new StringBuilder();
                                                         var tableIndex = 0;
@@ -580,19 +580,19 @@ namespace Velvero {
                                                             tableIndex++;
                                                         }
                                                         tables.Append("]");
-                                                        err.Append(xUnityTag.FontColor(tables.ToString(), "#ffffffff"));
+                                                        err.Append(xUnityTag.FontColor(tables.ToString(), xHTMLColor.White));
                                                         err.Append('\n');
                                                         break;
                                                     }
 
                                                     // not found
-                                                    err.Append(xUnityTag.FontColor("[", "#ffffffff"))
-                                                        .Append(xUnityTag.FontColor("TABLE LINK ERROR", "#ff0000ff"))
-                                                        .Append(xUnityTag.FontColor(string.Concat(" : [", ID, "]", fieldInfo.DeclaringType.Name, ".", fieldInfo.Name, "{"), "#ffffffff"))
-                                                        .Append(xUnityTag.FontColor(key, "#ffff00ff"))
-                                                        .Append(xUnityTag.FontColor("}", "#ffffffff"))
-                                                        .Append(xUnityTag.FontColor(" ---x--> ", "#ff0000ff"))
-                                                        .Append(xUnityTag.FontColor(linkAttr.Type.Name + "." + linkAttr.Field + "]", "#ffffffff"))
+                                                    err.Append(xUnityTag.FontColor("[", xHTMLColor.White))
+                                                        .Append(xUnityTag.FontColor("TABLE LINK ERROR", xHTMLColor.Red))
+                                                        .Append(xUnityTag.FontColor(string.Concat(" : [", ID, "]", fieldInfo.DeclaringType.Name, ".", fieldInfo.Name, "{"), xHTMLColor.White))
+                                                        .Append(xUnityTag.FontColor(key, xHTMLColor.Yellow))
+                                                        .Append(xUnityTag.FontColor("}", xHTMLColor.White))
+                                                        .Append(xUnityTag.FontColor(" ---x--> ", xHTMLColor.Red))
+                                                        .Append(xUnityTag.FontColor(linkAttr.Type.Name + "." + linkAttr.Field + "]", xHTMLColor.White))
                                                         .Append('\n');
                                                     // Only the first table in LinkTables of the matching
                                                     // type is searched for each link target.
@@ -619,13 +619,13 @@ namespace Velvero {
                         // here. The catch below then fails the whole row.
                         if (value is Enum && !xEnumValidator.Create(type).IsValid((int)value)) {
                             var err = new StringBuilder();
-                            err.Append(xUnityTag.FontColor("[", "#ffffffff"))
-                                .Append(xUnityTag.FontColor("TABLE ENUM ERROR", "#ff0000ff"))
-                                .Append(xUnityTag.FontColor(string.Concat(" : [", ID, "]", fieldInfo.DeclaringType.Name, ".", fieldInfo.Name, "("), "#ffffffff"))
-                                .Append(xUnityTag.FontColor(value.GetType().ToString(), "#ffff00ff"))
-                                .Append(xUnityTag.FontColor(")", "#ffffffff"))
-                                .Append(xUnityTag.FontColor(" ---x--> ", "#ff0000ff"))
-                                .Append(xUnityTag.FontColor(string.Concat(value, "]\n"), "#ffffffff"));
+                            err.Append(xUnityTag.FontColor("[", xHTMLColor.White))
+                                .Append(xUnityTag.FontColor("TABLE ENUM ERROR", xHTMLColor.Red))
+                                .Append(xUnityTag.FontColor(string.Concat(" : [", ID, "]", fieldInfo.DeclaringType.Name, ".", fieldInfo.Name, "("), xHTMLColor.White))
+                                .Append(xUnityTag.FontColor(value.GetType().ToString(), xHTMLColor.Yellow))
+                                .Append(xUnityTag.FontColor(")", xHTMLColor.White))
+                                .Append(xUnityTag.FontColor(" ---x--> ", xHTMLColor.Red))
+                                .Append(xUnityTag.FontColor(string.Concat(value, "]\n"), xHTMLColor.White));
                             xDebug.Log(xDebug.eLogLevel.DebugNormal, 3, err);
                             report = true;
                         }
@@ -638,13 +638,13 @@ namespace Velvero {
                                 // several range errors.
                                 if (!attr.InRange(value)) {
                                     var err = new StringBuilder();
-                                    err.Append(xUnityTag.FontColor("[", "#ffffffff"))
-                                        .Append(xUnityTag.FontColor("TABLE RANGE ERROR", "#ff0000ff"))
-                                        .Append(xUnityTag.FontColor(string.Concat(" : [", ID, "]", fieldInfo.DeclaringType.Name, ".", fieldInfo.Name, "("), "#ffffffff"))
-                                        .Append(xUnityTag.FontColor(attr.Min + "" + '~' + attr.Max, "#ffff00ff"))
-                                        .Append(xUnityTag.FontColor(")", "#ffffffff"))
-                                        .Append(xUnityTag.FontColor(" ---x--> ", "#ff0000ff"))
-                                        .Append(xUnityTag.FontColor(string.Concat(value, "]\n"), "#ffffffff"));
+                                    err.Append(xUnityTag.FontColor("[", xHTMLColor.White))
+                                        .Append(xUnityTag.FontColor("TABLE RANGE ERROR", xHTMLColor.Red))
+                                        .Append(xUnityTag.FontColor(string.Concat(" : [", ID, "]", fieldInfo.DeclaringType.Name, ".", fieldInfo.Name, "("), xHTMLColor.White))
+                                        .Append(xUnityTag.FontColor(attr.Min + "" + '~' + attr.Max, xHTMLColor.Yellow))
+                                        .Append(xUnityTag.FontColor(")", xHTMLColor.White))
+                                        .Append(xUnityTag.FontColor(" ---x--> ", xHTMLColor.Red))
+                                        .Append(xUnityTag.FontColor(string.Concat(value, "]\n"), xHTMLColor.White));
                                     xDebug.Log(xDebug.eLogLevel.DebugNormal, 3, err);
                                     report = true;
                                 }

@@ -64,7 +64,7 @@ namespace Velvero {
                 nodeList = null;
 
                 string Msg = string.Format("({0})테이블 정보를 읽어올 내용이 없음",this.TableName);
-                Log(xUnityTag.FontColor(Msg, "#ff0000ff"));
+                Log(xUnityTag.FontColor(Msg, xHTMLColor.Red));
 
                 return;
             }

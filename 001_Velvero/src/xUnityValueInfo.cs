@@ -41,7 +41,7 @@ namespace Velvero
                 catch (Exception e)
                 {
                     string objName = GameObject != null ? GameObject.name : ObjectName;
-                    xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Exception : GetValue = " + objName + "." + CompoName + "." + FieldName + " : " + e.Message, "#ff0000ff"));
+                    xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Exception : GetValue = " + objName + "." + CompoName + "." + FieldName + " : " + e.Message, xHTMLColor.Red));
                 }
                 // A failure, including a missing object or component, is logged and yields null,
                 // as does a name that matches nothing.
@@ -66,7 +66,7 @@ namespace Velvero
                 catch (Exception e)
                 {
                     string objName = GameObject != null ? GameObject.name : ObjectName;
-                    xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Exception : SetValue = " + objName + "." + CompoName + "." + FieldName + " : " + e.Message, "#ff0000ff"));
+                    xDebug.Log(xDebug.eLogLevel.Release, xUnityTag.FontColor("Exception : SetValue = " + objName + "." + CompoName + "." + FieldName + " : " + e.Message, xHTMLColor.Red));
                 }
             }
         }
