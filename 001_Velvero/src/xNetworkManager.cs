@@ -23,7 +23,7 @@ namespace Velvero
     [xConstIntEnum(typeof(xNetworkState),true)]
     public int _State;
     /// <summary>
-    /// Setting State also drives the requesting dialog: closed at 0, open otherwise.
+    /// Setting State also drives the requesting dialog: closed at Idle, open otherwise.
     /// </summary>
     public int State
     {
@@ -72,7 +72,7 @@ namespace Velvero
         Log(xDebug.eLogLevel.Release, xUnityTag.FontColor(new { RequestingDlg }, xHTMLColor.Orange));
       }
 
-      // Starting at 0 closes the requesting dialog, so no overlay remains from the scene setup.
+      // Starting at Idle closes the requesting dialog, so no overlay remains from the scene setup.
       State = xNetworkState.Idle;
       if (ReconnectDlg != null)
       {
@@ -115,8 +115,8 @@ namespace Velvero
     {
       if (State == xNetworkState.Idle && WebRequest == null)
       {
-        // Run sets State to 1 on its first frame and clears WebRequest when it ends, so only one
-        // request runs at a time, also while a Run that Disconnect dropped is ending.
+        // Run sets State to Requesting on its first frame and clears WebRequest when it ends, so
+        // only one request runs at a time, also while a Run that Disconnect dropped is ending.
         if (RequestQueue.Count > 0)
         {
           StartCoroutine(Run());
@@ -191,7 +191,7 @@ namespace Velvero
             yield return null;
           }
 
-          // If Disconnect set State to 0 during the wait, the result is dropped without a
+          // If Disconnect set State to Idle during the wait, the result is dropped without a
           // callback.
           if (State == xNetworkState.Requesting)
           {
@@ -248,8 +248,8 @@ namespace Velvero
 
                 LastMethod.OnRecv();
 
-                // Blocks the queue until the reconnect dialog sets State, to 2 to retry or to 0 to
-                // give up.
+                // Blocks the queue until the reconnect dialog sets State, to Again to retry or to
+                // Idle to give up.
                 while (State == xNetworkState.Requesting)
                 {
                   // Wait until exit dialog
