@@ -130,7 +130,7 @@ namespace Velvero
     /// </summary>
     protected virtual void PreRequest(xRemoteMethod Method)
     {
-      Method.ResultCode = 10;
+      Method.ResultCode = xResultCode.ERROR_REQUESTING;
     }
 
     private IEnumerator Run()
@@ -239,11 +239,11 @@ namespace Velvero
                 {
                   // The result code tells the caller which failure ended the call: 14 for a
                   // timeout, 11 for other errors.
-                  LastMethod.ResultCode = 14;
+                  LastMethod.ResultCode = xResultCode.ERROR_TIMEOUT;
                 }
                 else
                 {
-                  LastMethod.ResultCode = 11;
+                  LastMethod.ResultCode = xResultCode.ERROR_FAILED_CONECTION;
                 }
 
                 LastMethod.OnRecv();
